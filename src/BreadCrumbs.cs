@@ -1,0 +1,60 @@
+using System;
+using UnityEngine;
+
+public class BreadCrumbs : MonoBehaviour
+{
+  public GameObject crumb;
+  public bool flipIndexing;
+  private Crumb[] crumbs;
+  private int currentIndex;
+  private int numCrumbs;
+  private const Int32 spaceBetweenCrumbs = 75;
+
+  public BreadCrumbs() { }
+
+  /// <summary>
+  /// Lays out numCrumbs dots 75 apart, centred on this transform; the template crumb itself becomes
+  /// the first dot, so numCrumbs must be at least 1.
+  /// </summary>
+  public void init(Int32 numCrumbs)
+  {
+    currentIndex = 0;
+    this.numCrumbs = numCrumbs;
+    Single num;
+    if (numCrumbs % 2 == 0)
+    {
+      Int32 crumbEdge = 37;
+      Int32 halfPaired = (numCrumbs / 2) - 1;
+      Int32 paired = halfPaired * spaceBetweenCrumbs;
+
+      // Even count: 4 crumbs gives -(37 + 1*75) = -112, so dots sit at -112, -37, 38, 113.
+      num = -(crumbEdge + paired);
+    }
+    else
+      num = -(Mathf.FloorToInt(numCrumbs / 2) * spaceBetweenCrumbs);
+    crumbs = new Crumb[numCrumbs];
+    crumbs[0] = crumb.GetComponent<Crumb>();
+    crumbs[0].setCrumbActive(true);
+    crumbs[0].transform.parent = transform;
+    crumbs[0].transform.localPosition = new Vector3(num, 0.0f, 0.0f);
+    for (Int32 index = 1; index < numCrumbs; ++index)
+    {
+      Single num2 = index * spaceBetweenCrumbs;
+      // Clones are made from the template before it moves, so they keep its scale, copied again
+      // below.
+      crumbs[index] = (Instantiate(crumb) as GameObject).GetComponent<Crumb>();
+      crumbs[index].setCrumbActive(false);
+      crumbs[index].transform.parent = transform;
+      crumbs[index].transform.localPosition = new Vector3(num + num2, 0.0f, 0.0f);
+      crumbs[index].transform.localScale = crumb.transform.localScale;
+    }
+  }
+
+  public void setIndex(Int32 index)
+  {
+    crumbs[currentIndex].setCrumbActive(false);
+    // With flipIndexing, index 0 lights the last dot; index must lie in 0..numCrumbs-1.
+    currentIndex = flipIndexing ? numCrumbs - 1 - index : index;
+    crumbs[currentIndex].setCrumbActive(true);
+  }
+}

@@ -1,0 +1,120 @@
+using System;
+using UnityEngine;
+
+public class FanChallengeTable : MonoBehaviour
+{
+  private const Single ENTRY_SPACING = 112f;
+  private Scroll scrollPane;
+  private FanChallengeLeagueTable fanTable;
+  private Int32 playerTeamRow;
+  private FanChallengeLeagueTableTeam[] teams;
+  private Boolean hasRelegation;
+  private Single sizey = 177f;
+  private Single listSizeY = 800f;
+  private Single listTop = 500f;
+
+  public FanChallengeTable() { }
+
+  /// <summary>
+  /// Destroys any earlier scroll pane so re-init does not stack rows.
+  /// </summary>
+  public void init(FanChallengeLeagueTable table, Boolean canBeRelegated)
+  {
+    if (scrollPane != null)
+      clear();
+    fanTable = table;
+    teams = table.teams;
+    hasRelegation = canBeRelegated;
+    createScrollPane(false);
+    createPanelTable();
+  }
+
+  /// <summary>
+  /// playerTeamRow comes from fanTable, so init must have run before this or fanTable is null.
+  /// </summary>
+  public void initChampions(FanChallengeChampionTeam[] championTeams)
+  {
+    createScrollPane(true);
+    for (Int32 index = 0; index < championTeams.Length; ++index)
+    {
+      // Highlights the row index matching the player's league row, not a team id in the champions
+      // list.
+      Boolean isPlayerTeam = index == playerTeamRow ? true : false;
+      FanChallengeTableListItem instance = MenuManager.instance.instantiateFanChallengeTableListItem();
+      instance.initChampion(championTeams[index], isPlayerTeam);
+      instance.transform.parent = scrollPane.transform;
+      instance.transform.localPosition = new Vector3(0.0f, index * ENTRY_SPACING * -1f, -0.5f);
+    }
+  }
+
+  private void createScrollPane(Boolean enableScroll)
+  {
+    // Runs before the pane exists because both table builds need playerTeamRow.
+    findPlayerTeam();
+    scrollPane = new GameObject("scroll").AddComponent<Scroll>();
+    scrollPane.transform.parent = transform;
+    scrollPane.transform.localPosition = new Vector3(-225f, listTop, 0.0f);
+    if (!enableScroll)
+      return;
+    // Scroll bounds use 177 per team while rows are 112 apart, so the content area is larger than
+    // the rows drawn.
+    Rect offScreenRect = new Rect(-Dimensions.screenWidth * 0.5f, -sizey * fanTable.teams.Length, Dimensions.screenWidth, sizey * teams.Length);
+    Rect screenRect = new Rect(-Dimensions.screenWidth * 0.5f, listTop - listSizeY, Dimensions.screenWidth, listSizeY);
+    scrollPane.init(scrollPane.gameObject, offScreenRect, screenRect);
+  }
+
+  private void createPanelTable()
+  {
+    for (Int32 index1 = 0; index1 < teams.Length; ++index1)
+    {
+      var isDivider = false;
+      // A divider goes on the top row and, with relegation, on the third-from-last row, e.g. row 7
+      // of 10.
+      if (index1 == 0 || (hasRelegation && index1 == teams.Length - 3))
+        isDivider = true;
+      Boolean isPlayerTeam = index1 == playerTeamRow ? true : false;
+      FanChallengeTableListItem instance = MenuManager.instance.instantiateFanChallengeTableListItem();
+      instance.init(fanTable.teams[index1], isPlayerTeam, isDivider);
+      instance.transform.parent = scrollPane.transform;
+      instance.transform.localPosition = new Vector3(0.0f, index1 * ENTRY_SPACING * -1f, -0.5f);
+    }
+  }
+
+  private void findPlayerTeam()
+  {
+    FanTeam fanTeam = SettingsStore.retrieveFanTeam();
+    Int32 id = fanTeam.id;
+    FanChallengeLeagueTableTeam[] teamArray = fanTable.teams;
+    // Falls back to row 0 when the player's team is absent, highlighting the top team.
+    playerTeamRow = 0;
+    for (Int32 index = 0; index < teamArray.Length; ++index)
+    {
+      if (teamArray[index].id == id)
+        playerTeamRow = index;
+    }
+  }
+
+  /// <summary>
+  /// Returns the team's table position, or -1 when the player's team is not listed.
+  /// </summary>
+  public Int32 findPlayerTeamPosition()
+  {
+    Int32 position = -1;
+    FanTeam fanTeam = SettingsStore.retrieveFanTeam();
+    Int32 id = fanTeam.id;
+    FanChallengeLeagueTableTeam[] teamArray = fanTable.teams;
+    for (Int32 index = 0; index < teamArray.Length; ++index)
+    {
+      if (teamArray[index].id == id)
+        position = teamArray[index].position;
+    }
+    return position;
+  }
+
+  public void clear()
+  {
+    if (scrollPane == null)
+      return;
+    Destroy(scrollPane.gameObject);
+  }
+}

@@ -1,0 +1,55 @@
+using System;
+using UnityEngine;
+
+public class FanChallengeTablePanel : MonoBehaviour
+{
+  private const Int32 TABLE_DISPLAY_LENGTH = 4;
+  private const Single ENTRY_SPACING = 68f;
+  public Transform listHolder;
+  private FanChallengeLeagueTable fanTable;
+  private Int32 playerTeamRow;
+  private Int32 startIndex;
+
+  public FanChallengeTablePanel() { }
+
+  public void init(FanChallengeLeagueTable table)
+  {
+    fanTable = table;
+    findPlayerTeam();
+    createPanelTable();
+  }
+
+  private void findPlayerTeam()
+  {
+    FanTeam fanTeam = SettingsStore.retrieveFanTeam();
+    Int32 id = fanTeam.id;
+    FanChallengeLeagueTableTeam[] teamArray = fanTable.teams;
+    playerTeamRow = 0;
+    for (Int32 index = 0; index < teamArray.Length; ++index)
+    {
+      if (teamArray[index].id == id)
+        playerTeamRow = index;
+    }
+    // Picks a 4-row window around the player: rows 0-2 start at 0, near the end it shows the last
+    // 4, else two rows above. Player row 5 of 10 shows rows 3-6.
+    if (playerTeamRow < 3)
+      startIndex = 0;
+    else if (playerTeamRow + 4 - 1 >= teamArray.Length)
+      startIndex = teamArray.Length - 4;
+    else
+      startIndex = playerTeamRow - 2;
+  }
+
+  private void createPanelTable()
+  {
+    // Tables shorter than 4 teams make startIndex negative and this loop reads out of range.
+    for (Int32 index1 = startIndex; index1 < startIndex + 4; ++index1)
+    {
+      Boolean isPlayerTeam = index1 == playerTeamRow ? true : false;
+      FanChallengeTablePanelListItem instance = MenuManager.instance.instantiateFanChallengeTablePanelListItem();
+      instance.init(fanTable.teams[index1], isPlayerTeam);
+      instance.transform.parent = listHolder.transform;
+      instance.transform.localPosition = new Vector3(0.0f, (index1 - startIndex) * ENTRY_SPACING * -1f, -0.5f);
+    }
+  }
+}
