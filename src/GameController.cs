@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Plain base class; subclasses override the game-flow hooks, which do nothing here.
+/// Base MonoBehaviour of the game modes, added to the Game object; subclasses override the
+/// game-flow hooks, which do nothing here.
 /// </summary>
-public class GameController
+public class GameController : MonoBehaviour
 {
     protected Match match;
     protected BallManager ballManager;

@@ -162,7 +162,7 @@ public class WorldDomGameController : GameController
 		{
 			if(!hasShownGoldenBall)
 			{
-				AudioManager.instance.play(AudioIds.RefereeWhistle);
+				AudioManager.instance.play(AudioIds.refereeWhistle);
 			}
 			showEndTime();
 		}
@@ -195,7 +195,7 @@ public class WorldDomGameController : GameController
 		{
 			if(!hasShownGoldenBall)
 			{
-				AudioManager.instance.play(AudioIds.RefereeWhistle);
+				AudioManager.instance.play(AudioIds.refereeWhistle);
 			}
 			hasToEnd = false;
 			showEndTime();
