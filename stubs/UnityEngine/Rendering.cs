@@ -1,0 +1,80 @@
+// Stand-in for the Unity engine: renderers, text meshes, materials, meshes, sprites and textures; they hold what is set on them (nothing is drawn).
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public class Texture : Object {
+		public virtual int width { get; set; } = 256;
+		public virtual int height { get; set; } = 256;
+	}
+
+	public class Texture2D : Texture {
+		public Texture2D() { }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+	}
+
+	public class Sprite : Object {
+		Texture2D tex;
+		public Texture2D texture { get => tex ??= new Texture2D(256, 256) { name = name }; set => tex = value; }
+		public Rect rect => new Rect(0, 0, texture.width, texture.height);
+		public float pixelsPerUnit { get; set; } = 100;
+		public Bounds bounds => new Bounds(Vector3.zero, new Vector3(texture.width / pixelsPerUnit, texture.height / pixelsPerUnit, 0));
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) => new Sprite { texture = texture, pixelsPerUnit = pixelsPerUnit, name = texture.name };
+	}
+
+	public class Material : Object {
+		readonly Dictionary<string, object> properties;
+		public Material() { properties = new Dictionary<string, object>(); }
+		public Material(Material source) { properties = new Dictionary<string, object>(source.properties); name = source.name; }
+		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+		public void SetColor(string property, Color value) => properties[property] = value;
+		public Color GetColor(string property) => properties.TryGetValue(property, out object v) ? (Color)v : Color.white;
+		public void SetTexture(string property, Texture value) => properties[property] = value;
+		public Texture GetTexture(string property) => properties.TryGetValue(property, out object v) ? (Texture)v : null;
+		public void SetFloat(string property, float value) => properties[property] = value;
+		public float GetFloat(string property) => properties.TryGetValue(property, out object v) ? (float)v : 0;
+		public bool HasProperty(string property) => properties.ContainsKey(property);
+	}
+
+	public class Mesh : Object {
+		public Vector3[] vertices { get; set; } = new Vector3[0];
+		public Color[] colors { get; set; } = new Color[0];
+		public int vertexCount => vertices.Length;
+	}
+
+	public class MeshFilter : Component {
+		public Mesh sharedMesh { get; set; }
+		// A quad until a mesh is set.
+		public Mesh mesh {
+			get => sharedMesh ??= new Mesh { name = "Quad", vertices = new[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, 0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(-0.5f, 0.5f, 0) } };
+			set => sharedMesh = value;
+		}
+	}
+
+	public class Renderer : Component {
+		bool instanced;
+		public bool enabled { get; set; } = true;
+		public Material sharedMaterial { get; set; }
+		// Unity's renderer.material: the renderer's own copy of its shared material.
+		public Material material {
+			get {
+				if (!instanced) { sharedMaterial = sharedMaterial ? new Material(sharedMaterial) : new Material(); instanced = true; }
+				return sharedMaterial;
+			}
+			set { sharedMaterial = value; instanced = true; }
+		}
+		internal override void resetState() { base.resetState(); instanced = false; }
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class SpriteRenderer : Renderer {
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+	}
+
+	public class TextMesh : Component {
+		public string text { get; set; }
+		public Color color { get; set; } = Color.white;
+	}
+}
