@@ -58,7 +58,7 @@ namespace UnityEngine {
 				s.time += dt * s.speed;
 				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
 				if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever) continue;
-				if (s.speed >= 0 ? s.time >= s.length : s.time <= 0) { s.enabled = false; s.time = 0; }
+				if (s.speed >= 0 ? s.time >= s.length - 1e-4f : s.time <= 0) { s.enabled = false; s.time = 0; }
 			}
 		}
 		internal override void resetState() { base.resetState(); states = states.Select(s => s.copy()).ToList(); }

@@ -22,7 +22,7 @@ namespace UnityEngine {
 			if (!playing) return;
 			if (clip == null) { Stop(); return; }
 			time += dt * pitch;
-			if (time < clip.length) return;
+			if (time < clip.length - 1e-4f) return;
 			if (loop && clip.length > 0) time %= clip.length; else Stop();
 		}
 		internal override void onDisable() => Stop();

@@ -109,7 +109,7 @@ namespace UnityEngine {
 			try {
 				var g = new GameObject(name);
 				T c = typeof(T) == typeof(Transform) ? (T)(Component)g.transform : g.AddComponent<T>();
-				fill(c, 4);
+				fill(c, 3);
 				return c;
 			} finally { building--; }
 		}
