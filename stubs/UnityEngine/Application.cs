@@ -17,12 +17,9 @@ namespace UnityEngine {
 		internal static void reset() { frameDelta = 0; clock = 0; time = 0; frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; inFixedStep = false; }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-
 	public static class Application {
 		public static readonly List<string> openedUrls = new List<string>();
 		public static string loadedLevelName { get; internal set; } = "";
-		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static void LoadLevel(string name) => EngineHost.loadLater(name);
 		public static void OpenURL(string url) => openedUrls.Add(url);
 		internal static void reset() { openedUrls.Clear(); loadedLevelName = ""; }

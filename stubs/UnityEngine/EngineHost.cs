@@ -69,7 +69,12 @@ namespace UnityEngine {
 			context.run();
 			foreach (Component c in components().ToArray()) if (c.isOn) c.tick(Time.deltaTime);
 			foreach (MonoBehaviour mb in behaviours()) if (mb.isOn && mb.started) send(mb, "LateUpdate");
-			foreach (var d in pendingDestroys.ToArray()) if (d.at <= Time.clock + 1e-6) { pendingDestroys.Remove(d); destroyNow(d.obj); }
+			for (int i = 0; i < pendingDestroys.Count;) {
+				if (pendingDestroys[i].at > Time.clock + 1e-6) { i++; continue; }
+				Object o = pendingDestroys[i].obj;
+				pendingDestroys.RemoveAt(i);
+				destroyNow(o);
+			}
 			if (pendingScene != null) loadScene(pendingScene);
 		}
 
@@ -188,7 +193,7 @@ namespace UnityEngine {
 			frameTime = 1f / 30f;
 			building = 0;
 			Time.reset();
-			Input.clear();
+			Input.reset();
 			PlayerPrefs.DeleteAll();
 			Screen.width = 640; Screen.height = 1136; Screen.dpi = 326;
 			Application.reset();
@@ -207,14 +212,14 @@ namespace UnityEngine {
 			if (!obj) return;
 			if (obj is GameObject g) {
 				foreach (Transform child in g.transform.children.ToArray()) destroyNow(child.gameObject);
-				foreach (Component c in g.components.ToArray()) destroyComponent(c);
-				g.destroyed = true;
 				g.transform.parentRaw?.children.Remove(g.transform);
 				objects.Remove(g);
+				foreach (Component c in g.components.ToArray()) destroyComponent(c);
+				g.destroyed = true;
 			} else if (obj is Component c) {
 				if (c is Transform) { Debug.LogError("Destroying the transform component is not allowed."); return; }
-				destroyComponent(c);
 				c.gameObject.components.Remove(c);
+				destroyComponent(c);
 			} else obj.destroyed = true;
 		}
 		static void destroyComponent(Component c) {

@@ -23,5 +23,6 @@ namespace UnityEngine {
 
 		internal static void set(Touch t) { current = new[] { t }; mousePosition = t.position; }
 		internal static void clear() => current = new Touch[0];
+		internal static void reset() { clear(); mousePosition = Vector3.zero; }
 	}
 }
