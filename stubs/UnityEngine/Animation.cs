@@ -35,7 +35,6 @@ namespace UnityEngine {
 			states.Add(new AnimationState { name = n, clip = c, wrapMode = c.wrapMode });
 			return states[states.Count - 1];
 		}
-		public int GetClipCount() => states.Count;
 
 		public bool isPlaying => isOn && states.Any(s => s.enabled);
 		public bool IsPlaying(string name) => isOn && states.Any(s => s.name == name && s.enabled);
@@ -89,11 +88,7 @@ namespace UnityEngine {
 		public void SetBool(string name, bool value) => parameters[name] = value;
 		public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
 		public void SetFloat(string name, float value) => parameters[name] = value;
-		public float GetFloat(string name) => parameters.TryGetValue(name, out object v) ? (float)v : 0;
-		public void SetInteger(string name, int value) => parameters[name] = value;
-		public int GetInteger(string name) => parameters.TryGetValue(name, out object v) ? (int)v : 0;
 		public void SetTrigger(string name) => parameters[name] = true;
-		public void ResetTrigger(string name) => parameters.Remove(name);
 
 		internal override void tick(float dt) { if (state != null) stateTime += dt * speed; }
 		internal override void resetState() { base.resetState(); parameters = new Dictionary<string, object>(parameters); clipLengths = new Dictionary<string, float>(clipLengths); }

@@ -78,7 +78,6 @@ namespace UnityEngine {
 		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
 	}
 
 	// Achievements through Unity's Social API: the progress reported is recorded.

@@ -10,13 +10,11 @@ namespace UnityEngine {
 		public float volume { get; set; } = 1;
 		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public float time { get; set; }
 		public bool isPlaying => playing && isOn;
 
 		public void Play() { if (clip != null && isOn) { playing = true; time = 0; } }
 		public void Stop() { playing = false; time = 0; }
-		public void Pause() => playing = false;
 
 		internal override void tick(float dt) {
 			if (!playing) return;

@@ -12,10 +12,8 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-		public bool CompareTag(string t) => gameObject.tag == t;
 
 		// Awake the first time its object is active in the scene, then OnEnable/OnDisable as it turns on and off.
 		internal void refreshState() {
@@ -43,7 +41,6 @@ namespace UnityEngine {
 	public class Behaviour : Component {
 		bool enabledSelf = true;
 		public bool enabled { get => enabledSelf; set { enabledSelf = value; refreshState(); } }
-		public bool isActiveAndEnabled => isOn;
 		internal override bool isEnabled => enabledSelf;
 	}
 
@@ -76,8 +73,6 @@ namespace UnityEngine {
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	// A running routine: resumed by the host after Update; yield null waits a frame, WaitForSeconds game time,
 	// a Coroutine (or IEnumerator, started as one) waits until it ends.

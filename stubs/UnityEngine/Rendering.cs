@@ -18,7 +18,6 @@ namespace UnityEngine {
 		public Rect rect => new Rect(0, 0, texture.width, texture.height);
 		public float pixelsPerUnit { get; set; } = 100;
 		public Bounds bounds => new Bounds(Vector3.zero, new Vector3(texture.width / pixelsPerUnit, texture.height / pixelsPerUnit, 0));
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) => new Sprite { texture = texture, pixelsPerUnit = pixelsPerUnit, name = texture.name };
 	}
 
 	public class Material : Object {
@@ -32,14 +31,11 @@ namespace UnityEngine {
 		public void SetTexture(string property, Texture value) => properties[property] = value;
 		public Texture GetTexture(string property) => properties.TryGetValue(property, out object v) ? (Texture)v : null;
 		public void SetFloat(string property, float value) => properties[property] = value;
-		public float GetFloat(string property) => properties.TryGetValue(property, out object v) ? (float)v : 0;
-		public bool HasProperty(string property) => properties.ContainsKey(property);
 	}
 
 	public class Mesh : Object {
 		public Vector3[] vertices { get; set; } = new Vector3[0];
 		public Color[] colors { get; set; } = new Color[0];
-		public int vertexCount => vertices.Length;
 	}
 
 	public class MeshFilter : Component {

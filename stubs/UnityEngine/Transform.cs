@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: Transform (hierarchy, local and world position, rotation and scale).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Transform parentRaw;
 		internal List<Transform> children = new List<Transform>();
 		public Vector3 localPosition { get; set; }
@@ -74,16 +73,6 @@ namespace UnityEngine {
 
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public Transform root => parentRaw == null ? this : parentRaw.root;
-		public Transform Find(string path) {
-			Transform t = this;
-			foreach (string part in path.Split('/')) {
-				t = t.children.Find(c => c.name == part);
-				if (t == null) return null;
-			}
-			return t;
-		}
 		public bool IsChildOf(Transform p) => this == p || (parentRaw != null && parentRaw.IsChildOf(p));
-		public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 	}
 }
