@@ -1,0 +1,5 @@
+public class FanChallengeChampionTeam {
+	public int position;
+	public string name;
+	public int champions;
+}

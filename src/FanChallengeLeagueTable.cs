@@ -1,0 +1,3 @@
+public class FanChallengeLeagueTable {
+	public FanChallengeLeagueTableTeam[] teams;
+}
