@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine {
 	public class AndroidJavaObject : IDisposable {
@@ -25,7 +26,8 @@ namespace UnityEngine {
 			MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
 				.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == args.Length)
 				?? throw new MissingMethodException(type.Name, methodName);
-			return m.Invoke(m.IsStatic ? null : target, args);
+			try { return m.Invoke(m.IsStatic ? null : target, args); }
+			catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
 		}
 		internal static T convert<T>(object v) {
 			if (typeof(T) == typeof(AndroidJavaObject)) return v == null ? default : (T)(object)(v as AndroidJavaObject ?? new AndroidJavaObject(v));
