@@ -1,4 +1,65 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// The host program: registers the scenes, loads "Menus", then runs commands from standard input,
+/// one a line, until its end: tap NAME, swipe X1,Y1 X2,Y2 ..., wait SECONDS, show, load SCENE.
+/// An optional argument is the game server's address.
+/// </summary>
 public static class Program {
 	public static void Main(string[] args) {
+		if (args.Length > 0) {
+			AppConfig.serverUrl = args[0];
+		}
+		Scenes.register();
+		EngineHost.loadScene("Menus");
+		EngineHost.step();
+		string line;
+		while ((line = Console.ReadLine()) != null) {
+			string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) {
+				continue;
+			}
+			try {
+				run(words[0], words.Length > 1 ? words[1].Trim() : "");
+			} catch (Exception e) {
+				Console.WriteLine(words[0] + ": " + e.Message);
+			}
+		}
+	}
+
+	private static void run(string command, string argument) {
+		switch (command) {
+		case "tap":
+			EngineHost.tap(argument);
+			break;
+		case "swipe":
+			string[] pairs = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			Vector2[] points = new Vector2[pairs.Length];
+			for (int i = 0; i < pairs.Length; i++) {
+				string[] xy = pairs[i].Split(',');
+				points[i] = new Vector2(number(xy[0]), number(xy[1]));
+			}
+			EngineHost.swipe(points);
+			break;
+		case "wait":
+			EngineHost.run(number(argument));
+			break;
+		case "show":
+			Console.Write(EngineHost.dump());
+			break;
+		case "load":
+			EngineHost.loadScene(argument);
+			EngineHost.step();
+			break;
+		default:
+			Console.WriteLine("unknown command: " + command);
+			break;
+		}
+	}
+
+	private static float number(string text) {
+		return float.Parse(text, CultureInfo.InvariantCulture);
 	}
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// A friend of the player, as a friend list shows them.
+/// </summary>
+public class UserData {
+
+	public string name;
+}
