@@ -1,0 +1,10 @@
+/// <summary>
+/// One unlock condition from unlockables.json: "goals" or "games" is done at count goals scored or
+/// games played, "boots" when the boots named by target are owned.
+/// </summary>
+public class UnlockableData {
+	public string id;
+	public string type;
+	public string target;
+	public int count;
+}
