@@ -1,0 +1,9 @@
+/// <summary>
+/// The goalkeeper's states (GoalKeeperStateMachine).
+/// </summary>
+public enum StateID
+{
+	Idle,
+	React,
+	StandUp
+}
