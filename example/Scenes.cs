@@ -8,7 +8,7 @@ public static class Scenes {
 
 	public static void register() {
 		EngineHost.registerScene("Menus", buildMenus);
-		// The "Game" scene's builder is registered here.
+		EngineHost.registerScene("Game", buildGame);
 	}
 
 	/// <summary>
@@ -23,6 +23,7 @@ public static class Scenes {
 		menuManager.friendListItem = prefab(menuManager.friendListItem);
 
 		App app = EngineHost.build<App>("App");
+		app.playButton.transform.SetParent(app.mainMenu.transform, false);
 		GarteNoHowTo howTo = app.howToMenu;
 		howTo.pages = new GameObject[3];
 		howTo.text = new TextMesh[3];
@@ -31,6 +32,45 @@ public static class Scenes {
 			howTo.pages[i].transform.parent = howTo.transform;
 			howTo.text[i] = howTo.pages[i].AddComponent<TextMesh>();
 		}
+	}
+
+	/// <summary>
+	/// The pitch with its camera, goalkeeper, ball manager and player (GameScene), EntityManager
+	/// with the prefabs of the HUD, the overlays and the defenders, and Game, the scene's start.
+	/// </summary>
+	public static void buildGame() {
+		GameScene.build();
+
+		EntityManager entityManager = EngineHost.build<EntityManager>("EntityManager");
+		entityManager.worldDomHUD = prefab(entityManager.worldDomHUD);
+		entityManager.howToPlayOverlay = prefab(entityManager.howToPlayOverlay);
+		entityManager.worldDomPauseOverlay = prefab(entityManager.worldDomPauseOverlay);
+		entityManager.worldDomTieOverlay = prefab(entityManager.worldDomTieOverlay);
+		entityManager.worldDomHalfTimeOverlay = prefab(entityManager.worldDomHalfTimeOverlay);
+		entityManager.worldDomEndGameOverlay = prefab(entityManager.worldDomEndGameOverlay);
+		entityManager.postMatchUpsellOverlay = prefab(entityManager.postMatchUpsellOverlay);
+		entityManager.worldDomPostMatchOverlay = prefab(entityManager.worldDomPostMatchOverlay);
+		foreach (WorldDomItemStar star in entityManager.worldDomEndGameOverlay.GetComponentsInChildren<WorldDomItemStar>()) {
+			star.enabledStar.AddComponent<SpriteRenderer>().sprite = Resources.Load("starOn", typeof(Sprite)) as Sprite;
+			star.disabledStar.AddComponent<SpriteRenderer>().sprite = Resources.Load("starOff", typeof(Sprite)) as Sprite;
+		}
+
+		Object.Destroy(entityManager.defender.gameObject);
+		PlayerBuilder defender = EngineHost.prefab<PlayerBuilder>("Defender");
+		defender.gameObject.AddComponent<SoccerPlayerAnimator>();
+		defender.gameObject.AddComponent<SoccerPlayer>();
+		BoxCollider body = defender.gameObject.AddComponent<BoxCollider>();
+		body.isTrigger = true;
+		body.size = new Vector3(0.5f, 1.8f, 0.4f);
+		body.center = new Vector3(0f, 0.9f, 0f);
+		GameScene.animated(defender.transform);
+		entityManager.defender = defender.GetComponent<SoccerPlayer>();
+
+		Game game = new GameObject("Game").AddComponent<Game>();
+		game.gameCamera = GameObject.Find("Main Camera").GetComponent<GameCamera>();
+		game.ballManager = GameObject.Find("BallManager").GetComponent<BallManager>();
+		game.goalKeeper = GameObject.Find("GoalKeeper").GetComponent<GoalKeeper>();
+		game.player = GameObject.Find("Player").GetComponent<SoccerPlayer>();
 	}
 
 	/// <summary>

@@ -16,6 +16,7 @@ public class App : MonoBehaviour {
 	public Menu mainMenu;
 	public Menu changeCountryMenu;
 	public Menu changeFanTeamMenu;
+	public Button playButton;
 
 	private Menu currentMenu;
 
@@ -50,6 +51,8 @@ public class App : MonoBehaviour {
 		creditsMenu.onBackButtonClick = () => showMenu(settingsMenu);
 		disclaimerMenu.onBackButtonClick = () => showMenu(settingsMenu);
 		howToMenu.onBackButtonClick = () => showMenu(settingsMenu);
+		playButton.setText(StringsStore.retrieve("play"));
+		playButton.click = () => Application.LoadLevel("Game");
 
 		currentMenu = settingsMenu;
 		settingsMenu.setActive(true);

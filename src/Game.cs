@@ -78,11 +78,16 @@ public class Game : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Replaces the defenders with those of the formation, in the opponent's kit, and returns the
-	/// camera position the half is played from.
+	/// Sets up a half: hands the keeper values the controller has just set for it to the
+	/// goalkeeper, replaces the defenders with those of the formation, in the opponent's kit, and
+	/// returns the camera position the half is played from.
 	/// </summary>
 	public CameraPosition createFormation(int formationId, int cameraId)
 	{
+		GoalKeeperStateMachine.gkSideSpeed = match.matchConfig.matchData.gkSideSpeed;
+		GoalKeeperStateMachine.gkSpeed = match.matchConfig.matchData.gkSpeed;
+		GoalKeeperStateMachine.gkDiveLength = match.matchConfig.matchData.gkDiveLength;
+
 		foreach (SoccerPlayer defender in defenders)
 			Destroy(defender.gameObject);
 		defenders.Clear();
