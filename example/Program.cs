@@ -1,10 +1,12 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
 /// The host program: registers the scenes, loads "Menus", then runs commands from standard input,
 /// one a line, until its end: tap NAME, swipe X1,Y1 X2,Y2 ..., wait SECONDS, show, load SCENE.
+/// Addresses the game opens are printed as they open.
 /// An optional argument is the game server's address.
 /// </summary>
 public static class Program {
@@ -21,10 +23,15 @@ public static class Program {
 			if (words.Length == 0) {
 				continue;
 			}
+			int opened = Application.openedUrls.Count;
 			try {
 				run(words[0], words.Length > 1 ? words[1].Trim() : "");
 			} catch (Exception e) {
 				Console.WriteLine(words[0] + ": " + e.Message);
+			}
+			// The addresses the game opened, which a device would show in its browser.
+			foreach (string url in Application.openedUrls.Skip(opened)) {
+				Console.WriteLine("opened " + url);
 			}
 		}
 	}
