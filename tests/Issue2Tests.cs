@@ -247,4 +247,18 @@ public class Issue2Tests {
 		EngineHost.step();
 		Assert.Equal(new[] { "Cy" }, list.GetComponentsInChildren<FriendListItem>().Select(f => f.nameText.text).ToArray());
 	}
+
+	[Fact]
+	public void settingsReadBackAsStoredAndDefaultAsTheirCallersExpect() {
+		EngineHost.reset();
+		Assert.Null(SettingsStore.retrieveSetting<string>(SettingsIds.fcPrimaryColour));
+		Assert.Equal("false", SettingsStore.retrieveSetting<string>(SettingsIds.hasScoredGoldWD));
+		Assert.False(SettingsStore.retrieveSetting<bool>(SettingsIds.hasShownHowTo));
+		SettingsStore.storeSetting(SettingsIds.hasScoredGoldWD, "true");
+		SettingsStore.storeSetting(SettingsIds.hasShownHowTo, true);
+		SettingsStore.storeSetting(SettingsIds.fcPlayerLevel, 2.5f);
+		Assert.Equal("true", SettingsStore.retrieveSetting<string>(SettingsIds.hasScoredGoldWD));
+		Assert.True(SettingsStore.retrieveSetting<bool>(SettingsIds.hasShownHowTo));
+		Assert.Equal(2.5f, SettingsStore.retrieveSetting<float>(SettingsIds.fcPlayerLevel));
+	}
 }
