@@ -57,17 +57,18 @@ public class Scroll : MonoBehaviour {
 		if (content == null) {
 			return;
 		}
-		if (Input.GetMouseButtonDown(0) && isOnClipArea(Input.mousePosition)) {
-			dragging = true;
-			scrollDuration = 0;
-			lastMouse = Input.mousePosition;
-		} else if (dragging && Input.GetMouseButton(0)) {
+		if (Input.GetMouseButtonDown(0)) {
+			dragging = isOnClipArea(Input.mousePosition);
+			if (dragging) {
+				scrollDuration = 0;
+				lastMouse = Input.mousePosition;
+			}
+		} else if (dragging) {
 			// Pixels to units: the camera shows Dimensions.displayHeight units over the screen's height.
 			Vector3 delta = (Input.mousePosition - lastMouse) * (Dimensions.displayHeight / Screen.height);
 			lastMouse = Input.mousePosition;
 			content.localPosition = clamp(new Vector2(content.localPosition.x + delta.x, content.localPosition.y + delta.y));
-		} else {
-			dragging = false;
+			dragging = Input.GetMouseButton(0);
 		}
 
 		if (scrollDuration > 0) {

@@ -127,18 +127,18 @@ public class Issue2Tests {
 		Transform credits = app.creditsMenu.GetComponentInChildren<Scroll>().transform;
 		float overflow = 125 * StringsStore.retrieve("creditsCopy").Split('\n').Length - 1450;
 		Assert.True(overflow > 0);
-		EngineHost.swipe(new[] { new Vector2(320, 300), new Vector2(320, 400), new Vector2(320, 450) });
+		EngineHost.swipe(new[] { new Vector2(320, 300), new Vector2(320, 350), new Vector2(320, 400) });
 		Assert.Equal(700 + 100 * Dimensions.displayHeight / Screen.height, credits.localPosition.y, 3);
-		EngineHost.swipe(new[] { new Vector2(320, 100), new Vector2(320, 1000), new Vector2(320, 1000) });
+		EngineHost.swipe(new[] { new Vector2(320, 100), new Vector2(320, 1000) });
 		Assert.Equal(700 + overflow, credits.localPosition.y, 3);
-		EngineHost.swipe(new[] { new Vector2(320, 1000), new Vector2(320, 0), new Vector2(320, 0) });
+		EngineHost.swipe(new[] { new Vector2(320, 1000), new Vector2(320, 0) });
 		Assert.Equal(700, credits.localPosition.y, 3);
 
 		// A list shorter than its area stays put.
 		tap(app.creditsMenu.backButton);
 		tap(app.settingsMenu.disclaimerButton);
 		Transform disclaimer = app.disclaimerMenu.GetComponentInChildren<Scroll>().transform;
-		EngineHost.swipe(new[] { new Vector2(320, 300), new Vector2(320, 600), new Vector2(320, 600) });
+		EngineHost.swipe(new[] { new Vector2(320, 300), new Vector2(320, 600) });
 		Assert.Equal(700, disclaimer.localPosition.y, 3);
 
 		Scroll scroll = EngineHost.build<Scroll>("scroll");
