@@ -6,7 +6,7 @@ using UnityEngine;
 using Newtonsoft.Json;
 
 /// <summary>
-/// Client of the game's server: HTTP and JSON at AppConfig's server address. Each answer comes in a
+/// Client of the game's server: HTTP and JSON at AppConfig.serverUrl. Each answer comes in a
 /// later frame on the game's thread, so handlers attached after the call still hear it: the Complete
 /// event with the reply, or the Failed event on any error or refused connection.
 /// </summary>
@@ -78,7 +78,7 @@ public class GarteNoLogin {
 	/// </summary>
 	private async Task<T> request<T> (string path, object body) {
 		await Task.Yield();
-		string url = AppConfig.serverAddress.TrimEnd('/') + "/" + path;
+		string url = AppConfig.serverUrl.TrimEnd('/') + "/" + path;
 		HttpResponseMessage response;
 		if (body == null) {
 			response = await client.GetAsync(url).ConfigureAwait(false);
