@@ -1,18 +1,24 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
 /// The host program: registers the scenes, loads "Menus", then runs commands from standard input,
 /// one a line, until its end: tap NAME, swipe X1,Y1 X2,Y2 ..., wait SECONDS, show, load SCENE.
 /// Addresses the game opens are printed as they open.
-/// An optional argument is the game server's address.
+/// Optional arguments: the game server's address, then the player's id and country (settings that
+/// the fragment has no screen to set).
 /// </summary>
 public static class Program {
 	public static void Main(string[] args) {
 		if (args.Length > 0) {
 			AppConfig.serverUrl = args[0];
+		}
+		if (args.Length > 2) {
+			SettingsStore.storeSetting(SettingsIds.playerId, int.Parse(args[1]));
+			SettingsStore.storeSetting(SettingsIds.country, args[2]);
 		}
 		Scenes.register();
 		EngineHost.loadScene("Menus");
@@ -24,6 +30,8 @@ public static class Program {
 				continue;
 			}
 			int opened = Application.openedUrls.Count;
+			int facebookPosts = FacebookManager.instance.postedMessages.Count;
+			int twitterPosts = TwitterManager.postedMessages.Count;
 			try {
 				run(words[0], words.Length > 1 ? words[1].Trim() : "");
 			} catch (Exception e) {
@@ -32,6 +40,13 @@ public static class Program {
 			// The addresses the game opened, which a device would show in its browser.
 			foreach (string url in Application.openedUrls.Skip(opened)) {
 				Console.WriteLine("opened " + url);
+			}
+			// The messages posted through the social plug-ins.
+			foreach (string message in FacebookManager.instance.postedMessages.Skip(facebookPosts)) {
+				Console.WriteLine("facebook: " + message);
+			}
+			foreach (string message in TwitterManager.postedMessages.Skip(twitterPosts)) {
+				Console.WriteLine("twitter: " + message);
 			}
 		}
 	}
@@ -51,7 +66,11 @@ public static class Program {
 			EngineHost.swipe(points);
 			break;
 		case "wait":
-			EngineHost.run(number(argument));
+			// One frame a frame time of real time, so the server's replies arrive as in play.
+			for (float waited = 0; waited < number(argument) - 1e-4f; waited += EngineHost.frameTime) {
+				EngineHost.step();
+				Thread.Sleep((int)(EngineHost.frameTime * 1000));
+			}
 			break;
 		case "show":
 			Console.Write(EngineHost.dump());

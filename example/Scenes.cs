@@ -1,3 +1,5 @@
+using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
@@ -21,6 +23,9 @@ public static class Scenes {
 		menuManager.creditsListItem = prefab(menuManager.creditsListItem);
 		menuManager.disclaimerListItem = prefab(menuManager.disclaimerListItem);
 		menuManager.friendListItem = prefab(menuManager.friendListItem);
+		menuManager.fanChallengeListItem = prefab(menuManager.fanChallengeListItem);
+		menuManager.warningOkOverlay = prefab(menuManager.warningOkOverlay);
+		EngineHost.build<TweenHelper>("TweenHelper");
 
 		App app = EngineHost.build<App>("App");
 		GarteNoHowTo howTo = app.howToMenu;
@@ -30,6 +35,31 @@ public static class Scenes {
 			howTo.pages[i] = new GameObject("page" + (i + 1));
 			howTo.pages[i].transform.parent = howTo.transform;
 			howTo.text[i] = howTo.pages[i].AddComponent<TextMesh>();
+		}
+		buildRankings(app);
+	}
+
+	/// <summary>
+	/// The fan-challenge tile on the main menu with its four rows, and the rankings screen with its
+	/// two panels; each flag holder holds a flag for every team.
+	/// </summary>
+	private static void buildRankings(App app) {
+		MainMenuFanChallengeTile tile = app.fanChallengeTile;
+		tile.transform.parent = app.mainMenu.transform;
+		tile.items = new FanChallengeTileItem[4];
+		for (int i = 0; i < 4; i++) {
+			tile.items[i] = EngineHost.build<FanChallengeTileItem>("item" + (i + 1));
+			tile.items[i].transform.parent = tile.transform;
+		}
+		app.rankingAllTime.transform.parent = app.rankingsMenu.transform;
+		app.rankingLastWeek.transform.parent = app.rankingsMenu.transform;
+		TeamConfig[] teams = JsonConvert.DeserializeObject<TeamConfig[]>(Resources.Load<TextAsset>("teams").text);
+		Sprite[] flags = teams.Select(team => Resources.Load<Sprite>("Flags/" + team.id)).ToArray();
+		tile.flagHolder.FlagSprites = flags;
+		app.rankingAllTime.flagHolder.FlagSprites = flags;
+		app.rankingLastWeek.flagHolder.FlagSprites = flags;
+		foreach (GameObject icon in new[] { tile.loadingIcon, app.rankingAllTime.loadingIcon, app.rankingLastWeek.loadingIcon }) {
+			icon.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Menus/loading");
 		}
 	}
 

@@ -16,6 +16,10 @@ public class App : MonoBehaviour {
 	public Menu mainMenu;
 	public Menu changeCountryMenu;
 	public Menu changeFanTeamMenu;
+	public MainMenuFanChallengeTile fanChallengeTile;
+	public Menu rankingsMenu;
+	public WorldDomRankingMenuAllTime rankingAllTime;
+	public WorldDomRankingMenuLastWeek rankingLastWeek;
 
 	private Menu currentMenu;
 
@@ -34,7 +38,7 @@ public class App : MonoBehaviour {
 		creditsMenu.init();
 		disclaimerMenu.init();
 		howToMenu.init();
-		foreach (Menu menu in new Menu[] { mainMenu, changeCountryMenu, changeFanTeamMenu }) {
+		foreach (Menu menu in new Menu[] { mainMenu, changeCountryMenu, changeFanTeamMenu, rankingsMenu }) {
 			menu.init();
 			menu.setActive(false);
 		}
@@ -50,6 +54,13 @@ public class App : MonoBehaviour {
 		creditsMenu.onBackButtonClick = () => showMenu(settingsMenu);
 		disclaimerMenu.onBackButtonClick = () => showMenu(settingsMenu);
 		howToMenu.onBackButtonClick = () => showMenu(settingsMenu);
+
+		fanChallengeTile.init();
+		rankingAllTime.init();
+		rankingLastWeek.init();
+		fanChallengeTile.click = () => StartCoroutine(showRankings());
+		rankingAllTime.onThisWeekButtonClick = () => StartCoroutine(backFromRankings());
+		rankingLastWeek.onThisWeekButtonClick = () => StartCoroutine(backFromRankings());
 
 		currentMenu = settingsMenu;
 		settingsMenu.setActive(true);
@@ -69,5 +80,35 @@ public class App : MonoBehaviour {
 		previous.setActive(false);
 		menu.setActive(true);
 		yield return StartCoroutine(menu.tweenIn());
+	}
+
+	/// <summary>
+	/// The rankings screen: both panels fetch their lists afresh and slide in.
+	/// </summary>
+	private IEnumerator showRankings () {
+		yield return StartCoroutine(moveTo(rankingsMenu));
+		clearRankingPanel(rankingAllTime.loadingIcon, rankingAllTime.wrankingList);
+		clearRankingPanel(rankingLastWeek.loadingIcon, rankingLastWeek.wrankingList);
+		rankingAllTime.retrieveScoreData();
+		rankingLastWeek.retrieveScoreData();
+		StartCoroutine(rankingAllTime.tweenIn());
+		yield return StartCoroutine(rankingLastWeek.tweenIn());
+	}
+
+	private IEnumerator backFromRankings () {
+		StartCoroutine(rankingAllTime.tweenOut());
+		yield return StartCoroutine(rankingLastWeek.tweenOut());
+		yield return StartCoroutine(moveTo(mainMenu));
+	}
+
+	/// <summary>
+	/// The loading icon shows again and the list, hidden by tweenOut, shows without its old rows.
+	/// </summary>
+	private void clearRankingPanel (GameObject loadingIcon, WorldDomRankingList list) {
+		loadingIcon.SetActive(true);
+		list.gameObject.SetActive(true);
+		for (int n = list.transform.childCount - 1; n >= 0; n--) {
+			Destroy(list.transform.GetChild(n).gameObject);
+		}
 	}
 }

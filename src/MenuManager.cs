@@ -10,6 +10,8 @@ public class MenuManager : MonoBehaviour {
 	public CreditsListItem creditsListItem;
 	public DisclaimerListItem disclaimerListItem;
 	public FriendListItem friendListItem;
+	public FanChallengeListItem fanChallengeListItem;
+	public WarningOkOverlay warningOkOverlay;
 
 	void Awake () {
 		instance = this;
@@ -31,6 +33,14 @@ public class MenuManager : MonoBehaviour {
 
 	public FriendListItem instantiateFriendListItem () {
 		return create(friendListItem);
+	}
+
+	public FanChallengeListItem instantiateFanChallengeListItem () {
+		return create(fanChallengeListItem);
+	}
+
+	public WarningOkOverlay instantiateWarningOkOverlay () {
+		return create(warningOkOverlay);
 	}
 
 	private T create<T> (T prefab) where T : Component {
