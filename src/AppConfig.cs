@@ -10,7 +10,8 @@ public static class AppConfig {
 	public const string moreGamesUrl = "https://www.example.com/games";
 
 	/// <summary>
-	/// The game server's address; the host program or a test points it at this machine.
+	/// The game server's address; the host program or a test points it at this machine. Unset,
+	/// every request fails.
 	/// </summary>
-	public static string serverUrl = "http://127.0.0.1:8080/";
+	public static string serverUrl;
 }
