@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleSQL;
 
 /// <summary>
 /// Shop row for one pair of boots: the button buys when not owned and equips when owned.

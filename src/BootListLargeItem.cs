@@ -1,4 +1,3 @@
-using SimpleSQL;
 using UnityEngine;
 
 /// <summary>

@@ -1,0 +1,65 @@
+using UnityEngine;
+using Newtonsoft.Json;
+
+/// <summary>
+/// Progress of the unlock conditions (unlockables.json), 0 to 1 each, kept in PlayerPrefs. A
+/// condition counts as done only at exactly 1.0.
+/// </summary>
+public static class ProgressStore {
+
+	public static float retrieveUnlockable(string id) {
+		return PlayerPrefs.GetFloat("unlockable_" + id, 0);
+	}
+
+	private static void storeUnlockable(string id, float progress) {
+		PlayerPrefs.SetFloat("unlockable_" + id, Mathf.Clamp(progress, 0, 1));
+	}
+
+	private static UnlockableData[] retrieveAllUnlockables() {
+		TextAsset asset = Resources.Load("unlockables", typeof(TextAsset)) as TextAsset;
+		return JsonConvert.DeserializeObject<UnlockableData[]>(asset.text);
+	}
+
+	public static UnlockableData retrieveUnlockableData(string id) {
+		foreach(UnlockableData unlockable in retrieveAllUnlockables()) {
+			if(unlockable.id == id) {
+				return unlockable;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Sets the progress of the conditions that ask for owning the given boots.
+	/// </summary>
+	public static void checkBootUnlockable(string bootId, int progress) {
+		foreach(UnlockableData unlockable in retrieveAllUnlockables()) {
+			if(unlockable.type == "boots" && unlockable.target == bootId) {
+				storeUnlockable(unlockable.id, progress);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Brings the boots' conditions up to date; when all are done (or the boots are free: no
+	/// conditions and nothing to buy) the boots are recorded as owned in PurchaseStore.
+	/// </summary>
+	public static void checkBoots(BootsData boots) {
+		bool complete = boots.unlockableIds.Length > 0 || string.IsNullOrEmpty(boots.purchaseId);
+
+		foreach(string id in boots.unlockableIds) {
+			UnlockableData unlockable = retrieveUnlockableData(id);
+			if(unlockable.type == "goals") {
+				storeUnlockable(id, SettingsStore.retrieveSetting<int>(SettingsIds.numberOfGoals) / (float)unlockable.count);
+			}else if(unlockable.type == "games") {
+				storeUnlockable(id, SettingsStore.retrieveSetting<int>(SettingsIds.numberOfGames) / (float)unlockable.count);
+			}
+			complete &= retrieveUnlockable(id) == 1.0f;
+		}
+
+		if(complete) {
+			PurchaseStore.storePurchase(boots.id);
+			checkBootUnlockable(boots.id, 1);
+		}
+	}
+}
