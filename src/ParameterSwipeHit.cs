@@ -124,8 +124,8 @@ public class ParameterSwipeHit : SwipeHit
 		
 		if(distanceToBallScreenScaled > maxAcceptedOffset) {
 			this.state = HitState.start;
-			AudioManager.instance.play(AudioIds.BallAirSwing);
-			AudioManager.instance.play(AudioIds.CrowdBoo);
+			AudioManager.instance.play(AudioIds.ballAirSwing);
+			AudioManager.instance.play(AudioIds.crowdBoo);
 			return;
 		}
 

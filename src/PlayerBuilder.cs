@@ -1,4 +1,3 @@
-using InputParser;
 using UnityEngine;
 
 public class PlayerBuilder : MonoBehaviour

@@ -16,4 +16,24 @@ public static class StickUtil {
 	public static GoTween createPosTween (Transform target, Vector3 position) {
 		return new GoTween(target, 0.5f, position);
 	}
+
+	/// <summary>
+	/// The colour of a hex string of red, green and blue such as "00A859".
+	/// </summary>
+	public static Color hexToColor (string hex) {
+		int rgb = System.Convert.ToInt32(hex, 16);
+		return new Color(((rgb >> 16) & 255) / 255f, ((rgb >> 8) & 255) / 255f, (rgb & 255) / 255f);
+	}
+
+	/// <summary>
+	/// Draws the plane through position with that normal for the editor's scene view: two crossed
+	/// lines in it and its normal.
+	/// </summary>
+	public static void debugDrawPlane (Vector3 position, Vector3 normal) {
+		Vector3 side = Vector3.Cross(normal, Mathf.Abs(normal.z) < 0.9f ? Vector3.forward : Vector3.up).normalized;
+		Vector3 other = Vector3.Cross(normal.normalized, side);
+		Debug.DrawRay(position - side, side * 2f, Color.green);
+		Debug.DrawRay(position - other, other * 2f, Color.green);
+		Debug.DrawRay(position, normal, Color.red);
+	}
 }
