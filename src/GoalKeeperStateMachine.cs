@@ -8,12 +8,10 @@ using UnityEngine;
 public class GoalKeeperStateMachine
 {
 	/// <summary>
-	/// The speeds of the current half, in metres a second, and how far he dives; the match sets
-	/// them from its data.
+	/// The match being played, whose gkSpeed (his dive), gkSideSpeed (his step), in metres a
+	/// second, and gkDiveLength are those of the current half; the game sets it.
 	/// </summary>
-	public static float gkSpeed = 4f;
-	public static float gkSideSpeed = 2f;
-	public static float gkDiveLength = 2f;
+	public static MatchData matchData;
 
 	// How far from his body his hands reach, and how high.
 	private const float reach = 0.9f;
@@ -69,7 +67,7 @@ public class GoalKeeperStateMachine
 		if (_currentStateID == StateID.React)
 			transform.position = Vector3.MoveTowards(transform.position, targetPosition, speed * Time.deltaTime);
 		else if (_currentStateID == StateID.Idle)
-			transform.position = Vector3.MoveTowards(transform.position, homePosition, gkSideSpeed * Time.deltaTime);
+			transform.position = Vector3.MoveTowards(transform.position, homePosition, matchData.gkSideSpeed * Time.deltaTime);
 	}
 
 	public void performTransition(Transition transition)
@@ -122,8 +120,8 @@ public class GoalKeeperStateMachine
 		isDiving = Mathf.Abs(offset) > reach;
 		if (isDiving)
 		{
-			speed = gkSpeed;
-			targetPosition = homePosition + new Vector3(Mathf.Sign(offset) * Mathf.Min(Mathf.Abs(offset), gkDiveLength), 0f, 0f);
+			speed = matchData.gkSpeed;
+			targetPosition = homePosition + new Vector3(Mathf.Sign(offset) * Mathf.Min(Mathf.Abs(offset), matchData.gkDiveLength), 0f, 0f);
 			if (height > midHeight)
 				animator.highDive();
 			else if (height > lowHeight)
@@ -133,7 +131,7 @@ public class GoalKeeperStateMachine
 		}
 		else
 		{
-			speed = gkSideSpeed;
+			speed = matchData.gkSideSpeed;
 			targetPosition = homePosition + new Vector3(offset, 0f, 0f);
 			if (height > midHeight)
 				animator.highCatch();

@@ -11,7 +11,7 @@ public class Issue6Tests {
 	static GoalKeeper pitch(float gkDiveLength) {
 		EngineHost.reset();
 		GameScene.build();
-		GoalKeeperStateMachine.gkDiveLength = gkDiveLength;
+		GoalKeeperStateMachine.matchData = new MatchData { gkSpeed = 4f, gkSideSpeed = 2f, gkDiveLength = gkDiveLength };
 		GameCamera camera = Camera.main.GetComponent<GameCamera>();
 		camera.startCamera(cameraPosition, Quaternion.Euler(12f, 0f, 0f));
 		GoalKeeper keeper = GameObject.Find("GoalKeeper").GetComponent<GoalKeeper>();
