@@ -50,7 +50,7 @@ public static class GameScene {
 	}
 
 	// The model: its Animator, and the handler of its clips' ends.
-	private static GameObject animated(Transform parent) {
+	public static GameObject animated(Transform parent) {
 		GameObject model = part(parent, "Model", parent.position).gameObject;
 		model.AddComponent<Animator>();
 		model.AddComponent<AnimationHandler>();

@@ -71,21 +71,20 @@ public static class Scenes {
 	public static void buildGame() {
 		GameScene.build();
 
-		EntityManager entityManager = EngineHost.build<EntityManager>("EntityManager");
-		entityManager.worldDomHUD = prefab(entityManager.worldDomHUD);
-		entityManager.howToPlayOverlay = prefab(entityManager.howToPlayOverlay);
-		entityManager.worldDomPauseOverlay = prefab(entityManager.worldDomPauseOverlay);
-		entityManager.worldDomTieOverlay = prefab(entityManager.worldDomTieOverlay);
-		entityManager.worldDomHalfTimeOverlay = prefab(entityManager.worldDomHalfTimeOverlay);
-		entityManager.worldDomEndGameOverlay = prefab(entityManager.worldDomEndGameOverlay);
-		entityManager.postMatchUpsellOverlay = prefab(entityManager.postMatchUpsellOverlay);
-		entityManager.worldDomPostMatchOverlay = prefab(entityManager.worldDomPostMatchOverlay);
+		EntityManager entityManager = new GameObject("EntityManager").AddComponent<EntityManager>();
+		entityManager.worldDomHUD = EngineHost.prefab<WorldDomHUD>("WorldDomHUD");
+		entityManager.howToPlayOverlay = EngineHost.prefab<HowToPlayOverlay>("HowToPlayOverlay");
+		entityManager.worldDomPauseOverlay = EngineHost.prefab<WorldDomPauseOverlay>("WorldDomPauseOverlay");
+		entityManager.worldDomTieOverlay = EngineHost.prefab<WorldDomDrawOverlay>("WorldDomDrawOverlay");
+		entityManager.worldDomHalfTimeOverlay = EngineHost.prefab<WorldDomHalfTimeOverlay>("WorldDomHalfTimeOverlay");
+		entityManager.worldDomEndGameOverlay = EngineHost.prefab<WorldDomEndGameOverlay>("WorldDomEndGameOverlay");
+		entityManager.postMatchUpsellOverlay = EngineHost.prefab<PostMatchUpsellOverlay>("PostMatchUpsellOverlay");
+		entityManager.worldDomPostMatchOverlay = EngineHost.prefab<WorldDomPostMatchOverlay>("WorldDomPostMatchOverlay");
 		foreach (WorldDomItemStar star in entityManager.worldDomEndGameOverlay.GetComponentsInChildren<WorldDomItemStar>()) {
 			star.enabledStar.AddComponent<SpriteRenderer>().sprite = Resources.Load("starOn", typeof(Sprite)) as Sprite;
 			star.disabledStar.AddComponent<SpriteRenderer>().sprite = Resources.Load("starOff", typeof(Sprite)) as Sprite;
 		}
 
-		Object.Destroy(entityManager.defender.gameObject);
 		PlayerBuilder defender = EngineHost.prefab<PlayerBuilder>("Defender");
 		defender.gameObject.AddComponent<SoccerPlayerAnimator>();
 		defender.gameObject.AddComponent<SoccerPlayer>();

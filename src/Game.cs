@@ -10,6 +10,9 @@ public class Game : MonoBehaviour
 {
 	public static Game instance;
 
+	// The player's kit while no country is chosen.
+	private const string defaultTeamId = "england";
+
 	public GameCamera gameCamera;
 	public BallManager ballManager;
 	public GoalKeeper goalKeeper;
@@ -31,14 +34,17 @@ public class Game : MonoBehaviour
 
 	void Start()
 	{
-		int index = Mathf.Max(1, SettingsStore.retrieveSetting<int>(SettingsIds.worldDomLastMatchIndex));
-		MatchData matchData = MatchesStore.retrieveMatchByIndex(index);
+		MatchData[] matches = MatchesStore.retrieveAllMatches();
+		int index = SettingsStore.retrieveSetting<int>(SettingsIds.worldDomLastMatchIndex);
+		MatchData matchData = matches[Mathf.Clamp(index, 1, matches.Length) - 1];
 		BootsData bootsData = BootsStore.retrieveBootsById(SettingsStore.retrieveSetting<string>(SettingsIds.bootId)) ?? BootsStore.retrieveAllBoots()[0];
 		match = new Match(new MatchConfig(matchData, bootsData));
 
 		opponentTeam = TeamsStore.retrieveTeamById(matchData.opponentTeam);
 		goalKeeper.init(gameCamera.transform, opponentTeam);
-		player.init(TeamsStore.retrieveTeamById(SettingsStore.retrieveSetting<string>(SettingsIds.country)));
+		player.init(TeamsStore.retrieveTeamById(SettingsStore.retrieveSetting<string>(SettingsIds.country)) ?? TeamsStore.retrieveTeamById(defaultTeamId));
+
+		GoalKeeperStateMachine.matchData = matchData;
 
 		// Subscribed before the controller, so the goal is counted before its HUD shows it.
 		MessageBus.instance.GamePaused += gamePaused;
@@ -78,28 +84,26 @@ public class Game : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets up a half: hands the keeper values the controller has just set for it to the
-	/// goalkeeper, replaces the defenders with those of the formation, in the opponent's kit, and
-	/// returns the camera position the half is played from.
+	/// Replaces the defenders with those of the formation, in the opponent's kit, placed from the
+	/// camera the half is played from, and returns that camera's position.
 	/// </summary>
 	public CameraPosition createFormation(int formationId, int cameraId)
 	{
-		GoalKeeperStateMachine.gkSideSpeed = match.matchConfig.matchData.gkSideSpeed;
-		GoalKeeperStateMachine.gkSpeed = match.matchConfig.matchData.gkSpeed;
-		GoalKeeperStateMachine.gkDiveLength = match.matchConfig.matchData.gkDiveLength;
-
 		foreach (SoccerPlayer defender in defenders)
 			Destroy(defender.gameObject);
 		defenders.Clear();
 
-		foreach (Vector3 position in FormationsStore.retrieveFormation(formationId))
+		CameraPosition cameraPosition = FormationsStore.retrieveCameraPosition(cameraId);
+		Vector3 ground = new Vector3(cameraPosition.cameraPosition.x, 0f, cameraPosition.cameraPosition.z);
+		Quaternion facing = Quaternion.Euler(0f, cameraPosition.cameraAngles.y, 0f);
+		foreach (Vector3 offset in FormationsStore.retrieveFormation(formationId))
 		{
 			SoccerPlayer defender = EntityManager.instance.instantiateDefender();
 			defender.init(opponentTeam);
-			defender.transform.position = position;
+			defender.transform.position = ground + facing * offset;
 			defenders.Add(defender);
 		}
-		return FormationsStore.retrieveCameraPosition(cameraId);
+		return cameraPosition;
 	}
 
 	public void resumeGame(float time)

@@ -62,4 +62,37 @@ public static class ProgressStore {
 			checkBootUnlockable(boots.id, 1);
 		}
 	}
+
+	/// <summary>
+	/// Brings the goals and games conditions up to date with the matches counted so far.
+	/// </summary>
+	public static void checkWorldDomUnlockables() {
+		foreach(UnlockableData unlockable in retrieveAllUnlockables()) {
+			if(unlockable.type == "goals") {
+				storeUnlockable(unlockable.id, SettingsStore.retrieveSetting<int>(SettingsIds.numberOfGoals) / (float)unlockable.count);
+			}else if(unlockable.type == "games") {
+				storeUnlockable(unlockable.id, SettingsStore.retrieveSetting<int>(SettingsIds.numberOfGames) / (float)unlockable.count);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The result kept for a World Domination level, or null before one is kept.
+	/// </summary>
+	public static WorldDomScoreData retrieveWorldDomById(string matchId) {
+		string json = PlayerPrefs.GetString("worldDom_" + matchId, null);
+		return json == null ? null : JsonConvert.DeserializeObject<WorldDomScoreData>(json);
+	}
+
+	public static void storeWorldDom(WorldDomScoreData data) {
+		PlayerPrefs.SetString("worldDom_" + data.id, JsonConvert.SerializeObject(data));
+	}
+
+	/// <summary>
+	/// A level is dominated once a result with stars is kept for it.
+	/// </summary>
+	public static bool hasDominatedLevel(string matchId) {
+		WorldDomScoreData data = retrieveWorldDomById(matchId);
+		return data != null && data.stars > 0;
+	}
 }

@@ -36,4 +36,22 @@ public static class StickUtil {
 		Debug.DrawRay(position - other, other * 2f, Color.green);
 		Debug.DrawRay(position, normal, Color.red);
 	}
+
+	/// <summary>
+	/// Asked at half time, before the match is counted in numberOfGames: whether its end will be
+	/// followed by an interstitial, so that one is loaded in time.
+	/// </summary>
+	public static bool willShowInterstitial () {
+		return (SettingsStore.retrieveSetting<int>(SettingsIds.numberOfGames) + 1) % gamesPerInterstitial == 0;
+	}
+
+	/// <summary>
+	/// Asked after the match is counted: an interstitial follows every second match.
+	/// </summary>
+	public static bool shouldShowInterstitial () {
+		int games = SettingsStore.retrieveSetting<int>(SettingsIds.numberOfGames);
+		return games > 0 && games % gamesPerInterstitial == 0;
+	}
+
+	private const int gamesPerInterstitial = 2;
 }
