@@ -4,6 +4,8 @@
 //   GET  fanchallenge/scores/<thisWeek|lastWeek|allTime>/<playerId>  {"scores": [...], "goals": n}
 //   POST worlddom                                                a World Domination result (JSON body)
 // Unknown player or path: 404. Run: dotnet run --project stubs/GameServer -- <data.json> [port]
+// The data (sample-data.json): "players" by id, each with "goals" per list and its "details";
+// "scores" per list, entries of country, goals and previousPosition, ranked here by goals.
 using System;
 using System.Collections.Generic;
 using System.IO;
