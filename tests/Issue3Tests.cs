@@ -19,11 +19,14 @@ public class Issue3Tests : IDisposable {
 		server.stop();
 	}
 
-	private App startMenus(string country) {
+	private App startMenus(string country, bool serverUp = true) {
 		EngineHost.reset();
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		server = GameServer.start(Path.Combine(AppContext.BaseDirectory, "sample-data.json"), 0);
 		AppConfig.serverUrl = server.address;
+		if (!serverUp) {
+			server.stop();
+		}
 		SettingsStore.storeSetting(SettingsIds.playerId, 1);
 		SettingsStore.storeSetting(SettingsIds.country, country);
 		Scenes.register();
@@ -73,8 +76,7 @@ public class Issue3Tests : IDisposable {
 
 	[Fact]
 	public void homeTileKeepsLoadingWithTheServerDown() {
-		App app = startMenus("france");
-		server.stop();
+		App app = startMenus("france", false);
 		for (int n = 0; n < 30; n++) {
 			EngineHost.step();
 			Thread.Sleep(10);
