@@ -56,6 +56,10 @@ public class Issue6Tests {
 		return log;
 	}
 
+	static bool playing(string clip) {
+		return System.Array.Exists(GameObject.Find("AudioManager").GetComponentsInChildren<AudioSource>(), s => s.isPlaying && s.clip.name == clip);
+	}
+
 	class TouchProbe : MonoBehaviour {
 		public List<TouchTrackerTouch> touches = new List<TouchTrackerTouch>();
 		void Update() {
@@ -95,7 +99,7 @@ public class Issue6Tests {
 		Quaternion view = Camera.main.transform.rotation;
 		EngineHost.swipe(swipeToward(new Vector3(2.5f, 0f, 0f), 100f));
 		EngineHost.step();
-		Assert.True(manager.hasMoreBalls);
+		Assert.True(manager.hasMoreBalls && playing("ballKick"));
 		Assert.InRange(hit.hitPower, ConfigurationParameters.swipeMinSpeed, ConfigurationParameters.swipeMaxSpeed);
 		Assert.Equal(0.3f, Mathf.Atan2(hit.hitDirection.y, new Vector2(hit.hitDirection.x, hit.hitDirection.z).magnitude), 3);
 		EngineHost.run(0.5f);
@@ -142,6 +146,7 @@ public class Issue6Tests {
 		EngineHost.swipe(swipeToward(new Vector3(0f, 0f, 0f), 100f, 310f));
 		EngineHost.step();
 		Assert.Empty(log);
+		Assert.True(playing("ballAirSwing") && playing("crowdBoo"));
 
 		EngineHost.swipe(swipeToward(new Vector3(7f, 0f, 0f), 100f));
 		EngineHost.run(4f);
