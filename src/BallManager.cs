@@ -8,7 +8,7 @@ using UnityEngine;
 public class BallManager : MonoBehaviour
 {
 	// From the manager to the spot, along its forward axis.
-	private const float spotDistance = 2.5f;
+	private const float spotDistance = 5f;
 
 	public GameObject ballPrefab;
 	public GameObject goldenBallPrefab;

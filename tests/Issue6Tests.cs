@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 public class Issue6Tests {
-	static readonly Vector3 cameraPosition = new Vector3(0f, 1.6f, -22.5f);
+	static readonly Vector3 cameraPosition = new Vector3(0f, 1.4f, -25f);
 	static readonly Vector3 spot = new Vector3(0f, Ball.radius, -20f);
 	static readonly Vector3 keeperPosition = new Vector3(0f, 0f, -0.5f);
 
@@ -13,7 +13,7 @@ public class Issue6Tests {
 		GameScene.build();
 		GoalKeeperStateMachine.matchData = new MatchData { gkSpeed = 4f, gkSideSpeed = 2f, gkDiveLength = gkDiveLength };
 		GameCamera camera = Camera.main.GetComponent<GameCamera>();
-		camera.startCamera(cameraPosition, Quaternion.Euler(12f, 0f, 0f));
+		camera.startCamera(cameraPosition, Quaternion.identity);
 		GoalKeeper keeper = GameObject.Find("GoalKeeper").GetComponent<GoalKeeper>();
 		keeper.init(camera.transform, TeamsStore.retrieveTeamById("brazil"));
 		keeper.setGKPosition(cameraPosition, keeperPosition);
@@ -256,7 +256,7 @@ public class Issue6Tests {
 		int completed = 0;
 		camera.onComplete += () => completed++;
 		// 64 units: half a unit of progress a second, eased quadratically.
-		camera.startCamera(cameraPosition, Quaternion.Euler(12f, 0f, 0f));
+		camera.startCamera(cameraPosition, Quaternion.identity);
 		EngineHost.run(0.5f);
 		Assert.Equal(0f, (camera.transform.position - Vector3.Slerp(start, cameraPosition, 0.125f)).magnitude, 3);
 		EngineHost.run(1f);
@@ -264,7 +264,7 @@ public class Issue6Tests {
 		Assert.Equal(0, completed);
 		EngineHost.run(0.6f);
 		Assert.Equal(cameraPosition, camera.transform.position);
-		Assert.True(camera.transform.rotation == Quaternion.Euler(12f, 0f, 0f));
+		Assert.True(camera.transform.rotation == Quaternion.identity);
 		Assert.Equal(1, completed);
 	}
 
