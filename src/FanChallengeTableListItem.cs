@@ -27,11 +27,10 @@ public class FanChallengeTableListItem : MonoBehaviour
       color = Color.white;
     this.score.Color = this.team.Color = this.rank.Color = color;
 
-    // A smaller previous position number means the team dropped, yet the up sprite is set here;
-    // the panel row uses the same comparison.
-    if (teamData.previousPosition < teamData.position)
+    // A larger previous position number means the team climbed.
+    if (teamData.previousPosition > teamData.position)
       posSprite.sprite = upSprite;
-    else if (teamData.previousPosition > teamData.position)
+    else if (teamData.previousPosition < teamData.position)
       posSprite.sprite = downSprite;
     else
       posSprite.sprite = sameSprite;

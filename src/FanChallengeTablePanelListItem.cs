@@ -24,9 +24,9 @@ public class FanChallengeTablePanelListItem : MonoBehaviour
     else
       rank.color = team.color = Color.black;
 
-    if (teamData.previousPosition < teamData.position)
+    if (teamData.previousPosition > teamData.position)
       posSprite.sprite = upSprite;
-    else if (teamData.previousPosition > teamData.position)
+    else if (teamData.previousPosition < teamData.position)
       posSprite.sprite = downSprite;
     else
       posSprite.sprite = sameSprite;
