@@ -30,7 +30,7 @@ public class ItemListSearchable : Menu {
 		scrollPane.transform.localPosition = new Vector3(0f, LIST_TOP, 0f);
 		for (int i = 0; i < teams.Length; i++) {
 			FanTeamListItem item = MenuManager.instance.instantiateFanTeamListItem();
-			item.init(teams[i], this, currentTeam != null && currentTeam.id == teams[i].id);
+			item.init(teams[i], this, currentTeam != null && currentTeam.name == teams[i].name);
 			item.transform.parent = scrollPane.transform;
 			item.transform.localPosition = new Vector3(0f, i * -ENTRY_SPACING, -0.5f);
 		}
