@@ -31,6 +31,7 @@ public static class Scenes {
 			howTo.pages[i].transform.parent = howTo.transform;
 			howTo.text[i] = howTo.pages[i].AddComponent<TextMesh>();
 		}
+		buildFanChallenge(app, menuManager);
 	}
 
 	/// <summary>
@@ -40,5 +41,63 @@ public static class Scenes {
 	public static T prefab<T>(T child) where T : Component {
 		Object.Destroy(child.gameObject);
 		return EngineHost.prefab<T>(child.name);
+	}
+
+	public static readonly string[] merchKeys = { "merchPoster", "merchScarf", "merchBadge", "merchFlag", "merchMug", "merchCap", "merchShirt", "merchKeyring", "merchBobbleHat", "merchPennant", "merchWristband", "merchFoamHand", "merchAwayShirt", "merchSocks", "merchBall", "merchProgramme", "merchBanner", "merchThirdShirt", "merchCalendar", "merchTrainingTop", "merchSeasonTicket", "merchGloves", "merchBoots", "merchTracksuit", "merchMascot", "merchStatue", "merchTrophy" };
+	private static readonly string[] skinColours = { "light", "medium", "dark" };
+	private static readonly string[] shirtPatterns = { "plain", "vstripe", "hstripe", "sleeves" };
+
+	/// <summary>
+	/// The fan challenge's parts of the Menus scene: the fan challenge menu's prefab, the rows, the
+	/// merchandise and the main menu's button.
+	/// </summary>
+	private static void buildFanChallenge(App app, MenuManager menuManager) {
+		menuManager.fanChallengeTableListItem = prefab(menuManager.fanChallengeTableListItem);
+		menuManager.fanChallengeTableFixtureListItem = prefab(menuManager.fanChallengeTableFixtureListItem);
+		menuManager.fanChallengeTablePanelListItem = prefab(menuManager.fanChallengeTablePanelListItem);
+		menuManager.fanTeamListItem = prefab(menuManager.fanTeamListItem);
+
+		app.fanChallengeButton.transform.parent = app.mainMenu.transform;
+		FanChallengeFixtureMenu menu = prefab(app.fanChallengeMenuPrefab);
+		menu.rankLevels = sprites("Ranks/rank", new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9" });
+		dress(menu.playerTeamCharacter);
+		dress(menu.opponentTeamCharacter);
+		menu.newMerchBox.gameObject.AddComponent<Animation>();
+		app.fanChallengeMenuPrefab = menu;
+
+		MerchandiseManager merch = EngineHost.build<MerchandiseManager>("MerchandiseManager");
+		merch.shirtTypes = shirtPatterns;
+		merch.topShirtSprites = sprites("Merchandise/shirtTop_", shirtPatterns);
+		merch.merchKeys = merchKeys;
+		merch.merchPrefabs = new MerchandiseItem[merchKeys.Length];
+		for (int i = 0; i < merchKeys.Length; i++) {
+			merch.merchPrefabs[i] = merchItem(merchKeys[i]);
+		}
+	}
+
+	/// <summary>
+	/// A merchandise prefab drawn with the key's sprites; the shirts are MerchandiseShirtItems.
+	/// </summary>
+	public static MerchandiseItem merchItem(string key) {
+		MerchandiseItem item = key.EndsWith("Shirt") ? EngineHost.prefab<MerchandiseShirtItem>(key) : EngineHost.prefab<MerchandiseItem>(key);
+		item.gameObject.AddComponent<Button>();
+		item.topSprite = item.bottomSprite = sprites("Merchandise/", new[] { key })[0];
+		dress(item.fixtureCharacter);
+		return item;
+	}
+
+	public static void dress(FixtureCharacterShow show) {
+		show.faceNames = skinColours;
+		show.faceSprites = sprites("Characters/face_", skinColours);
+		show.shirtNames = shirtPatterns;
+		show.shirtSprites = sprites("Characters/shirt_", shirtPatterns);
+	}
+
+	private static Sprite[] sprites(string path, string[] names) {
+		Sprite[] result = new Sprite[names.Length];
+		for (int i = 0; i < names.Length; i++) {
+			result[i] = Resources.Load(path + names[i], typeof(Sprite)) as Sprite;
+		}
+		return result;
 	}
 }

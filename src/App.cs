@@ -15,9 +15,20 @@ public class App : MonoBehaviour {
 	public GarteNoHowTo howToMenu;
 	public Menu mainMenu;
 	public Menu changeCountryMenu;
-	public Menu changeFanTeamMenu;
+	public ItemListSearchable changeFanTeamMenu;
+	public Button fanChallengeButton;
+	public FanChallengeFixtureMenu fanChallengeMenuPrefab;
+	public Menu fanChallengePreMatchMenu;
+	public Menu fanChallengeLeagueTablesMenu;
+	public Menu merchandiseMenu;
+	public Menu fanChallengeFanRankMenu;
+	public SpriteRenderer menuBackground;
+	public SpriteRenderer menuBackgroundDetail;
+
+	private const string bannerAdUnitId = "fanChallengeBanner";
 
 	private Menu currentMenu;
+	private FanChallengeFixtureMenu fanChallengeMenu;
 
 	void Awake () {
 		instance = this;
@@ -38,6 +49,11 @@ public class App : MonoBehaviour {
 			menu.init();
 			menu.setActive(false);
 		}
+		foreach (Menu menu in new Menu[] { fanChallengePreMatchMenu, fanChallengeLeagueTablesMenu, merchandiseMenu, fanChallengeFanRankMenu }) {
+			menu.init();
+			menu.setActive(false);
+			menu.backButton.click = () => showMenu(fanChallengeMenu);
+		}
 
 		settingsMenu.onAboutUsButtonClick = () => showMenu(creditsMenu);
 		settingsMenu.onDisclaimerButtonClick = () => showMenu(disclaimerMenu);
@@ -45,7 +61,13 @@ public class App : MonoBehaviour {
 		settingsMenu.onHelpButtonClick = () => Application.OpenURL(AppConfig.supportUrl);
 		settingsMenu.onMoreGamesButtonClick = () => Application.OpenURL(AppConfig.moreGamesUrl);
 		settingsMenu.onChangeCountryButtonClick = () => showMenu(changeCountryMenu);
-		settingsMenu.onChangeFanTeamButtonClick = () => showMenu(changeFanTeamMenu);
+		settingsMenu.onChangeFanTeamButtonClick = () => {
+			changeFanTeamMenu.init();
+			showMenu(changeFanTeamMenu);
+		};
+		changeFanTeamMenu.backButton.click = () => showMenu(settingsMenu);
+		fanChallengeButton.setText(StringsStore.retrieve("fanChallenge"));
+		fanChallengeButton.click = () => StartCoroutine(showFanChallenge());
 		settingsMenu.onBackButtonClick = () => showMenu(mainMenu);
 		creditsMenu.onBackButtonClick = () => showMenu(settingsMenu);
 		disclaimerMenu.onBackButtonClick = () => showMenu(settingsMenu);
@@ -69,5 +91,67 @@ public class App : MonoBehaviour {
 		previous.setActive(false);
 		menu.setActive(true);
 		yield return StartCoroutine(menu.tweenIn());
+	}
+
+	/// <summary>
+	/// A new fan challenge menu from its prefab takes the main menu's place.
+	/// </summary>
+	private IEnumerator showFanChallenge () {
+		yield return StartCoroutine(mainMenu.tweenOut());
+		mainMenu.setActive(false);
+		fanChallengeMenu = Instantiate(fanChallengeMenuPrefab);
+		currentMenu = fanChallengeMenu;
+		fanChallengeMenu.init();
+		yield return StartCoroutine(fanChallengeMenu.tweenInFromMain());
+	}
+
+	/// <summary>
+	/// The fan challenge menu leaves for good and the main menu comes back, in the default colours.
+	/// </summary>
+	public IEnumerator tweenBackFromFanChallenge () {
+		yield return StartCoroutine(fanChallengeMenu.tweenOutToMain());
+		SetMenuBackgroundForTeam(null);
+		Destroy(fanChallengeMenu.gameObject);
+		currentMenu = mainMenu;
+		mainMenu.setActive(true);
+		yield return StartCoroutine(mainMenu.tweenIn());
+	}
+
+	public IEnumerator showFanChallengePreMatchMenu () {
+		return moveTo(fanChallengePreMatchMenu);
+	}
+
+	public IEnumerator showFanChallengeLeagueTablesMenu () {
+		return moveTo(fanChallengeLeagueTablesMenu);
+	}
+
+	public IEnumerator showMerchandiseMenu () {
+		return moveTo(merchandiseMenu);
+	}
+
+	public IEnumerator showFanChallengeFanRankMenu () {
+		return moveTo(fanChallengeFanRankMenu);
+	}
+
+	/// <summary>
+	/// Tints the menus' background with the team's shirt colours; null restores white.
+	/// </summary>
+	public void SetMenuBackgroundForTeam (FanTeam team) {
+		Color main = Color.white;
+		Color detail = Color.white;
+		if (team != null) {
+			team.getContrastingShirtColours(out main, out detail);
+		}
+		menuBackground.color = main;
+		menuBackgroundDetail.color = detail;
+	}
+
+	/// <summary>
+	/// The banner ad, for players who have not paid.
+	/// </summary>
+	public void showBanner () {
+		if (!SettingsStore.retrieveSetting<bool>(SettingsIds.hasPurchased)) {
+			MoPub.createBanner(bannerAdUnitId);
+		}
 	}
 }

@@ -10,6 +10,10 @@ public class MenuManager : MonoBehaviour {
 	public CreditsListItem creditsListItem;
 	public DisclaimerListItem disclaimerListItem;
 	public FriendListItem friendListItem;
+	public FanChallengeTableListItem fanChallengeTableListItem;
+	public FanChallengeTableFixtureListItem fanChallengeTableFixtureListItem;
+	public FanChallengeTablePanelListItem fanChallengeTablePanelListItem;
+	public FanTeamListItem fanTeamListItem;
 
 	void Awake () {
 		instance = this;
@@ -31,6 +35,22 @@ public class MenuManager : MonoBehaviour {
 
 	public FriendListItem instantiateFriendListItem () {
 		return create(friendListItem);
+	}
+
+	public FanChallengeTableListItem instantiateFanChallengeTableListItem () {
+		return create(fanChallengeTableListItem);
+	}
+
+	public FanChallengeTableFixtureListItem instantiateFanChallengeTableFixtureListItem () {
+		return create(fanChallengeTableFixtureListItem);
+	}
+
+	public FanChallengeTablePanelListItem instantiateFanChallengeTablePanelListItem () {
+		return create(fanChallengeTablePanelListItem);
+	}
+
+	public FanTeamListItem instantiateFanTeamListItem () {
+		return create(fanTeamListItem);
 	}
 
 	private T create<T> (T prefab) where T : Component {

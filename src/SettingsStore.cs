@@ -1,4 +1,5 @@
 using UnityEngine;
+using Newtonsoft.Json;
 
 /// <summary>
 /// The player's settings, kept in PlayerPrefs under the names of SettingsIds.
@@ -40,5 +41,22 @@ public static class SettingsStore {
 
 	public static void storeSetting(SettingsIds id, string value) {
 		PlayerPrefs.SetString(id.ToString(), value);
+	}
+
+	/// <summary>
+	/// The player's fan team: the team of Resources/fanteams named by fcPlayerTeam in any case, or
+	/// null when none is.
+	/// </summary>
+	public static FanTeam retrieveFanTeam() {
+		string name = retrieveSetting<string>(SettingsIds.fcPlayerTeam);
+		TextAsset teams = Resources.Load("fanteams", typeof(TextAsset)) as TextAsset;
+		return System.Array.Find(JsonConvert.DeserializeObject<FanTeam[]>(teams.text), team => string.Equals(team.name, name, System.StringComparison.OrdinalIgnoreCase));
+	}
+
+	/// <summary>
+	/// The opponent of the player's fixture, kept for the match against it.
+	/// </summary>
+	public static void storeOpponentTeam(FanTeam team) {
+		PlayerPrefs.SetString("fcOpponentTeam", JsonConvert.SerializeObject(team));
 	}
 }
