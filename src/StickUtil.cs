@@ -16,4 +16,33 @@ public static class StickUtil {
 	public static GoTween createPosTween (Transform target, Vector3 position) {
 		return new GoTween(target, 0.5f, position);
 	}
+
+	/// <summary>
+	/// A colour from its hex "RRGGBB", with or without a leading '#'.
+	/// </summary>
+	public static Color hexToColor (string hex) {
+		int rgb = int.Parse(hex.TrimStart('#'), System.Globalization.NumberStyles.HexNumber);
+		return new Color(((rgb >> 16) & 255) / 255f, ((rgb >> 8) & 255) / 255f, (rgb & 255) / 255f);
+	}
+
+	/// <summary>
+	/// Seconds since 1 January 1970, UTC.
+	/// </summary>
+	public static long getUnixEpochNow () {
+		return System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+	}
+
+	/// <summary>
+	/// Seconds left as hours and minutes, "05:05", and the seconds, "05:05:09", when asked; days
+	/// come first when there are any, "2D 05:05:09". A time already past shows as zero.
+	/// </summary>
+	public static string formatFanChallengeTime (long seconds, bool showSeconds) {
+		seconds = System.Math.Max(seconds, 0);
+		long days = seconds / 86400;
+		string text = (days > 0 ? days + "D " : "") + (seconds / 3600 % 24).ToString("00") + ":" + (seconds / 60 % 60).ToString("00");
+		if (showSeconds) {
+			text += ":" + (seconds % 60).ToString("00");
+		}
+		return text;
+	}
 }
