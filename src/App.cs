@@ -24,6 +24,10 @@ public class App : MonoBehaviour {
 	public Menu fanChallengeFanRankMenu;
 	public SpriteRenderer menuBackground;
 	public SpriteRenderer menuBackgroundDetail;
+	public MainMenuFanChallengeTile fanChallengeTile;
+	public Menu rankingsMenu;
+	public WorldDomRankingMenuAllTime rankingAllTime;
+	public WorldDomRankingMenuLastWeek rankingLastWeek;
 
 	private const string bannerAdUnitId = "fanChallengeBanner";
 
@@ -45,7 +49,7 @@ public class App : MonoBehaviour {
 		creditsMenu.init();
 		disclaimerMenu.init();
 		howToMenu.init();
-		foreach (Menu menu in new Menu[] { mainMenu, changeCountryMenu, changeFanTeamMenu }) {
+		foreach (Menu menu in new Menu[] { mainMenu, changeCountryMenu, changeFanTeamMenu, rankingsMenu }) {
 			menu.init();
 			menu.setActive(false);
 		}
@@ -72,6 +76,13 @@ public class App : MonoBehaviour {
 		creditsMenu.onBackButtonClick = () => showMenu(settingsMenu);
 		disclaimerMenu.onBackButtonClick = () => showMenu(settingsMenu);
 		howToMenu.onBackButtonClick = () => showMenu(settingsMenu);
+
+		fanChallengeTile.init();
+		rankingAllTime.init();
+		rankingLastWeek.init();
+		fanChallengeTile.click = () => StartCoroutine(showRankings());
+		rankingAllTime.onThisWeekButtonClick = () => StartCoroutine(backFromRankings());
+		rankingLastWeek.onThisWeekButtonClick = () => StartCoroutine(backFromRankings());
 
 		currentMenu = settingsMenu;
 		settingsMenu.setActive(true);
@@ -152,6 +163,36 @@ public class App : MonoBehaviour {
 	public void showBanner () {
 		if (!SettingsStore.retrieveSetting<bool>(SettingsIds.hasPurchased)) {
 			MoPub.createBanner(bannerAdUnitId);
+		}
+	}
+
+	/// <summary>
+	/// The rankings screen: both panels fetch their lists afresh and slide in.
+	/// </summary>
+	private IEnumerator showRankings () {
+		yield return StartCoroutine(moveTo(rankingsMenu));
+		clearRankingPanel(rankingAllTime.loadingIcon, rankingAllTime.wrankingList);
+		clearRankingPanel(rankingLastWeek.loadingIcon, rankingLastWeek.wrankingList);
+		rankingAllTime.retrieveScoreData();
+		rankingLastWeek.retrieveScoreData();
+		StartCoroutine(rankingAllTime.tweenIn());
+		yield return StartCoroutine(rankingLastWeek.tweenIn());
+	}
+
+	private IEnumerator backFromRankings () {
+		StartCoroutine(rankingAllTime.tweenOut());
+		yield return StartCoroutine(rankingLastWeek.tweenOut());
+		yield return StartCoroutine(moveTo(mainMenu));
+	}
+
+	/// <summary>
+	/// The loading icon shows again and the list, hidden by tweenOut, shows without its old rows.
+	/// </summary>
+	private void clearRankingPanel (GameObject loadingIcon, WorldDomRankingList list) {
+		loadingIcon.SetActive(true);
+		list.gameObject.SetActive(true);
+		for (int n = list.transform.childCount - 1; n >= 0; n--) {
+			Destroy(list.transform.GetChild(n).gameObject);
 		}
 	}
 }

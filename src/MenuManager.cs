@@ -14,6 +14,8 @@ public class MenuManager : MonoBehaviour {
 	public FanChallengeTableFixtureListItem fanChallengeTableFixtureListItem;
 	public FanChallengeTablePanelListItem fanChallengeTablePanelListItem;
 	public FanTeamListItem fanTeamListItem;
+	public FanChallengeListItem fanChallengeListItem;
+	public WarningOkOverlay warningOkOverlay;
 
 	void Awake () {
 		instance = this;
@@ -51,6 +53,14 @@ public class MenuManager : MonoBehaviour {
 
 	public FanTeamListItem instantiateFanTeamListItem () {
 		return create(fanTeamListItem);
+	}
+
+	public FanChallengeListItem instantiateFanChallengeListItem () {
+		return create(fanChallengeListItem);
+	}
+
+	public WarningOkOverlay instantiateWarningOkOverlay () {
+		return create(warningOkOverlay);
 	}
 
 	private T create<T> (T prefab) where T : Component {
