@@ -88,7 +88,8 @@ public static class Scenes {
 		menuManager.fanTeamListItem = prefab(menuManager.fanTeamListItem);
 
 		app.fanChallengeButton.transform.parent = app.mainMenu.transform;
-		FanChallengeFixtureMenu menu = prefab(app.fanChallengeMenuPrefab);
+		Object.Destroy(app.fanChallengeMenuPrefab.gameObject);
+		FanChallengeFixtureMenu menu = EngineHost.prefab<FanChallengeFixtureMenu>("FanChallengeFixtureMenu");
 		menu.rankLevels = sprites("Ranks/rank", new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9" });
 		dress(menu.playerTeamCharacter);
 		dress(menu.opponentTeamCharacter);

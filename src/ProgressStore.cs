@@ -62,4 +62,15 @@ public static class ProgressStore {
 			checkBootUnlockable(boots.id, 1);
 		}
 	}
+
+	/// <summary>
+	/// Sets the progress of the conditions that ask for a fan challenge level.
+	/// </summary>
+	public static void checkFanChallengeUnlockablesForLevel(int level) {
+		foreach(UnlockableData unlockable in retrieveAllUnlockables()) {
+			if(unlockable.type == "fanLevel") {
+				storeUnlockable(unlockable.id, level / (float)unlockable.count);
+			}
+		}
+	}
 }

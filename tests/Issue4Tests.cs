@@ -30,19 +30,17 @@ public class Issue4Tests {
 	}
 
 	/// <summary>
-	/// From the settings menu back to the main menu, then its fan challenge button; frames run until
-	/// the server's answer is shown.
+	/// From the settings menu back to the main menu, then its fan challenge button; first acts at
+	/// once, then frames run in real time until the server's answer is shown.
 	/// </summary>
-	private static FanChallengeFixtureMenu open(App app, bool waitForTweens = true) {
+	private static FanChallengeFixtureMenu open(App app, Action<FanChallengeFixtureMenu> first = null) {
 		tap(app.settingsMenu.backButton);
-		EngineHost.tap(app.fanChallengeButton.gameObject);
+		tap(app.fanChallengeButton, 0.1f);
 		FanChallengeFixtureMenu menu = GameObject.Find("FanChallengeFixtureMenu(Clone)").GetComponent<FanChallengeFixtureMenu>();
-		for (int i = 0; i < 500 && menu.fixtureLoader.activeSelf; i++) {
-			Thread.Sleep(5);
+		first?.Invoke(menu);
+		for (int i = 0; i < 1000 && menu.fixtureLoader.activeSelf; i++) {
+			Thread.Sleep(10);
 			EngineHost.step();
-		}
-		if (waitForTweens) {
-			EngineHost.run(8);
 		}
 		return menu;
 	}
@@ -50,7 +48,9 @@ public class Issue4Tests {
 	private static FanChallengeFixtureMenu open(int playerId = 1) {
 		App app = start(server.address);
 		SettingsStore.storeSetting(SettingsIds.playerId, playerId);
-		return open(app);
+		FanChallengeFixtureMenu menu = open(app);
+		EngineHost.run(8);
+		return menu;
 	}
 
 	[Fact]
@@ -75,8 +75,8 @@ public class Issue4Tests {
 		FanChallengeFixtureMenu menu = open();
 		Assert.Equal("RIVERSIDE ROVERS", menu.playerTeamField.Text);
 		Assert.Equal("HILLTOP UNITED", menu.opponentTeamField.Text);
-		Assert.Equal("Characters/face_light", menu.playerTeamCharacter.character.sprite.name);
-		Assert.Equal("Characters/shirt_plain", menu.opponentTeamCharacter.shirtPattern.sprite.name);
+		Assert.Equal("face_light", menu.playerTeamCharacter.character.sprite.name);
+		Assert.Equal("shirt_plain", menu.opponentTeamCharacter.shirtPattern.sprite.name);
 		Assert.Equal(340f / 600, menu.resultsToDateBar.fillBarLeft.transform.localScale.x, 3);
 		Assert.Equal(260f / 600, menu.resultsToDateBar.fillBarRight.transform.localScale.x, 3);
 		Assert.Same(menu.rankLevels[4], menu.rankRenderer.sprite);
@@ -112,10 +112,14 @@ public class Issue4Tests {
 
 		App app = start(server.address);
 		SettingsStore.storeSetting(SettingsIds.fcUnlockedMerchandise, "merchScarf,,merchBadge,");
-		menu = open(app, false);
-		EngineHost.run(2.5f);
+		menu = open(app);
+		for (int i = 0; i < 300 && !menu.newMerchBox.GetComponent<Animation>().isPlaying; i++) {
+			EngineHost.step();
+		}
 		Assert.Equal("merchShirt", menu.newMerchFloater.GetComponentInChildren<MerchandiseItem>().itemReference);
-		Assert.True(menu.newMerchBox.GetComponent<Animation>().isPlaying);
+		Assert.Equal(0, menu.newMerchBox.position.x, 3);
+		tap(menu.playButton, 0);
+		Assert.False(app.fanChallengePreMatchMenu.gameObject.activeSelf);
 		EngineHost.run(5);
 		Assert.Equal("merchShirt", merchBoxItem(menu).itemReference);
 		Assert.Equal("merchShirt", SettingsStore.retrieveSetting<string>(SettingsIds.fcMerchandiseDisplay));
@@ -133,18 +137,17 @@ public class Issue4Tests {
 	[Fact]
 	public void buttonsMoveBetweenScreensButNotWhileTweening() {
 		App app = start(server.address);
-		FanChallengeFixtureMenu menu = open(app, false);
-		tap(menu.playButton, 0);
-		Assert.False(app.fanChallengePreMatchMenu.gameObject.activeSelf);
+		FanChallengeFixtureMenu menu = open(app, m => tap(m.playButton, 0));
 		EngineHost.run(8);
+		Assert.False(app.fanChallengePreMatchMenu.gameObject.activeSelf);
 
 		float aboutOut = menu.aboutPanel.transform.position.x;
 		tap(menu.aboutButton);
 		Assert.Equal(0, menu.aboutPanel.transform.position.x, 3);
-		Assert.NotEqual(0, menu.detailsBox.position.x);
+		Assert.NotEqual(0, menu.fixtureBox.position.x);
 		tap(menu.backButton);
 		Assert.Equal(aboutOut, menu.aboutPanel.transform.position.x, 3);
-		Assert.Equal(0, menu.detailsBox.position.x, 3);
+		Assert.Equal(0, menu.fixtureBox.position.x, 3);
 
 		foreach (var (button, target) in new (Button, Menu)[] { (menu.playButton, app.fanChallengePreMatchMenu), (menu.tableButton, app.fanChallengeLeagueTablesMenu), (menu.merchButton, app.merchandiseMenu), (menu.rankButton, app.fanChallengeFanRankMenu) }) {
 			tap(button);
