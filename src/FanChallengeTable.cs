@@ -34,7 +34,7 @@ public class FanChallengeTable : MonoBehaviour
   /// </summary>
   public void initChampions(FanChallengeChampionTeam[] championTeams)
   {
-    createScrollPane(true);
+    createScrollPane(true, championTeams.Length);
     for (Int32 index = 0; index < championTeams.Length; ++index)
     {
       // Highlights the row index matching the player's league row, not a team id in the champions
@@ -47,7 +47,7 @@ public class FanChallengeTable : MonoBehaviour
     }
   }
 
-  private void createScrollPane(Boolean enableScroll)
+  private void createScrollPane(Boolean enableScroll, Int32 rowCount = 0)
   {
     // Runs before the pane exists because both table builds need playerTeamRow.
     findPlayerTeam();
@@ -56,9 +56,8 @@ public class FanChallengeTable : MonoBehaviour
     scrollPane.transform.localPosition = new Vector3(-225f, listTop, 0.0f);
     if (!enableScroll)
       return;
-    // Scroll bounds use 177 per team while rows are 112 apart, so the content area is larger than
-    // the rows drawn.
-    Rect offScreenRect = new Rect(-Dimensions.screenWidth * 0.5f, -sizey * fanTable.teams.Length, Dimensions.screenWidth, sizey * teams.Length);
+    // The scroll bounds hold the rows drawn, ENTRY_SPACING apart.
+    Rect offScreenRect = new Rect(-Dimensions.screenWidth * 0.5f, -ENTRY_SPACING * rowCount, Dimensions.screenWidth, ENTRY_SPACING * rowCount);
     Rect screenRect = new Rect(-Dimensions.screenWidth * 0.5f, listTop - listSizeY, Dimensions.screenWidth, listSizeY);
     scrollPane.init(scrollPane.gameObject, offScreenRect, screenRect);
   }

@@ -41,6 +41,7 @@ public class ItemListSearchable : Menu {
 
 	public void onTeamSelected(FanTeamData team) {
 		SettingsStore.storeSetting(SettingsIds.fcPlayerTeam, team.name);
+		SettingsStore.storeSetting(SettingsIds.fcName, team.name);
 		FanTeam fanTeam = SettingsStore.retrieveFanTeam();
 		SettingsStore.storeSetting(SettingsIds.fcPrimaryColour, fanTeam.primaryColour);
 		SettingsStore.storeSetting(SettingsIds.fcSecondaryColour, fanTeam.secondaryColour);
