@@ -94,6 +94,16 @@ public static class Scenes {
 		dress(menu.playerTeamCharacter);
 		dress(menu.opponentTeamCharacter);
 		menu.newMerchBox.gameObject.AddComponent<Animation>();
+		place(menu.detailsBox, menu.nameField, menu.levelField, menu.fanField, menu.rankField, menu.rankRenderer, menu.aboutButton);
+		place(menu.fixtureBox, menu.fixtureLoader, menu.fixtureDetails, menu.fixtureDetailsOffline, menu.schedulingPanel);
+		place(menu.fixtureDetails.transform, menu.playerTeamField, menu.opponentTeamField, menu.playerTeamCharacter, menu.opponentTeamCharacter, menu.resultsToDateBar, menu.timeRemainingField, menu.playButton);
+		place(menu.fixtureDetailsOffline.transform, menu.aboutButtonOffline);
+		place(menu.schedulingPanel.transform, menu.schedulingTitle, menu.schedulingBody);
+		place(menu.tableBox, menu.tablePanelTitle, menu.tablePanel, menu.tableLoader, menu.tableConnectionWarning, menu.tableButton);
+		place(menu.tableConnectionWarning.transform, menu.connectionError);
+		place(menu.merchBox, menu.merchPanelTitle, menu.merchStats, menu.latestMerchPosition, menu.merchButton);
+		place(menu.newMerchBox, menu.newMerchFloater, menu.merchUnlockedText);
+		place(menu.aboutPanel.transform, menu.aboutTitle, menu.aboutBody);
 		app.fanChallengeMenuPrefab = menu;
 
 		MerchandiseManager merch = EngineHost.build<MerchandiseManager>("MerchandiseManager");
@@ -122,6 +132,15 @@ public static class Scenes {
 		show.faceSprites = sprites("Characters/face_", skinColours);
 		show.shirtNames = shirtPatterns;
 		show.shirtSprites = sprites("Characters/shirt_", shirtPatterns);
+	}
+
+	/// <summary>
+	/// Puts the menu's parts inside the boxes that slide them, as the scene's hierarchy does.
+	/// </summary>
+	private static void place(Transform box, params Object[] parts) {
+		foreach (Object part in parts) {
+			(part is GameObject ? ((GameObject)part).transform : ((Component)part).transform).parent = box;
+		}
 	}
 
 	private static Sprite[] sprites(string path, string[] names) {

@@ -31,6 +31,7 @@ public class ItemListSearchable : Menu {
 		for (int i = 0; i < teams.Length; i++) {
 			FanTeamListItem item = MenuManager.instance.instantiateFanTeamListItem();
 			item.init(teams[i], this, currentTeam != null && currentTeam.name == teams[i].name);
+			item.name = teams[i].name;
 			item.transform.parent = scrollPane.transform;
 			item.transform.localPosition = new Vector3(0f, i * -ENTRY_SPACING, -0.5f);
 		}
