@@ -126,6 +126,8 @@ public class Issue4Tests {
 	[Fact]
 	public void buttonsMoveBetweenScreensButNotWhileTweening() {
 		App app = start();
+		MoPub.bannerAdUnitId = null;
+		SettingsStore.storeSetting(SettingsIds.hasPurchased, true);
 		FanChallengeFixtureMenu menu = open(app, m => tap(m.playButton, 0));
 		EngineHost.run(8);
 		Assert.False(app.fanChallengePreMatchMenu.gameObject.activeSelf);
@@ -148,6 +150,7 @@ public class Issue4Tests {
 		tap(menu.backButton);
 		Assert.True(menu == null && app.mainMenu.gameObject.activeSelf);
 		Assert.Equal(Color.white, app.menuBackground.color);
+		Assert.Null(MoPub.bannerAdUnitId);
 	}
 
 	[Fact]
