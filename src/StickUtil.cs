@@ -18,10 +18,10 @@ public static class StickUtil {
 	}
 
 	/// <summary>
-	/// A colour from its hex "RRGGBB", with or without a leading '#'.
+	/// The colour of a hex string of red, green and blue such as "00A859".
 	/// </summary>
 	public static Color hexToColor (string hex) {
-		int rgb = int.Parse(hex.TrimStart('#'), System.Globalization.NumberStyles.HexNumber);
+		int rgb = System.Convert.ToInt32(hex, 16);
 		return new Color(((rgb >> 16) & 255) / 255f, ((rgb >> 8) & 255) / 255f, (rgb & 255) / 255f);
 	}
 
@@ -44,5 +44,17 @@ public static class StickUtil {
 			text += ":" + (seconds % 60).ToString("00");
 		}
 		return text;
+	}
+
+	/// <summary>
+	/// Draws the plane through position with that normal for the editor's scene view: two crossed
+	/// lines in it and its normal.
+	/// </summary>
+	public static void debugDrawPlane (Vector3 position, Vector3 normal) {
+		Vector3 side = Vector3.Cross(normal, Mathf.Abs(normal.z) < 0.9f ? Vector3.forward : Vector3.up).normalized;
+		Vector3 other = Vector3.Cross(normal.normalized, side);
+		Debug.DrawRay(position - side, side * 2f, Color.green);
+		Debug.DrawRay(position - other, other * 2f, Color.green);
+		Debug.DrawRay(position, normal, Color.red);
 	}
 }

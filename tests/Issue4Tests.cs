@@ -177,7 +177,7 @@ public class Issue4Tests {
 		Assert.Equal("00:00:00", StickUtil.formatFanChallengeTime(-5, true));
 		Assert.Equal("2D 03:04:05", StickUtil.formatFanChallengeTime(2 * 86400 + 3 * 3600 + 4 * 60 + 5, true));
 		Assert.Equal("03:04", StickUtil.formatFanChallengeTime(3 * 3600 + 4 * 60 + 5, false));
-		Assert.Equal(new Color(1f, 0.2f, 0f), StickUtil.hexToColor("#FF3300"));
+		Assert.Equal(new Color(1f, 0.2f, 0f), StickUtil.hexToColor("FF3300"));
 		Assert.Equal(new Color(0f, 0f, 1f), StickUtil.hexToColor("0000ff"));
 	}
 
