@@ -73,7 +73,7 @@ public static class Scenes {
 		return EngineHost.prefab<T>(child.name);
 	}
 
-	public static readonly string[] merchKeys = { "merchPoster", "merchScarf", "merchBadge", "merchFlag", "merchMug", "merchCap", "merchShirt", "merchKeyring", "merchBobbleHat", "merchPennant", "merchWristband", "merchFoamHand", "merchAwayShirt", "merchSocks", "merchBall", "merchProgramme", "merchBanner", "merchThirdShirt", "merchCalendar", "merchTrainingTop", "merchSeasonTicket", "merchGloves", "merchBoots", "merchTracksuit", "merchMascot", "merchStatue", "merchTrophy" };
+	private static readonly string[] merchKeys = { "merchPoster", "merchScarf", "merchBadge", "merchFlag", "merchMug", "merchCap", "merchShirt", "merchKeyring", "merchBobbleHat", "merchPennant", "merchWristband", "merchFoamHand", "merchAwayShirt", "merchSocks", "merchBall", "merchProgramme", "merchBanner", "merchThirdShirt", "merchCalendar", "merchTrainingTop", "merchSeasonTicket", "merchGloves", "merchBoots", "merchTracksuit", "merchMascot", "merchStatue", "merchTrophy" };
 	private static readonly string[] skinColours = { "light", "medium", "dark" };
 	private static readonly string[] shirtPatterns = { "plain", "vstripe", "hstripe", "sleeves" };
 
@@ -127,7 +127,7 @@ public static class Scenes {
 		return item;
 	}
 
-	public static void dress(FixtureCharacterShow show) {
+	private static void dress(FixtureCharacterShow show) {
 		show.faceNames = skinColours;
 		show.faceSprites = sprites("Characters/face_", skinColours);
 		show.shirtNames = shirtPatterns;
