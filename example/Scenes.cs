@@ -37,6 +37,7 @@ public static class Scenes {
 			howTo.pages[i].transform.parent = howTo.transform;
 			howTo.text[i] = howTo.pages[i].AddComponent<TextMesh>();
 		}
+		buildFanChallenge(app, menuManager);
 		buildRankings(app);
 	}
 
@@ -109,5 +110,83 @@ public static class Scenes {
 	public static T prefab<T>(T child) where T : Component {
 		Object.Destroy(child.gameObject);
 		return EngineHost.prefab<T>(child.name);
+	}
+
+	private static readonly string[] merchKeys = { "merchPoster", "merchScarf", "merchBadge", "merchFlag", "merchMug", "merchCap", "merchShirt", "merchKeyring", "merchBobbleHat", "merchPennant", "merchWristband", "merchFoamHand", "merchAwayShirt", "merchSocks", "merchBall", "merchProgramme", "merchBanner", "merchThirdShirt", "merchCalendar", "merchTrainingTop", "merchSeasonTicket", "merchGloves", "merchBoots", "merchTracksuit", "merchMascot", "merchStatue", "merchTrophy" };
+	private static readonly string[] skinColours = { "light", "medium", "dark" };
+	private static readonly string[] shirtPatterns = { "plain", "vstripe", "hstripe", "sleeves" };
+
+	/// <summary>
+	/// The fan challenge's parts of the Menus scene: the fan challenge menu's prefab, the rows, the
+	/// merchandise and the main menu's button.
+	/// </summary>
+	private static void buildFanChallenge(App app, MenuManager menuManager) {
+		menuManager.fanChallengeTableListItem = prefab(menuManager.fanChallengeTableListItem);
+		menuManager.fanChallengeTableFixtureListItem = prefab(menuManager.fanChallengeTableFixtureListItem);
+		menuManager.fanChallengeTablePanelListItem = prefab(menuManager.fanChallengeTablePanelListItem);
+		menuManager.fanTeamListItem = prefab(menuManager.fanTeamListItem);
+
+		app.fanChallengeButton.transform.parent = app.mainMenu.transform;
+		Object.Destroy(app.fanChallengeMenuPrefab.gameObject);
+		FanChallengeFixtureMenu menu = EngineHost.prefab<FanChallengeFixtureMenu>("FanChallengeFixtureMenu");
+		menu.rankLevels = sprites("Ranks/rank", new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9" });
+		dress(menu.playerTeamCharacter);
+		dress(menu.opponentTeamCharacter);
+		menu.newMerchBox.gameObject.AddComponent<Animation>();
+		place(menu.detailsBox, menu.nameField, menu.levelField, menu.fanField, menu.rankField, menu.rankRenderer, menu.aboutButton);
+		place(menu.fixtureBox, menu.fixtureLoader, menu.fixtureDetails, menu.fixtureDetailsOffline, menu.schedulingPanel);
+		place(menu.fixtureDetails.transform, menu.playerTeamField, menu.opponentTeamField, menu.playerTeamCharacter, menu.opponentTeamCharacter, menu.resultsToDateBar, menu.timeRemainingField, menu.playButton);
+		place(menu.fixtureDetailsOffline.transform, menu.aboutButtonOffline);
+		place(menu.schedulingPanel.transform, menu.schedulingTitle, menu.schedulingBody);
+		place(menu.tableBox, menu.tablePanelTitle, menu.tablePanel, menu.tableLoader, menu.tableConnectionWarning, menu.tableButton);
+		place(menu.tableConnectionWarning.transform, menu.connectionError);
+		place(menu.merchBox, menu.merchPanelTitle, menu.merchStats, menu.latestMerchPosition, menu.merchButton);
+		place(menu.newMerchBox, menu.newMerchFloater, menu.merchUnlockedText);
+		place(menu.aboutPanel.transform, menu.aboutTitle, menu.aboutBody);
+		app.fanChallengeMenuPrefab = menu;
+
+		MerchandiseManager merch = EngineHost.build<MerchandiseManager>("MerchandiseManager");
+		merch.shirtTypes = shirtPatterns;
+		merch.topShirtSprites = sprites("Merchandise/shirtTop_", shirtPatterns);
+		merch.merchKeys = merchKeys;
+		merch.merchPrefabs = new MerchandiseItem[merchKeys.Length];
+		for (int i = 0; i < merchKeys.Length; i++) {
+			merch.merchPrefabs[i] = merchItem(merchKeys[i]);
+		}
+	}
+
+	/// <summary>
+	/// A merchandise prefab drawn with the key's sprites; the shirts are MerchandiseShirtItems.
+	/// </summary>
+	public static MerchandiseItem merchItem(string key) {
+		MerchandiseItem item = key.EndsWith("Shirt") ? EngineHost.prefab<MerchandiseShirtItem>(key) : EngineHost.prefab<MerchandiseItem>(key);
+		item.gameObject.AddComponent<Button>();
+		item.topSprite = item.bottomSprite = sprites("Merchandise/", new[] { key })[0];
+		dress(item.fixtureCharacter);
+		return item;
+	}
+
+	private static void dress(FixtureCharacterShow show) {
+		show.faceNames = skinColours;
+		show.faceSprites = sprites("Characters/face_", skinColours);
+		show.shirtNames = shirtPatterns;
+		show.shirtSprites = sprites("Characters/shirt_", shirtPatterns);
+	}
+
+	/// <summary>
+	/// Puts the menu's parts inside the boxes that slide them, as the scene's hierarchy does.
+	/// </summary>
+	private static void place(Transform box, params Object[] parts) {
+		foreach (Object part in parts) {
+			(part is GameObject ? ((GameObject)part).transform : ((Component)part).transform).parent = box;
+		}
+	}
+
+	private static Sprite[] sprites(string path, string[] names) {
+		Sprite[] result = new Sprite[names.Length];
+		for (int i = 0; i < names.Length; i++) {
+			result[i] = Resources.Load(path + names[i], typeof(Sprite)) as Sprite;
+		}
+		return result;
 	}
 }

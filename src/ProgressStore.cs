@@ -95,4 +95,15 @@ public static class ProgressStore {
 		WorldDomScoreData data = retrieveWorldDomById(matchId);
 		return data != null && data.stars > 0;
 	}
+
+	/// <summary>
+	/// Sets the progress of the conditions that ask for a fan challenge level.
+	/// </summary>
+	public static void checkFanChallengeUnlockablesForLevel(int level) {
+		foreach(UnlockableData unlockable in retrieveAllUnlockables()) {
+			if(unlockable.type == "fanLevel") {
+				storeUnlockable(unlockable.id, level / (float)unlockable.count);
+			}
+		}
+	}
 }

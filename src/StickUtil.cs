@@ -26,6 +26,27 @@ public static class StickUtil {
 	}
 
 	/// <summary>
+	/// Seconds since 1 January 1970, UTC.
+	/// </summary>
+	public static long getUnixEpochNow () {
+		return System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+	}
+
+	/// <summary>
+	/// Seconds left as hours and minutes, "05:05", and the seconds, "05:05:09", when asked; days
+	/// come first when there are any, "2D 05:05:09". A time already past shows as zero.
+	/// </summary>
+	public static string formatFanChallengeTime (long seconds, bool showSeconds) {
+		seconds = System.Math.Max(seconds, 0);
+		long days = seconds / 86400;
+		string text = (days > 0 ? days + "D " : "") + (seconds / 3600 % 24).ToString("00") + ":" + (seconds / 60 % 60).ToString("00");
+		if (showSeconds) {
+			text += ":" + (seconds % 60).ToString("00");
+		}
+		return text;
+	}
+
+	/// <summary>
 	/// Draws the plane through position with that normal for the editor's scene view: two crossed
 	/// lines in it and its normal.
 	/// </summary>
