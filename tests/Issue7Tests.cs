@@ -161,6 +161,8 @@ public class Issue7Tests {
 		GameServer server = GameServer.start(Path.Combine(AppContext.BaseDirectory, "sample-data.json"), 0);
 		try {
 			start();
+			FlurryAnalytics.events.Clear();
+			MoPub.shownInterstitials.Clear();
 			AppConfig.serverUrl = server.address;
 			SettingsStore.storeSetting(SettingsIds.numberOfGames, 1);
 			SettingsStore.storeSetting(SettingsIds.playerId, 1);
@@ -184,7 +186,7 @@ public class Issue7Tests {
 			EngineHost.tap("continueButton");
 			Assert.Contains("Level 1", screen());
 			EngineHost.tap("continueButton");
-			Assert.Equal(AdUnitIds._interstitialAdUnitId, MoPub.shownInterstitials.Last());
+			Assert.Equal(new[] { AdUnitIds._interstitialAdUnitId }, MoPub.shownInterstitials);
 			Assert.Equal("Menus", Application.loadedLevelName);
 		} finally {
 			server.stop();
