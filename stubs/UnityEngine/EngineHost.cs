@@ -43,6 +43,8 @@ namespace UnityEngine {
 			foreach (GameObject g in roots()) destroyNow(g);
 			Application.loadedLevelName = name;
 			builder();
+			// What the builder destroyed is not part of the scene.
+			destroyDue();
 		}
 		internal static void loadLater(string name) => pendingScene = name;
 
@@ -69,13 +71,17 @@ namespace UnityEngine {
 			context.run();
 			foreach (Component c in components().ToArray()) if (c.isOn) c.tick(Time.deltaTime);
 			foreach (MonoBehaviour mb in behaviours()) if (mb.isOn && mb.started) send(mb, "LateUpdate");
+			destroyDue();
+			if (pendingScene != null) loadScene(pendingScene);
+		}
+
+		static void destroyDue() {
 			for (int i = 0; i < pendingDestroys.Count;) {
 				if (pendingDestroys[i].at > Time.clock + 1e-6) { i++; continue; }
 				Object o = pendingDestroys[i].obj;
 				pendingDestroys.RemoveAt(i);
 				destroyNow(o);
 			}
-			if (pendingScene != null) loadScene(pendingScene);
 		}
 
 		public static void tap(string nameOrPath) => tap(GameObject.Find(nameOrPath) ?? throw new ArgumentException("No active object '" + nameOrPath + "'"));
