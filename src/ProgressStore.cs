@@ -48,12 +48,7 @@ public static class ProgressStore {
 		bool complete = boots.unlockableIds.Length > 0 || string.IsNullOrEmpty(boots.purchaseId);
 
 		foreach(string id in boots.unlockableIds) {
-			UnlockableData unlockable = retrieveUnlockableData(id);
-			if(unlockable.type == "goals") {
-				storeUnlockable(id, SettingsStore.retrieveSetting<int>(SettingsIds.numberOfGoals) / (float)unlockable.count);
-			}else if(unlockable.type == "games") {
-				storeUnlockable(id, SettingsStore.retrieveSetting<int>(SettingsIds.numberOfGames) / (float)unlockable.count);
-			}
+			updateCountUnlockable(retrieveUnlockableData(id));
 			complete &= retrieveUnlockable(id) == 1.0f;
 		}
 
@@ -68,11 +63,18 @@ public static class ProgressStore {
 	/// </summary>
 	public static void checkWorldDomUnlockables() {
 		foreach(UnlockableData unlockable in retrieveAllUnlockables()) {
-			if(unlockable.type == "goals") {
-				storeUnlockable(unlockable.id, SettingsStore.retrieveSetting<int>(SettingsIds.numberOfGoals) / (float)unlockable.count);
-			}else if(unlockable.type == "games") {
-				storeUnlockable(unlockable.id, SettingsStore.retrieveSetting<int>(SettingsIds.numberOfGames) / (float)unlockable.count);
-			}
+			updateCountUnlockable(unlockable);
+		}
+	}
+
+	/// <summary>
+	/// A goals or games condition's progress: the count so far over the count it asks for.
+	/// </summary>
+	private static void updateCountUnlockable(UnlockableData unlockable) {
+		if(unlockable.type == "goals") {
+			storeUnlockable(unlockable.id, SettingsStore.retrieveSetting<int>(SettingsIds.numberOfGoals) / (float)unlockable.count);
+		}else if(unlockable.type == "games") {
+			storeUnlockable(unlockable.id, SettingsStore.retrieveSetting<int>(SettingsIds.numberOfGames) / (float)unlockable.count);
 		}
 	}
 
