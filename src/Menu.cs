@@ -7,11 +7,6 @@ using System.Collections;
 /// </summary>
 public class Menu : MonoBehaviour {
 
-	/// <summary>
-	/// Seconds a tween from createPosTween takes.
-	/// </summary>
-	private const float tweenTime = 0.5f;
-
 	public Button backButton;
 
 	protected bool tweening;
@@ -38,6 +33,6 @@ public class Menu : MonoBehaviour {
 	/// A tween moving target to the world position over half a second, for a GoTweenFlow.
 	/// </summary>
 	public GoTween createPosTween (Transform target, Vector3 position) {
-		return new GoTween(target, tweenTime, position);
+		return StickUtil.createPosTween(target, position);
 	}
 }
