@@ -36,10 +36,17 @@ public static class GameScene {
 		ballManager.ballPrefab = ball(ballManager.ballPrefab, "Ball");
 		ballManager.goldenBallPrefab = ball(ballManager.goldenBallPrefab, "GoldenBall");
 
-		PlayerBuilder playerKit = EngineHost.build<PlayerBuilder>("Player");
-		playerKit.gameObject.AddComponent<SoccerPlayerAnimator>();
-		playerKit.gameObject.AddComponent<SoccerPlayer>();
-		animated(playerKit.transform);
+		soccerPlayer(EngineHost.build<PlayerBuilder>("Player"));
+	}
+
+	/// <summary>
+	/// A player in his kit: his animator, SoccerPlayer and his animated model.
+	/// </summary>
+	public static SoccerPlayer soccerPlayer(PlayerBuilder kit) {
+		kit.gameObject.AddComponent<SoccerPlayerAnimator>();
+		SoccerPlayer player = kit.gameObject.AddComponent<SoccerPlayer>();
+		animated(kit.transform);
+		return player;
 	}
 
 	private static Transform part(Transform parent, string name, Vector3 position) {
@@ -50,7 +57,7 @@ public static class GameScene {
 	}
 
 	// The model: its Animator, and the handler of its clips' ends.
-	public static GameObject animated(Transform parent) {
+	private static GameObject animated(Transform parent) {
 		GameObject model = part(parent, "Model", parent.position).gameObject;
 		model.AddComponent<Animator>();
 		model.AddComponent<AnimationHandler>();

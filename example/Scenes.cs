@@ -86,15 +86,12 @@ public static class Scenes {
 			star.disabledStar.AddComponent<SpriteRenderer>().sprite = Resources.Load("starOff", typeof(Sprite)) as Sprite;
 		}
 
-		PlayerBuilder defender = EngineHost.prefab<PlayerBuilder>("Defender");
-		defender.gameObject.AddComponent<SoccerPlayerAnimator>();
-		defender.gameObject.AddComponent<SoccerPlayer>();
+		SoccerPlayer defender = GameScene.soccerPlayer(EngineHost.prefab<PlayerBuilder>("Defender"));
 		BoxCollider body = defender.gameObject.AddComponent<BoxCollider>();
 		body.isTrigger = true;
 		body.size = new Vector3(0.5f, 1.8f, 0.4f);
 		body.center = new Vector3(0f, 0.9f, 0f);
-		GameScene.animated(defender.transform);
-		entityManager.defender = defender.GetComponent<SoccerPlayer>();
+		entityManager.defender = defender;
 
 		Game game = new GameObject("Game").AddComponent<Game>();
 		game.gameCamera = GameObject.Find("Main Camera").GetComponent<GameCamera>();
