@@ -77,6 +77,7 @@ public class App : MonoBehaviour {
 		creditsMenu.onBackButtonClick = () => showMenu(settingsMenu);
 		disclaimerMenu.onBackButtonClick = () => showMenu(settingsMenu);
 		howToMenu.onBackButtonClick = () => showMenu(settingsMenu);
+		mainMenu.backButton.click = () => showMenu(settingsMenu);
 		playButton.setText(StringsStore.retrieve("play"));
 		playButton.click = () => Application.LoadLevel("Game");
 

@@ -46,6 +46,8 @@ public class Issue2Tests {
 		tap(App.instance.settingsMenu.backButton);
 		Assert.True(App.instance.mainMenu.gameObject.activeSelf);
 		Assert.False(App.instance.settingsMenu.gameObject.activeSelf);
+		tap(App.instance.mainMenu.backButton);
+		Assert.True(App.instance.settingsMenu.gameObject.activeSelf);
 	}
 
 	private static void checkListScreen(Button open, Menu screen, string key) {
