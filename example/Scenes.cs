@@ -39,6 +39,16 @@ public static class Scenes {
 		}
 		buildFanChallenge(app, menuManager);
 		buildRankings(app);
+		buildChangeCountry(menuManager, app.fanChallengeTile.flagHolder.FlagSprites);
+	}
+
+	/// <summary>
+	/// The change-country list's row prefab: a Button to tap, and the flags of every team.
+	/// </summary>
+	private static void buildChangeCountry(MenuManager menuManager, Sprite[] flags) {
+		menuManager.countryListItem = prefab(menuManager.countryListItem);
+		menuManager.countryListItem.gameObject.AddComponent<Button>();
+		menuManager.countryListItem.flagHolder.FlagSprites = flags;
 	}
 
 	/// <summary>

@@ -14,7 +14,7 @@ public class App : MonoBehaviour {
 	public GarteNoDisclaimer disclaimerMenu;
 	public GarteNoHowTo howToMenu;
 	public Menu mainMenu;
-	public Menu changeCountryMenu;
+	public ChangeCountryMenu changeCountryMenu;
 	public ItemListSearchable changeFanTeamMenu;
 	public Button playButton;
 	public Button fanChallengeButton;
@@ -71,6 +71,11 @@ public class App : MonoBehaviour {
 			showMenu(changeFanTeamMenu);
 		};
 		changeFanTeamMenu.backButton.click = () => showMenu(settingsMenu);
+		changeCountryMenu.backButton.click = () => {
+			// The home tile frames the week around the player's country, which may have changed.
+			fanChallengeTile.init();
+			showMenu(settingsMenu);
+		};
 		fanChallengeButton.setText(StringsStore.retrieve("fanChallenge"));
 		fanChallengeButton.click = () => StartCoroutine(showFanChallenge());
 		settingsMenu.onBackButtonClick = () => showMenu(mainMenu);

@@ -14,6 +14,7 @@ public class MenuManager : MonoBehaviour {
 	public FanChallengeTableFixtureListItem fanChallengeTableFixtureListItem;
 	public FanChallengeTablePanelListItem fanChallengeTablePanelListItem;
 	public FanTeamListItem fanTeamListItem;
+	public CountryListItem countryListItem;
 	public FanChallengeListItem fanChallengeListItem;
 	public WarningOkOverlay warningOkOverlay;
 
@@ -53,6 +54,10 @@ public class MenuManager : MonoBehaviour {
 
 	public FanTeamListItem instantiateFanTeamListItem () {
 		return create(fanTeamListItem);
+	}
+
+	public CountryListItem instantiateCountryListItem () {
+		return create(countryListItem);
 	}
 
 	public FanChallengeListItem instantiateFanChallengeListItem () {

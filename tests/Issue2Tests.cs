@@ -37,6 +37,8 @@ public class Issue2Tests {
 		tap(settings.changeCountryButton);
 		Assert.True(app.changeCountryMenu.gameObject.activeSelf);
 		Assert.False(settings.gameObject.activeSelf);
+		tap(app.changeCountryMenu.backButton);
+		Assert.True(settings.gameObject.activeSelf);
 
 		startMenus();
 		tap(App.instance.settingsMenu.changeFanTeamButton);

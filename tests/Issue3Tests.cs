@@ -155,6 +155,28 @@ public class Issue3Tests : IDisposable {
 		Assert.DoesNotContain(rows(app.rankingAllTime.wrankingList), row => row.rank.color == StickUtil.greenColor);
 	}
 
+	[Fact]
+	public void changedCountryIsStoredAndMarkedByTheTileAndTheRankings() {
+		App app = startMenus("france");
+		MainMenuFanChallengeTile tile = app.fanChallengeTile;
+		waitFor(() => !tile.loadingIcon.activeSelf);
+		tap(app.settingsMenu.changeCountryButton);
+		CountryListItem[] countries = app.changeCountryMenu.GetComponentsInChildren<CountryListItem>();
+		Assert.Equal(11, countries.Length);
+		CountryListItem japan = countries.Single(row => row.name == "japan");
+		Assert.Equal(new[] { "JAPAN", "japan" }, new[] { japan.label.text, japan.flag.sprite.name });
+
+		tap(japan.GetComponent<Button>());
+		Assert.True(app.settingsMenu.gameObject.activeSelf);
+		Assert.Equal("japan", SettingsStore.retrieveSetting<string>(SettingsIds.country));
+		waitFor(() => !tile.loadingIcon.activeSelf);
+		Assert.Equal("10 JPN 870 *", tileRows(tile)[3]);
+		tap(app.settingsMenu.backButton);
+		tap(tile);
+		waitFor(() => !app.rankingAllTime.loadingIcon.activeSelf);
+		Assert.Equal("JAPAN", rows(app.rankingAllTime.wrankingList).Single(row => row.team.color == StickUtil.greenColor).team.text);
+	}
+
 	private static WarningOkOverlay overlay() {
 		GameObject shown = GameObject.Find("warningOkOverlay(Clone)");
 		return shown == null ? null : shown.GetComponent<WarningOkOverlay>();

@@ -1,0 +1,39 @@
+using UnityEngine;
+using Newtonsoft.Json;
+
+/// <summary>
+/// The countries of Resources/teams to choose from, one row each in a scroll: the flag and the
+/// name. Tapping a row (its Button) stores it as the player's country and leaves as back does.
+/// </summary>
+public class ChangeCountryMenu : Menu {
+	private const float ENTRY_SPACING = 100f;
+	private const float LIST_TOP = 500f;
+	private const float LIST_SIZE_Y = 1000f;
+
+	public override void init() {
+		base.init();
+		TextAsset asset = Resources.Load("teams", typeof(TextAsset)) as TextAsset;
+		TeamConfig[] teams = JsonConvert.DeserializeObject<TeamConfig[]>(asset.text);
+
+		Scroll scrollPane = new GameObject("scroll").AddComponent<Scroll>();
+		scrollPane.transform.parent = transform;
+		scrollPane.transform.localPosition = new Vector3(0f, LIST_TOP, 0f);
+		for (int i = 0; i < teams.Length; i++) {
+			string country = teams[i].id;
+			CountryListItem item = MenuManager.instance.instantiateCountryListItem();
+			item.init(country, country);
+			item.name = country;
+			item.transform.parent = scrollPane.transform;
+			item.transform.localPosition = new Vector3(0f, i * -ENTRY_SPACING, -0.5f);
+			item.GetComponent<Button>().click = () => onCountrySelected(country);
+		}
+		Rect contentRect = new Rect(-Dimensions.screenWidth * 0.5f, -ENTRY_SPACING * teams.Length, Dimensions.screenWidth, ENTRY_SPACING * teams.Length);
+		Rect screenRect = new Rect(-Dimensions.screenWidth * 0.5f, LIST_TOP - LIST_SIZE_Y, Dimensions.screenWidth, LIST_SIZE_Y);
+		scrollPane.init(scrollPane.gameObject, contentRect, screenRect);
+	}
+
+	private void onCountrySelected(string country) {
+		SettingsStore.storeSetting(SettingsIds.country, country);
+		backButton.click();
+	}
+}
