@@ -37,6 +37,8 @@ public class Issue2Tests {
 		tap(settings.changeCountryButton);
 		Assert.True(app.changeCountryMenu.gameObject.activeSelf);
 		Assert.False(settings.gameObject.activeSelf);
+		tap(app.changeCountryMenu.backButton);
+		Assert.True(settings.gameObject.activeSelf);
 
 		startMenus();
 		tap(App.instance.settingsMenu.changeFanTeamButton);
@@ -46,6 +48,8 @@ public class Issue2Tests {
 		tap(App.instance.settingsMenu.backButton);
 		Assert.True(App.instance.mainMenu.gameObject.activeSelf);
 		Assert.False(App.instance.settingsMenu.gameObject.activeSelf);
+		tap(App.instance.mainMenu.backButton);
+		Assert.True(App.instance.settingsMenu.gameObject.activeSelf);
 	}
 
 	private static void checkListScreen(Button open, Menu screen, string key) {
