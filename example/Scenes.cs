@@ -115,7 +115,7 @@ public static class Scenes {
 
 	/// <summary>
 	/// The fan challenge's parts of the Menus scene: the fan challenge menu's prefab, the rows, the
-	/// merchandise and the main menu's button.
+	/// merchandise, the avatars, the pre-match card and the main menu's button.
 	/// </summary>
 	private static void buildFanChallenge(App app, MenuManager menuManager) {
 		menuManager.fanChallengeTableListItem = prefab(menuManager.fanChallengeTableListItem);
@@ -150,6 +150,16 @@ public static class Scenes {
 		for (int i = 0; i < merchKeys.Length; i++) {
 			merch.merchPrefabs[i] = merchItem(merchKeys[i]);
 		}
+
+		AvatarManager avatars = EngineHost.build<AvatarManager>("AvatarManager");
+		avatars.shirtNames = shirtPatterns;
+		avatars.maleShirtVariants = sprites("Avatars/maleShirt_", shirtPatterns);
+		avatars.femaleShirtVariants = sprites("Avatars/femaleShirt_", shirtPatterns);
+		Object.Destroy(app.fanChallengePreMatchMenu.player.gameObject);
+		FanChallengePreMatchPlayer player = EngineHost.build<FanChallengePreMatchPlayer>("player");
+		player.transform.parent = app.fanChallengePreMatchMenu.transform;
+		player.rankLevels = menu.rankLevels;
+		app.fanChallengePreMatchMenu.player = player;
 	}
 
 	/// <summary>

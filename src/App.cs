@@ -19,7 +19,7 @@ public class App : MonoBehaviour {
 	public Button playButton;
 	public Button fanChallengeButton;
 	public FanChallengeFixtureMenu fanChallengeMenuPrefab;
-	public Menu fanChallengePreMatchMenu;
+	public FanChallengePreMatchMenu fanChallengePreMatchMenu;
 	public Menu fanChallengeLeagueTablesMenu;
 	public Menu merchandiseMenu;
 	public Menu fanChallengeFanRankMenu;

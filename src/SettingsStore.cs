@@ -59,4 +59,11 @@ public static class SettingsStore {
 	public static void storeOpponentTeam(FanTeam team) {
 		PlayerPrefs.SetString("fcOpponentTeam", JsonConvert.SerializeObject(team));
 	}
+
+	/// <summary>
+	/// The opponent kept by storeOpponentTeam.
+	/// </summary>
+	public static FanTeam retrieveOpponentTeam() {
+		return JsonConvert.DeserializeObject<FanTeam>(PlayerPrefs.GetString("fcOpponentTeam"));
+	}
 }

@@ -20,6 +20,7 @@ public class Issue4Tests {
 		EngineHost.loadScene("Menus");
 		EngineHost.step(2);
 		SettingsStore.storeSetting(SettingsIds.fcPlayerTeam, "Riverside Rovers");
+		SettingsStore.storeSetting(SettingsIds.fcName, "Riverside Rovers");
 		SettingsStore.storeSetting(SettingsIds.playerId, 1);
 		return App.instance;
 	}
@@ -282,5 +283,18 @@ public class Issue4Tests {
 		tap(warning.okButton, 0.1f);
 		tap(panel.closeButton, 0.1f);
 		Assert.True(warning == null && !panel.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void preMatchScreenShowsTheStoredPlayerAndTheAvatarInTheOpponentsKit() {
+		FanChallengeFixtureMenu menu = open();
+		SettingsStore.storeSetting(SettingsIds.playerFullName, "Sam Striker");
+		tap(menu.playButton, 1);
+		FanChallengePreMatchPlayer card = App.instance.fanChallengePreMatchMenu.player;
+		Assert.Null(card.rankField.text);
+		EngineHost.run(1);
+		Assert.Equal(new[] { "SAM STRIKER", "RIVERSIDE ROVERS", "HOME AND AWAY", "3" }, new[] { card.nameField, card.teamField, card.levelField, card.rankField }.Select(t => t.text));
+		Assert.Same(card.rankLevels[4], card.rankRenderer.sprite);
+		Assert.Equal("maleShirt_plain", card.avatarShow.shirtVariant.sprite.name);
 	}
 }
