@@ -20,7 +20,7 @@ public class App : MonoBehaviour {
 	public Button fanChallengeButton;
 	public FanChallengeFixtureMenu fanChallengeMenuPrefab;
 	public FanChallengePreMatchMenu fanChallengePreMatchMenu;
-	public Menu fanChallengeLeagueTablesMenu;
+	public FanChallengeLeagueTablesMenu fanChallengeLeagueTablesMenu;
 	public Menu merchandiseMenu;
 	public Menu fanChallengeFanRankMenu;
 	public SpriteRenderer menuBackground;

@@ -297,4 +297,25 @@ public class Issue4Tests {
 		Assert.Same(card.rankLevels[4], card.rankRenderer.sprite);
 		Assert.Equal("maleShirt_plain", card.avatarShow.shirtVariant.sprite.name);
 	}
+
+	[Fact]
+	public void leagueTablesScreenListsThePlayersLeagueOrStaysEmptyOffline() {
+		tap(open().tableButton, 0.1f);
+		FanChallengeTable table = App.instance.fanChallengeLeagueTablesMenu.table;
+		for (int i = 0; i < 1000 && table.transform.childCount == 0; i++) {
+			Thread.Sleep(10);
+			EngineHost.step();
+		}
+		FanChallengeTableListItem[] rows = table.GetComponentsInChildren<FanChallengeTableListItem>();
+		Assert.Equal("12345", string.Concat(rows.Select(r => r.rank.Text)));
+		Assert.Equal("Riverside Rovers", rows.Single(r => r.team.Color == StickUtil.greenColor).team.Text);
+
+		App app = start("http://127.0.0.1:9/");
+		FanChallengeFixtureMenu menu = open(app);
+		EngineHost.run(8);
+		tap(menu.tableButton);
+		Assert.Equal(0, app.fanChallengeLeagueTablesMenu.table.transform.childCount);
+		tap(app.fanChallengeLeagueTablesMenu.backButton);
+		Assert.True(menu.gameObject.activeSelf);
+	}
 }
