@@ -160,6 +160,8 @@ public static class Scenes {
 		player.transform.parent = app.fanChallengePreMatchMenu.transform;
 		player.rankLevels = menu.rankLevels;
 		app.fanChallengePreMatchMenu.player = player;
+		// The merchandise screen's info panel shows when an item is tapped.
+		app.merchandiseMenu.infoPanel.gameObject.SetActive(false);
 	}
 
 	/// <summary>

@@ -21,7 +21,7 @@ public class App : MonoBehaviour {
 	public FanChallengeFixtureMenu fanChallengeMenuPrefab;
 	public FanChallengePreMatchMenu fanChallengePreMatchMenu;
 	public FanChallengeLeagueTablesMenu fanChallengeLeagueTablesMenu;
-	public Menu merchandiseMenu;
+	public MerchandiseMenu merchandiseMenu;
 	public Menu fanChallengeFanRankMenu;
 	public SpriteRenderer menuBackground;
 	public SpriteRenderer menuBackgroundDetail;

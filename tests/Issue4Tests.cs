@@ -318,4 +318,16 @@ public class Issue4Tests {
 		tap(app.fanChallengeLeagueTablesMenu.backButton);
 		Assert.True(menu.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void merchandiseScreenShowsEveryItemAndAnUnlockedOnesPageShares() {
+		tap(open().merchButton);
+		MerchandiseMenu merch = App.instance.merchandiseMenu;
+		MerchandiseItem[] items = merch.scroll.GetComponentsInChildren<MerchandiseItem>();
+		Assert.Equal(27, items.Length);
+		Assert.Equal(new[] { "merchScarf", "merchBadge", "merchShirt" }, items.Where(i => i.unlocked).Select(i => i.itemReference));
+		tap(items[2], 0.1f);
+		tap(merch.infoPanel.facebookButton, 0.1f);
+		Assert.Equal("I just unlocked the Pin Badge of Riverside Rovers in the Fan Challenge!", FacebookManager.instance.postedMessages.Last());
+	}
 }
