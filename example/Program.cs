@@ -8,8 +8,8 @@ using UnityEngine;
 /// The host program: registers the scenes, loads "Menus", then runs commands from standard input,
 /// one a line, until its end: tap NAME, swipe X1,Y1 X2,Y2 ..., wait SECONDS, show, load SCENE.
 /// Addresses the game opens are printed as they open.
-/// Optional arguments: the game server's address, then the player's id and country (settings that
-/// the fragment has no screen to set).
+/// Optional arguments: the game server's address, then the player's id and country, then the
+/// player's full name (settings that the fragment has no screen to set, but the country).
 /// </summary>
 public static class Program {
 	public static void Main(string[] args) {
@@ -19,6 +19,9 @@ public static class Program {
 		if (args.Length > 2) {
 			SettingsStore.storeSetting(SettingsIds.playerId, int.Parse(args[1]));
 			SettingsStore.storeSetting(SettingsIds.country, args[2]);
+		}
+		if (args.Length > 3) {
+			SettingsStore.storeSetting(SettingsIds.playerFullName, args[3]);
 		}
 		Scenes.register();
 		EngineHost.loadScene("Menus");
