@@ -19,9 +19,9 @@ public class App : MonoBehaviour {
 	public Button playButton;
 	public Button fanChallengeButton;
 	public FanChallengeFixtureMenu fanChallengeMenuPrefab;
-	public Menu fanChallengePreMatchMenu;
-	public Menu fanChallengeLeagueTablesMenu;
-	public Menu merchandiseMenu;
+	public FanChallengePreMatchMenu fanChallengePreMatchMenu;
+	public FanChallengeLeagueTablesMenu fanChallengeLeagueTablesMenu;
+	public MerchandiseMenu merchandiseMenu;
 	public Menu fanChallengeFanRankMenu;
 	public SpriteRenderer menuBackground;
 	public SpriteRenderer menuBackgroundDetail;

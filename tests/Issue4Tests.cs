@@ -20,6 +20,7 @@ public class Issue4Tests {
 		EngineHost.loadScene("Menus");
 		EngineHost.step(2);
 		SettingsStore.storeSetting(SettingsIds.fcPlayerTeam, "Riverside Rovers");
+		SettingsStore.storeSetting(SettingsIds.fcName, "Riverside Rovers");
 		SettingsStore.storeSetting(SettingsIds.playerId, 1);
 		return App.instance;
 	}
@@ -282,5 +283,51 @@ public class Issue4Tests {
 		tap(warning.okButton, 0.1f);
 		tap(panel.closeButton, 0.1f);
 		Assert.True(warning == null && !panel.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void preMatchScreenShowsTheStoredPlayerAndTheAvatarInTheOpponentsKit() {
+		FanChallengeFixtureMenu menu = open();
+		SettingsStore.storeSetting(SettingsIds.playerFullName, "Sam Striker");
+		tap(menu.playButton, 1);
+		FanChallengePreMatchPlayer card = App.instance.fanChallengePreMatchMenu.player;
+		Assert.Null(card.rankField.text);
+		EngineHost.run(1);
+		Assert.Equal(new[] { "SAM STRIKER", "RIVERSIDE ROVERS", "HOME AND AWAY", "3" }, new[] { card.nameField, card.teamField, card.levelField, card.rankField }.Select(t => t.text));
+		Assert.Same(card.rankLevels[4], card.rankRenderer.sprite);
+		Assert.Equal("maleShirt_plain", card.avatarShow.shirtVariant.sprite.name);
+	}
+
+	[Fact]
+	public void leagueTablesScreenListsThePlayersLeagueOrStaysEmptyOffline() {
+		tap(open().tableButton, 0.1f);
+		FanChallengeTable table = App.instance.fanChallengeLeagueTablesMenu.table;
+		for (int i = 0; i < 1000 && table.transform.childCount == 0; i++) {
+			Thread.Sleep(10);
+			EngineHost.step();
+		}
+		FanChallengeTableListItem[] rows = table.GetComponentsInChildren<FanChallengeTableListItem>();
+		Assert.Equal("12345", string.Concat(rows.Select(r => r.rank.Text)));
+		Assert.Equal("Riverside Rovers", rows.Single(r => r.team.Color == StickUtil.greenColor).team.Text);
+
+		App app = start("http://127.0.0.1:9/");
+		FanChallengeFixtureMenu menu = open(app);
+		EngineHost.run(8);
+		tap(menu.tableButton);
+		Assert.Equal(0, app.fanChallengeLeagueTablesMenu.table.transform.childCount);
+		tap(app.fanChallengeLeagueTablesMenu.backButton);
+		Assert.True(menu.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void merchandiseScreenShowsEveryItemAndAnUnlockedOnesPageShares() {
+		tap(open().merchButton);
+		MerchandiseMenu merch = App.instance.merchandiseMenu;
+		MerchandiseItem[] items = merch.scroll.GetComponentsInChildren<MerchandiseItem>();
+		Assert.Equal(27, items.Length);
+		Assert.Equal(new[] { "merchScarf", "merchBadge", "merchShirt" }, items.Where(i => i.unlocked).Select(i => i.itemReference));
+		tap(items[2], 0.1f);
+		tap(merch.infoPanel.facebookButton, 0.1f);
+		Assert.Equal("I just unlocked the Pin Badge of Riverside Rovers in the Fan Challenge!", FacebookManager.instance.postedMessages.Last());
 	}
 }
