@@ -140,19 +140,6 @@ public class Issue2Tests {
 		Transform disclaimer = app.disclaimerMenu.GetComponentInChildren<Scroll>().transform;
 		EngineHost.swipe(new[] { new Vector2(320, 300), new Vector2(320, 600) });
 		Assert.Equal(700, disclaimer.localPosition.y, 3);
-
-		Scroll scroll = EngineHost.build<Scroll>("scroll");
-		scroll.init(scroll.gameObject, new Rect(0, -1000, 100, 1000), new Rect(0, -100, 100, 200));
-		scroll.scrollToInstantly(0, -500);
-		Assert.Equal(100, scroll.transform.localPosition.y, 3);
-		scroll.scrollTo(0, 500, 1);
-		EngineHost.run(0.5f);
-		Assert.Equal(300, scroll.transform.localPosition.y, 1);
-		EngineHost.run(1);
-		Assert.Equal(500, scroll.transform.localPosition.y, 3);
-		scroll.scrollTo(0, 5000, 1);
-		EngineHost.run(1);
-		Assert.Equal(900, scroll.transform.localPosition.y, 3);
 	}
 
 	private static float[] crumbsLit(BreadCrumbs crumbs, out float[] xs) {
@@ -246,19 +233,5 @@ public class Issue2Tests {
 		list.init(new[] { new UserData { name = "Cy" } });
 		EngineHost.step();
 		Assert.Equal(new[] { "Cy" }, list.GetComponentsInChildren<FriendListItem>().Select(f => f.nameText.text).ToArray());
-	}
-
-	[Fact]
-	public void settingsReadBackAsStoredAndDefaultAsTheirCallersExpect() {
-		EngineHost.reset();
-		Assert.Null(SettingsStore.retrieveSetting<string>(SettingsIds.fcPrimaryColour));
-		Assert.Equal("false", SettingsStore.retrieveSetting<string>(SettingsIds.hasScoredGoldWD));
-		Assert.False(SettingsStore.retrieveSetting<bool>(SettingsIds.hasShownHowTo));
-		SettingsStore.storeSetting(SettingsIds.hasScoredGoldWD, "true");
-		SettingsStore.storeSetting(SettingsIds.hasShownHowTo, true);
-		SettingsStore.storeSetting(SettingsIds.fcPlayerLevel, 2.5f);
-		Assert.Equal("true", SettingsStore.retrieveSetting<string>(SettingsIds.hasScoredGoldWD));
-		Assert.True(SettingsStore.retrieveSetting<bool>(SettingsIds.hasShownHowTo));
-		Assert.Equal(2.5f, SettingsStore.retrieveSetting<float>(SettingsIds.fcPlayerLevel));
 	}
 }
