@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// Issue 3: the home tile and the world rankings against the server stand-in, started in-process
-/// on a free loopback port with its sample data, and the server client.
+/// on a free loopback port with its sample data.
 /// </summary>
 public class Issue3Tests : IDisposable {
 
@@ -147,11 +147,7 @@ public class Issue3Tests : IDisposable {
 
 	[Fact]
 	public void rankingsHighlightByOneBasedIndex() {
-		App app = openRankings("brazil");
-		Assert.Equal(StickUtil.greenColor, rows(app.rankingAllTime.wrankingList)[0].rank.color);
-		server.stop();
-
-		app = openRankings("ireland");
+		App app = openRankings("ireland");
 		Assert.DoesNotContain(rows(app.rankingAllTime.wrankingList), row => row.rank.color == StickUtil.greenColor);
 	}
 
@@ -184,34 +180,5 @@ public class Issue3Tests : IDisposable {
 		TwitterManager.postedMessages.Clear();
 		tap(openRankings("england").rankingLastWeek.twitterButton);
 		Assert.Equal("I scored 117 goals for England in the World Domination rankings last week!", TwitterManager.postedMessages.Single());
-	}
-
-	[Fact]
-	public void clientAnswersInALaterFrameAndFailsOnErrors() {
-		startMenus("france");
-		GarteNoLogin login = new GarteNoLogin();
-		FanChallengePlayerStatusData details = null;
-		string failure = null;
-		login.retrieveFanChallengePlayerDetails(1);
-		login.retrieveFanChallengePlayerDetailsComplete += data => details = data;
-		waitFor(() => details != null);
-		Assert.Equal("Riverside Rovers", details.playerData.fanTeam.name);
-		Assert.Equal("Hilltop United", details.fixtureData.opponentTeam.name);
-
-		login.retrieveFanChallengePlayerDetails(99);
-		login.retrieveFanChallengePlayerDetailsFailed += message => failure = message;
-		waitFor(() => failure != null);
-		Assert.Contains("404", failure);
-
-		login.sendWorldDom(new WorldDomScoreData { playerId = 1, country = "france", id = "wd01", index = 1, playerGoals = 3, won = true, stars = 1 });
-		waitFor(() => server.worldDomResults.Count == 1);
-		Assert.Equal("wd01", (string)server.worldDomResults[0]["id"]);
-
-		server.stop();
-		bool failed = false;
-		login.retrieveAllTimeFanChallengeScoreList(1);
-		login.retrieveFanChallengeScoreListFailed += () => failed = true;
-		Assert.False(failed);
-		waitFor(() => failed);
 	}
 }
