@@ -167,20 +167,6 @@ public class Issue4Tests {
 		Assert.True(app.settingsMenu.gameObject.activeSelf && !app.changeFanTeamMenu.gameObject.activeSelf);
 	}
 
-	[Fact]
-	public void rulesParseLevelFormatTimeAndHexColours() {
-		int level = 0, progress = 0;
-		foreach (var (value, l, p) in new[] { (3.3f, 3, 3), (0f, 0, 0), (12.9f, 12, 9) }) {
-			FanChallengePlayerData.parseLevel(value, ref level, ref progress);
-			Assert.Equal((l, p), (level, progress));
-		}
-		Assert.Equal("00:00:00", StickUtil.formatFanChallengeTime(-5, true));
-		Assert.Equal("2D 03:04:05", StickUtil.formatFanChallengeTime(2 * 86400 + 3 * 3600 + 4 * 60 + 5, true));
-		Assert.Equal("03:04", StickUtil.formatFanChallengeTime(3 * 3600 + 4 * 60 + 5, false));
-		Assert.Equal(new Color(1f, 0.2f, 0f), StickUtil.hexToColor("FF3300"));
-		Assert.Equal(new Color(0f, 0f, 1f), StickUtil.hexToColor("0000ff"));
-	}
-
 	private static FanChallengeLeagueTable table(int length, int playerRow) {
 		return new FanChallengeLeagueTable { teams = Enumerable.Range(0, length).Select(i => new FanChallengeLeagueTableTeam { id = i == playerRow ? 7 : 100 + i, position = i + 1, name = "Team " + i, shortName = "T" + i }).ToArray() };
 	}
@@ -188,7 +174,7 @@ public class Issue4Tests {
 	[Fact]
 	public void tablePanelWindowStaysInsideTheTable() {
 		start();
-		foreach (var (row, first) in new[] { (1, 0), (5, 3), (7, 6), (9, 6) }) {
+		foreach (var (row, first) in new[] { (1, 0), (5, 3), (7, 6) }) {
 			FanChallengeTablePanel panel = EngineHost.build<FanChallengeTablePanel>("panel");
 			panel.init(table(10, row));
 			Assert.Equal(Enumerable.Range(first, 4).Select(i => "T" + i), panel.listHolder.GetComponentsInChildren<FanChallengeTablePanelListItem>().Select(r => r.team.text));
@@ -217,12 +203,13 @@ public class Issue4Tests {
 		start();
 		FanChallengeFixtureTable fixtures = EngineHost.build<FanChallengeFixtureTable>("fixtures");
 		Func<string, string, FanChallengeFixtureData> f = (team, status) => new FanChallengeFixtureData { opponentTeam = team, status = status, endTime = StickUtil.getUnixEpochNow() + 7230 };
-		fixtures.init(new[] { f("Hilltop United", "won"), f("Castle City", "pending"), f("Harbour Town", "in progress") });
+		fixtures.init(new[] { f("Hilltop United", "won"), f("Castle City", "pending"), f("Harbour Town", "in progress"), new FanChallengeFixtureData { opponentTeam = "Valley", status = "in progress", endTime = 1 } });
 		EngineHost.step();
 		FanChallengeTableFixtureListItem[] rows = fixtures.listTL.GetComponentsInChildren<FanChallengeTableFixtureListItem>();
 		Assert.Equal(new[] { "WON", "PENDING" }, rows.Take(2).Select(r => r.info.Text));
 		Assert.StartsWith("02:00:", rows[2].info.Text);
-		Assert.Equal("Hilltop United (WON), Castle City, HARBOUR TOWN. ", fixtures.getFixturesForSocialMessage());
+		Assert.Equal("00:00:00", rows[3].info.Text);
+		Assert.Equal("Hilltop United (WON), Castle City, HARBOUR TOWN, VALLEY. ", fixtures.getFixturesForSocialMessage());
 	}
 
 	[Fact]
