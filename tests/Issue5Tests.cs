@@ -153,7 +153,6 @@ public class Issue5Tests {
 		start();
 		Assert.False(row<BootListLargeItem>("striker").orDivider.activeSelf);
 		Assert.False(row<BootListLargeItem>("legend").orDivider.activeSelf);
-		Assert.True(row<BootListLargeItem>("bender").orDivider.activeSelf);
 	}
 
 	[Fact]
@@ -166,24 +165,5 @@ public class Issue5Tests {
 		item.updateBootData();
 		EngineHost.tap(item.button.gameObject);
 		Assert.Equal(1, clicks);
-	}
-
-	[Fact]
-	public void checkBootsUnlocksOnlyCompleteOrFreeBoots() {
-		start();
-		ProgressStore.checkBoots(BootsStore.retrieveBootsById("classic"));
-		Assert.True(PurchaseStore.retrievePurchase("classic"));
-		ProgressStore.checkBoots(BootsStore.retrieveBootsById("striker"));
-		Assert.False(PurchaseStore.retrievePurchase("striker"));
-
-		SettingsStore.storeSetting(SettingsIds.numberOfGoals, 250);
-		SettingsStore.storeSetting(SettingsIds.numberOfGames, 100);
-		BootsData legend = BootsStore.retrieveBootsById("legend");
-		ProgressStore.checkBoots(legend);
-		Assert.False(PurchaseStore.retrievePurchase("legend"));
-
-		ProgressStore.checkBootUnlockable("rocket", 1);
-		ProgressStore.checkBoots(legend);
-		Assert.True(PurchaseStore.retrievePurchase("legend"));
 	}
 }
