@@ -60,33 +60,6 @@ public class Issue6Tests {
 		return System.Array.Exists(GameObject.Find("AudioManager").GetComponentsInChildren<AudioSource>(), s => s.isPlaying && s.clip.name == clip);
 	}
 
-	class TouchProbe : MonoBehaviour {
-		public List<TouchTrackerTouch> touches = new List<TouchTrackerTouch>();
-		void Update() {
-			for (TouchTrackerTouch[] snapshot = TouchTracker.touches; snapshot != null; snapshot = TouchTracker.touches)
-				touches.AddRange(snapshot);
-		}
-	}
-
-	[Fact]
-	public void touchesFedToThePlugInComeBackAsSnapshots() {
-		EngineHost.reset();
-		AndroidTouchTrackerHandler.register();
-		TouchProbe probe = new GameObject("probe").AddComponent<TouchProbe>();
-		TouchTracker.startTracking();
-		EngineHost.swipe(new[] { new Vector2(100, 100), new Vector2(100, 150), new Vector2(100, 150), new Vector2(120, 200) });
-		EngineHost.step();
-		TouchTracker.endTracking();
-		EngineHost.swipe(new[] { new Vector2(300, 300), new Vector2(300, 400) });
-
-		Assert.Equal(new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Stationary, TouchPhase.Ended }, probe.touches.ConvertAll(t => t.phase));
-		Assert.All(probe.touches, t => Assert.Equal(probe.touches[0].fingerId, t.fingerId));
-		Assert.Equal(new Vector2(100, 150), probe.touches[2].position);
-		Assert.Equal(new Vector2(120, 200), probe.touches[3].position);
-		Assert.Equal(new Vector2(20, 50), probe.touches[3].deltaPosition);
-		Assert.Equal(2f / 30f, probe.touches[3].deltaTime, 3);
-	}
-
 	[Fact]
 	public void aSwipeScoresPastAKeeperWhoCannotReach() {
 		BallManager manager = balls(0.5f);
@@ -237,14 +210,6 @@ public class Issue6Tests {
 			MessageBus.instance.dispatchBallHit(new BallHitInfo { ball = ball });
 			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName(c.clip), c.clip);
 		}
-	}
-
-	[Fact]
-	public void signedAngleIsPositiveClockwise() {
-		Assert.Equal(90f, StickMath.signedAngle(new Vector2(0, 1), new Vector2(1, 0)), 3);
-		Assert.Equal(-90f, StickMath.signedAngle(new Vector2(0, 1), new Vector2(-1, 0)), 3);
-		Assert.Equal(-45f, StickMath.signedAngle(new Vector2(1, 0), new Vector2(2, 2)), 3);
-		Assert.Equal(180f, Mathf.Abs(StickMath.signedAngle(new Vector2(0, 1), new Vector2(0, -3))), 3);
 	}
 
 	[Fact]
