@@ -1,59 +1,20 @@
-// Stand-in for the Unity engine: plain physics. Rigidbodies integrate forces, gravity and drag in fixed steps; colliders only raise trigger messages.
+// Stand-in for the Unity engine: plain physics. Rigidbodies integrate gravity in fixed steps; colliders only raise trigger messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
 	public class Rigidbody : Component {
-		Vector3 force, torque;
 		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
-		public float mass { get; set; } = 1;
-		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
-		public float maxAngularVelocity { get; set; } = 7;
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public Vector3 position { get => transform.position; set => transform.position = value; }
 		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
-		// The moment of inertia of its sphere (a solid ball), else of a unit cube.
-		float inertia {
-			get {
-				SphereCollider s = GetComponent<SphereCollider>();
-				float r = s != null ? s.worldRadius : 0;
-				return r > 0 ? 0.4f * mass * r * r : mass / 6;
-			}
-		}
-
-		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) {
-			switch (mode) {
-				case ForceMode.Force: force += f; break;
-				case ForceMode.Acceleration: force += f * mass; break;
-				case ForceMode.Impulse: velocity += f / mass; break;
-				default: velocity += f; break;
-			}
-		}
-		public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) {
-			switch (mode) {
-				case ForceMode.Force: torque += t; break;
-				case ForceMode.Acceleration: torque += t * inertia; break;
-				case ForceMode.Impulse: angularVelocity += t / inertia; break;
-				default: angularVelocity += t; break;
-			}
-		}
-
 		internal void integrate(float dt) {
-			if (isKinematic) { force = torque = Vector3.zero; return; }
-			velocity = (velocity + ((useGravity ? Physics.gravity : Vector3.zero) + force / mass) * dt) * Mathf.Clamp01(1 - drag * dt);
-			Vector3 w = (angularVelocity + torque / inertia * dt) * Mathf.Clamp01(1 - angularDrag * dt);
-			angularVelocity = w.magnitude > maxAngularVelocity ? w.normalized * maxAngularVelocity : w;
-			force = torque = Vector3.zero;
+			if (isKinematic) return;
+			velocity += (useGravity ? Physics.gravity : Vector3.zero) * dt;
 			transform.position += velocity * dt;
-			float angle = angularVelocity.magnitude * dt * Mathf.Rad2Deg;
-			if (angle > 0) transform.rotation = Quaternion.AngleAxis(angle, angularVelocity) * transform.rotation;
 		}
 	}
 
