@@ -37,7 +37,6 @@ namespace UnityEngine {
 		}
 
 		public bool isPlaying => isOn && states.Any(s => s.enabled);
-		public bool IsPlaying(string name) => isOn && states.Any(s => s.name == name && s.enabled);
 		public bool Play() => clip != null ? Play(clip.name) : states.Count > 0 && Play(states[0].name);
 		public bool Play(string name) {
 			if (!isOn) return false;
@@ -88,7 +87,6 @@ namespace UnityEngine {
 		public void SetBool(string name, bool value) => parameters[name] = value;
 		public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
 		public void SetFloat(string name, float value) => parameters[name] = value;
-		public void SetTrigger(string name) => parameters[name] = true;
 
 		internal override void tick(float dt) { if (state != null) stateTime += dt * speed; }
 		internal override void resetState() { base.resetState(); parameters = new Dictionary<string, object>(parameters); clipLengths = new Dictionary<string, float>(clipLengths); }
