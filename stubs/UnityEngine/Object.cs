@@ -7,8 +7,6 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine {
 	public class Object {
-		static int nextId;
-		internal readonly int id = ++nextId;
 		internal bool destroyed;
 		string objName = "";
 
@@ -16,7 +14,6 @@ namespace UnityEngine {
 			get => this is Component c ? c.gameObject.name : objName;
 			set { if (this is Component c) c.gameObject.name = value; else objName = value; }
 		}
-		public int GetInstanceID() => id;
 
 		public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 		public static bool operator ==(Object a, Object b) {
