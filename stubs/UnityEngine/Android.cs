@@ -17,8 +17,6 @@ namespace UnityEngine {
 			FieldInfo f = type.GetField(fieldName, all);
 			return convert<T>(f != null ? f.GetValue(instance) : type.GetProperty(fieldName, all)?.GetValue(instance));
 		}
-		public void Call(string methodName, params object[] args) => invoke(target, methodName, args);
-		public T Call<T>(string methodName, params object[] args) => convert<T>(invoke(target, methodName, args));
 		public void Dispose() { }
 
 		internal static object invoke(object target, string methodName, object[] args) {
@@ -43,6 +41,5 @@ namespace UnityEngine {
 		public AndroidJavaClass(string className) : base(classes.TryGetValue(className, out object t) ? t : throw new Exception("java.lang.ClassNotFoundException: " + className)) { }
 		public void CallStatic(string methodName, params object[] args) => invoke(target, methodName, args);
 		public T CallStatic<T>(string methodName, params object[] args) => convert<T>(invoke(target, methodName, args));
-		public T GetStatic<T>(string fieldName) => Get<T>(fieldName);
 	}
 }

@@ -63,8 +63,6 @@ namespace UnityEngine {
 			co.advance();
 			return co;
 		}
-		public void StopCoroutine(Coroutine routine) => routine?.stop();
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in EngineHost.coroutines.Where(c => c.routine == routine).ToArray()) c.stop(); }
 		public void StopAllCoroutines() { foreach (Coroutine c in EngineHost.coroutines.Where(c => c.owner == this).ToArray()) c.stop(); }
 	}
 

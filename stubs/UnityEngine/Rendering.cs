@@ -15,7 +15,6 @@ namespace UnityEngine {
 	public class Sprite : Object {
 		Texture2D tex;
 		public Texture2D texture { get => tex ??= new Texture2D(256, 256) { name = name }; set => tex = value; }
-		public Rect rect => new Rect(0, 0, texture.width, texture.height);
 		public float pixelsPerUnit { get; set; } = 100;
 		public Bounds bounds => new Bounds(Vector3.zero, new Vector3(texture.width / pixelsPerUnit, texture.height / pixelsPerUnit, 0));
 	}
@@ -23,9 +22,7 @@ namespace UnityEngine {
 	public class Material : Object {
 		readonly Dictionary<string, object> properties;
 		public Material() { properties = new Dictionary<string, object>(); }
-		public Material(Material source) { properties = new Dictionary<string, object>(source.properties); name = source.name; }
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public void SetColor(string property, Color value) => properties[property] = value;
 		public Color GetColor(string property) => properties.TryGetValue(property, out object v) ? (Color)v : Color.white;
 		public void SetTexture(string property, Texture value) => properties[property] = value;
@@ -48,18 +45,7 @@ namespace UnityEngine {
 	}
 
 	public class Renderer : Component {
-		bool instanced;
 		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get; set; }
-		// Unity's renderer.material: the renderer's own copy of its shared material.
-		public Material material {
-			get {
-				if (!instanced) { sharedMaterial = sharedMaterial ? new Material(sharedMaterial) : new Material(); instanced = true; }
-				return sharedMaterial;
-			}
-			set { sharedMaterial = value; instanced = true; }
-		}
-		internal override void resetState() { base.resetState(); instanced = false; }
 	}
 
 	public class MeshRenderer : Renderer { }
