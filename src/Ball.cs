@@ -33,6 +33,7 @@ public class Ball : MonoBehaviour
 	private bool isFinished;
 	private bool isDestroyed;
 	private float flightTime;
+	private bool isPaused;
 
 	public Rigidbody rigidbody
 	{
@@ -57,6 +58,7 @@ public class Ball : MonoBehaviour
 	{
 		// It rests on the spot until kicked.
 		rigidbody.isKinematic = true;
+		MessageBus.instance.GamePaused += gamePaused;
 	}
 
 	public void addForceAndTorque(Vector3 direction, Vector3 torque, float force)
@@ -104,6 +106,10 @@ public class Ball : MonoBehaviour
 	void FixedUpdate()
 	{
 		Rigidbody body = rigidbody;
+		// Paused, it keeps still and keeps its velocity for the resume.
+		body.isKinematic = isPaused || !isShot;
+		if (isPaused)
+			return;
 		Vector3 position = body.position;
 		Vector3 velocity = body.velocity;
 
@@ -189,6 +195,11 @@ public class Ball : MonoBehaviour
 			MessageBus.instance.dispatchBallMissedGoalPost(screen);
 		}
 		return velocity;
+	}
+
+	private void gamePaused(bool isPause)
+	{
+		isPaused = isPause;
 	}
 
 	private void finish(AudioIds sound)

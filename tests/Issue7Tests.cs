@@ -121,6 +121,20 @@ public class Issue7Tests {
 	}
 
 	[Fact]
+	public void aBallPausedInFlightKeepsStillUntilTheResume() {
+		start();
+		shoot(3f, 0.1f);
+		Transform flying = ball().transform;
+		Vector3 at = flying.position;
+		EngineHost.tap("pauseButton");
+		EngineHost.run(3f);
+		Assert.Equal(at, flying.position);
+		EngineHost.tap("resumeButton");
+		EngineHost.run(1f);
+		Assert.Contains("You 1 - 0 USA", screen());
+	}
+
+	[Fact]
 	public void halfTimeSetsUpTheSecondHalf() {
 		start();
 		EngineHost.run(90f);
