@@ -54,6 +54,9 @@ public class BallManager : MonoBehaviour
 	{
 		if (swipeHit != null && !isPaused)
 			swipeHit.updateSwipe();
+		// A ball not yet kicked goes with the spot when the manager moves (the second half).
+		if (ball != null && !ball.inPlay)
+			ball.transform.position = spotPosition();
 	}
 
 	void OnDestroy()
@@ -64,10 +67,15 @@ public class BallManager : MonoBehaviour
 
 	private void placeBall(GameObject prefab)
 	{
-		Vector3 spot = transform.position + transform.forward * spotDistance;
-		GameObject ballObject = (GameObject)Instantiate(prefab, new Vector3(spot.x, Ball.radius, spot.z), Quaternion.identity);
+		GameObject ballObject = (GameObject)Instantiate(prefab, spotPosition(), Quaternion.identity);
 		ball = ballObject.GetComponent<Ball>();
 		swipeHit.init(ball);
+	}
+
+	private Vector3 spotPosition()
+	{
+		Vector3 spot = transform.position + transform.forward * spotDistance;
+		return new Vector3(spot.x, Ball.radius, spot.z);
 	}
 
 	// Touches made while paused are not kept for the shot.

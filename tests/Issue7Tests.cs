@@ -150,6 +150,8 @@ public class Issue7Tests {
 		Assert.Equal(FormationsStore.retrieveCameraPosition(data.secondHalfCameraId).cameraPosition, Camera.main.transform.position);
 		Assert.Contains("2nd half", screen());
 		Assert.StartsWith("1:2", clock());
+		// The ball on the second-half spot, 5 m ahead of the camera.
+		Assert.Equal(-20f, ball().transform.position.z, 3);
 	}
 
 	[Fact]
