@@ -63,8 +63,8 @@ public class GoalKeeperStateMachine
 
 	public void update()
 	{
-		// He goes for the ball, and once up again walks back to his place.
-		if (_currentStateID == StateID.React)
+		// He goes for the ball while it is in play, and once up again walks back to his place.
+		if (_currentStateID == StateID.React || (goalKeeper.ball != null && goalKeeper.ball.inPlay))
 			transform.position = Vector3.MoveTowards(transform.position, targetPosition, speed * Time.deltaTime);
 		else if (_currentStateID == StateID.Idle)
 			transform.position = Vector3.MoveTowards(transform.position, homePosition, matchData.gkSideSpeed * Time.deltaTime);

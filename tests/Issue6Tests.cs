@@ -240,6 +240,21 @@ public class Issue6Tests {
 	}
 
 	[Fact]
+	public void theKeeperHoldsHisStepWhileTheBallIsInTheAir() {
+		pitch(2f);
+		List<string> log = listen();
+		GameObject prefab = GameObject.Find("BallManager").GetComponent<BallManager>().ballPrefab;
+		Ball ball = ((GameObject)Object.Instantiate(prefab, spot, Quaternion.identity)).GetComponent<Ball>();
+		// 1.5 s to the line: read at x 0.8, then bending on to cross at 1.3, after his catch clip ends.
+		ball.rigidbody.velocity = new Vector3(0.8f / 1.5f, (1f - spot.y) / 1.5f - Physics.gravity.y * 0.75f, 20f / 1.5f);
+		ball.shoot();
+		MessageBus.instance.dispatchBallHit(new BallHitInfo { ball = ball });
+		ball.rigidbody.velocity += new Vector3(0.5f / 1.5f, 0f, 0f);
+		EngineHost.run(2f);
+		Assert.Equal(new[] { "hit" }, log);
+	}
+
+	[Fact]
 	public void signedAngleIsPositiveClockwise() {
 		Assert.Equal(90f, StickMath.signedAngle(new Vector2(0, 1), new Vector2(1, 0)), 3);
 		Assert.Equal(-90f, StickMath.signedAngle(new Vector2(0, 1), new Vector2(-1, 0)), 3);
