@@ -215,6 +215,7 @@ public class ParameterSwipeHit : SwipeHit
 		lastPoint = receivedPoint;
 		lastHitDirection = swipeDirection;
 		deltax = 0f;
+		targetx = 0f;
 	}
 	
 	private Vector2 calculatePoint(Vector2 point)

@@ -164,6 +164,12 @@ public class Issue6Tests {
 
 		Assert.InRange(ball.transform.position.x, 1f, 3.5f);
 		Assert.Equal(new[] { "hit", "goal" }, log);
+		// The next plain swipe flies straight.
+		EngineHost.run(2f);
+		ball = GameObject.Find("Ball(Clone)").GetComponent<Ball>();
+		EngineHost.swipe(swipeToward(Vector3.zero, 100f));
+		EngineHost.run(1f);
+		Assert.Equal(0f, ball.transform.position.x, 1);
 	}
 
 	// A ball put just short of the goal line, flying at it to cross at (x, y).
