@@ -8,6 +8,6 @@ public class ConfigurationParameters
 {
 	public static float swipeSpeedFactor = 10f;
 	public static float swipeMinSpeed = 12f;
-	public static float swipeMaxSpeed = 22f;
+	public static float swipeMaxSpeed = 25f;
 	public static float curveTime = 1f;
 }

@@ -135,7 +135,7 @@ public class Issue6Tests {
 	}
 
 	[Fact]
-	public void wideShotsAirSwingsAndPausedSwipes() {
+	public void wideAndHighShotsAirSwingsAndPausedSwipes() {
 		balls(2f);
 		List<string> log = listen();
 
@@ -150,7 +150,10 @@ public class Issue6Tests {
 
 		EngineHost.swipe(swipeToward(new Vector3(7f, 0f, 0f), 100f));
 		EngineHost.run(4f);
-		Assert.Equal(new[] { "hit", "wide right", "destroyed" }, log);
+		// A full-power swipe with the default boots goes over the bar.
+		EngineHost.swipe(swipeToward(Vector3.zero, 300f));
+		EngineHost.run(4f);
+		Assert.Equal(new[] { "hit", "wide right", "destroyed", "hit", "close", "destroyed" }, log);
 	}
 
 	[Fact]
