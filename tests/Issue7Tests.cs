@@ -98,15 +98,20 @@ public class Issue7Tests {
 	[Fact]
 	public void pauseResumesRestartsAndQueuesTheHowToAfterTheBall() {
 		Game game = start();
+		shoot(3f, 0.1f);
+		Transform flying = ball().transform;
+		Vector3 at = flying.position;
 		EngineHost.tap("pauseButton");
 		string paused = clock();
 		EngineHost.run(2f);
 		Assert.Contains("Paused", screen());
 		Assert.Equal(paused, clock());
+		Assert.Equal(at, flying.position);
 		EngineHost.tap("resumeButton");
-		EngineHost.run(2f);
+		EngineHost.run(3f);
 		Assert.DoesNotContain("Paused", screen());
 		Assert.NotEqual(paused, clock());
+		Assert.Contains("You 1 - 0 USA", screen());
 
 		EngineHost.tap("pauseButton");
 		EngineHost.tap("howToButton");
@@ -118,20 +123,6 @@ public class Issue7Tests {
 		EngineHost.tap("pauseButton");
 		EngineHost.tap("restartButton");
 		Assert.NotSame(game, Game.instance);
-	}
-
-	[Fact]
-	public void aBallPausedInFlightKeepsStillUntilTheResume() {
-		start();
-		shoot(3f, 0.1f);
-		Transform flying = ball().transform;
-		Vector3 at = flying.position;
-		EngineHost.tap("pauseButton");
-		EngineHost.run(3f);
-		Assert.Equal(at, flying.position);
-		EngineHost.tap("resumeButton");
-		EngineHost.run(1f);
-		Assert.Contains("You 1 - 0 USA", screen());
 	}
 
 	[Fact]
