@@ -108,7 +108,7 @@ public class Issue6Tests {
 	}
 
 	[Fact]
-	public void wideShotsAirSwingsAndPausedSwipes() {
+	public void wideAndHighShotsAirSwingsAndPausedSwipes() {
 		balls(2f);
 		List<string> log = listen();
 
@@ -123,7 +123,10 @@ public class Issue6Tests {
 
 		EngineHost.swipe(swipeToward(new Vector3(7f, 0f, 0f), 100f));
 		EngineHost.run(4f);
-		Assert.Equal(new[] { "hit", "wide right", "destroyed" }, log);
+		// A full-power swipe with the default boots goes over the bar.
+		EngineHost.swipe(swipeToward(Vector3.zero, 300f));
+		EngineHost.run(4f);
+		Assert.Equal(new[] { "hit", "wide right", "destroyed", "hit", "close", "destroyed" }, log);
 	}
 
 	[Fact]
@@ -137,6 +140,12 @@ public class Issue6Tests {
 
 		Assert.InRange(ball.transform.position.x, 1f, 3.5f);
 		Assert.Equal(new[] { "hit", "goal" }, log);
+		// The next plain swipe flies straight.
+		EngineHost.run(2f);
+		ball = GameObject.Find("Ball(Clone)").GetComponent<Ball>();
+		EngineHost.swipe(swipeToward(Vector3.zero, 100f));
+		EngineHost.run(1f);
+		Assert.Equal(0f, ball.transform.position.x, 1);
 	}
 
 	// A ball put just short of the goal line, flying at it to cross at (x, y).
@@ -210,6 +219,21 @@ public class Issue6Tests {
 			MessageBus.instance.dispatchBallHit(new BallHitInfo { ball = ball });
 			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName(c.clip), c.clip);
 		}
+	}
+
+	[Fact]
+	public void theKeeperHoldsHisStepWhileTheBallIsInTheAir() {
+		pitch(2f);
+		List<string> log = listen();
+		GameObject prefab = GameObject.Find("BallManager").GetComponent<BallManager>().ballPrefab;
+		Ball ball = ((GameObject)Object.Instantiate(prefab, spot, Quaternion.identity)).GetComponent<Ball>();
+		// 1.5 s to the line: read at x 0.8, then bending on to cross at 1.3, after his catch clip ends.
+		ball.rigidbody.velocity = new Vector3(0.8f / 1.5f, (1f - spot.y) / 1.5f - Physics.gravity.y * 0.75f, 20f / 1.5f);
+		ball.shoot();
+		MessageBus.instance.dispatchBallHit(new BallHitInfo { ball = ball });
+		ball.rigidbody.velocity += new Vector3(0.5f / 1.5f, 0f, 0f);
+		EngineHost.run(2f);
+		Assert.Equal(new[] { "hit" }, log);
 	}
 
 	[Fact]

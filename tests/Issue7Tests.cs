@@ -98,15 +98,20 @@ public class Issue7Tests {
 	[Fact]
 	public void pauseResumesRestartsAndQueuesTheHowToAfterTheBall() {
 		Game game = start();
+		shoot(3f, 0.1f);
+		Transform flying = ball().transform;
+		Vector3 at = flying.position;
 		EngineHost.tap("pauseButton");
 		string paused = clock();
 		EngineHost.run(2f);
 		Assert.Contains("Paused", screen());
 		Assert.Equal(paused, clock());
+		Assert.Equal(at, flying.position);
 		EngineHost.tap("resumeButton");
-		EngineHost.run(2f);
+		EngineHost.run(3f);
 		Assert.DoesNotContain("Paused", screen());
 		Assert.NotEqual(paused, clock());
+		Assert.Contains("You 1 - 0 USA", screen());
 
 		EngineHost.tap("pauseButton");
 		EngineHost.tap("howToButton");
@@ -136,6 +141,8 @@ public class Issue7Tests {
 		Assert.Equal(FormationsStore.retrieveCameraPosition(data.secondHalfCameraId).cameraPosition, Camera.main.transform.position);
 		Assert.Contains("2nd half", screen());
 		Assert.StartsWith("1:2", clock());
+		// The ball on the second-half spot, 5 m ahead of the camera.
+		Assert.Equal(-20f, ball().transform.position.z, 3);
 	}
 
 	[Fact]
