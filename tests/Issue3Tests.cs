@@ -146,7 +146,7 @@ public class Issue3Tests : IDisposable {
 	}
 
 	[Fact]
-	public void rankingsHighlightByOneBasedIndex() {
+	public void rankingsMarkNoRowForAnUnlistedCountry() {
 		App app = openRankings("ireland");
 		Assert.DoesNotContain(rows(app.rankingAllTime.wrankingList), row => row.rank.color == StickUtil.greenColor);
 	}

@@ -15,7 +15,6 @@ namespace UnityEngine {
 		static Touch[] current = new Touch[0];
 		public static Vector3 mousePosition { get; private set; }
 		public static Touch[] touches => (Touch[])current.Clone();
-		public static int touchCount => current.Length;
 		public static bool GetMouseButtonDown(int button) => button == 0 && current.Length > 0 && current[0].phase == TouchPhase.Began;
 		public static bool GetMouseButtonUp(int button) => button == 0 && current.Length > 0 && (current[0].phase == TouchPhase.Ended || current[0].phase == TouchPhase.Canceled);
 		public static bool GetMouseButton(int button) => button == 0 && current.Length > 0 && !GetMouseButtonUp(0);

@@ -6,14 +6,12 @@ using System.Linq;
 namespace UnityEngine {
 	public class Rigidbody : Component {
 		public Vector3 velocity { get; set; }
-		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public Vector3 position { get => transform.position; set => transform.position = value; }
-		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
 		internal void integrate(float dt) {
 			if (isKinematic) return;
-			velocity += (useGravity ? Physics.gravity : Vector3.zero) * dt;
+			velocity += Physics.gravity * dt;
 			transform.position += velocity * dt;
 		}
 	}
