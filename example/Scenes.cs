@@ -1,5 +1,4 @@
 using System.Linq;
-using Newtonsoft.Json;
 using UnityEngine;
 
 /// <summary>
@@ -65,8 +64,7 @@ public static class Scenes {
 		}
 		app.rankingAllTime.transform.parent = app.rankingsMenu.transform;
 		app.rankingLastWeek.transform.parent = app.rankingsMenu.transform;
-		TeamConfig[] teams = JsonConvert.DeserializeObject<TeamConfig[]>(Resources.Load<TextAsset>("teams").text);
-		Sprite[] flags = teams.Select(team => Resources.Load<Sprite>("Flags/" + team.id)).ToArray();
+		Sprite[] flags = TeamsStore.retrieveAllTeams().Select(team => Resources.Load<Sprite>("Flags/" + team.id)).ToArray();
 		tile.flagHolder.FlagSprites = flags;
 		app.rankingAllTime.flagHolder.FlagSprites = flags;
 		app.rankingLastWeek.flagHolder.FlagSprites = flags;

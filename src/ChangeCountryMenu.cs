@@ -1,5 +1,4 @@
 using UnityEngine;
-using Newtonsoft.Json;
 
 /// <summary>
 /// The countries of Resources/teams to choose from, one row each in a scroll: the flag and the
@@ -12,8 +11,7 @@ public class ChangeCountryMenu : Menu {
 
 	public override void init() {
 		base.init();
-		TextAsset asset = Resources.Load("teams", typeof(TextAsset)) as TextAsset;
-		TeamConfig[] teams = JsonConvert.DeserializeObject<TeamConfig[]>(asset.text);
+		TeamConfig[] teams = TeamsStore.retrieveAllTeams();
 
 		Scroll scrollPane = new GameObject("scroll").AddComponent<Scroll>();
 		scrollPane.transform.parent = transform;

@@ -7,11 +7,15 @@ using Newtonsoft.Json;
 /// </summary>
 public static class TeamsStore {
 
+	public static TeamConfig[] retrieveAllTeams () {
+		TextAsset teams = Resources.Load("teams", typeof(TextAsset)) as TextAsset;
+		return JsonConvert.DeserializeObject<TeamConfig[]>(teams.text);
+	}
+
 	/// <summary>
 	/// null when no team has the id.
 	/// </summary>
 	public static TeamConfig retrieveTeamById (string id) {
-		TextAsset teams = Resources.Load("teams", typeof(TextAsset)) as TextAsset;
-		return Array.Find(JsonConvert.DeserializeObject<TeamConfig[]>(teams.text), team => team.id == id);
+		return Array.Find(retrieveAllTeams(), team => team.id == id);
 	}
 }
