@@ -15,7 +15,6 @@ public class ChangeCountryMenu : Menu {
 
 		Scroll scrollPane = new GameObject("scroll").AddComponent<Scroll>();
 		scrollPane.transform.parent = transform;
-		scrollPane.transform.localPosition = new Vector3(0f, LIST_TOP, 0f);
 		for (int i = 0; i < teams.Length; i++) {
 			string country = teams[i].id;
 			CountryListItem item = MenuManager.instance.instantiateCountryListItem();
@@ -25,9 +24,7 @@ public class ChangeCountryMenu : Menu {
 			item.transform.localPosition = new Vector3(0f, i * -ENTRY_SPACING, -0.5f);
 			item.GetComponent<Button>().click = () => onCountrySelected(country);
 		}
-		Rect contentRect = new Rect(-Dimensions.screenWidth * 0.5f, -ENTRY_SPACING * teams.Length, Dimensions.screenWidth, ENTRY_SPACING * teams.Length);
-		Rect screenRect = new Rect(-Dimensions.screenWidth * 0.5f, LIST_TOP - LIST_SIZE_Y, Dimensions.screenWidth, LIST_SIZE_Y);
-		scrollPane.init(scrollPane.gameObject, contentRect, screenRect);
+		scrollPane.initList(LIST_TOP, ENTRY_SPACING * teams.Length, LIST_SIZE_Y);
 	}
 
 	private void onCountrySelected(string country) {

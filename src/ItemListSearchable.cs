@@ -27,7 +27,6 @@ public class ItemListSearchable : Menu {
 
 		scrollPane = new GameObject("scroll").AddComponent<Scroll>();
 		scrollPane.transform.parent = transform;
-		scrollPane.transform.localPosition = new Vector3(0f, LIST_TOP, 0f);
 		for (int i = 0; i < teams.Length; i++) {
 			FanTeamListItem item = MenuManager.instance.instantiateFanTeamListItem();
 			item.init(teams[i], this, currentTeam != null && currentTeam.name == teams[i].name);
@@ -35,9 +34,7 @@ public class ItemListSearchable : Menu {
 			item.transform.parent = scrollPane.transform;
 			item.transform.localPosition = new Vector3(0f, i * -ENTRY_SPACING, -0.5f);
 		}
-		Rect contentRect = new Rect(-Dimensions.screenWidth * 0.5f, -ENTRY_SPACING * teams.Length, Dimensions.screenWidth, ENTRY_SPACING * teams.Length);
-		Rect screenRect = new Rect(-Dimensions.screenWidth * 0.5f, LIST_TOP - LIST_SIZE_Y, Dimensions.screenWidth, LIST_SIZE_Y);
-		scrollPane.init(scrollPane.gameObject, contentRect, screenRect);
+		scrollPane.initList(LIST_TOP, ENTRY_SPACING * teams.Length, LIST_SIZE_Y);
 	}
 
 	public void onTeamSelected(FanTeamData team) {

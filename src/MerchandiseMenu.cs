@@ -31,10 +31,7 @@ public class MerchandiseMenu : Menu {
 			item.transform.localPosition = new Vector3((i % COLUMNS - 1) * ENTRY_SPACING, i / COLUMNS * -ENTRY_SPACING, -0.5f);
 		}
 		int rows = (keys.Length + COLUMNS - 1) / COLUMNS;
-		scroll.transform.localPosition = new Vector3(0f, LIST_TOP, 0f);
-		Rect contentRect = new Rect(-Dimensions.screenWidth * 0.5f, -ENTRY_SPACING * rows, Dimensions.screenWidth, ENTRY_SPACING * rows);
-		Rect screenRect = new Rect(-Dimensions.screenWidth * 0.5f, LIST_TOP - LIST_SIZE_Y, Dimensions.screenWidth, LIST_SIZE_Y);
-		scroll.init(scroll.gameObject, contentRect, screenRect);
+		scroll.initList(LIST_TOP, ENTRY_SPACING * rows, LIST_SIZE_Y);
 		yield break;
 	}
 }

@@ -26,6 +26,16 @@ public class Scroll : MonoBehaviour {
 		scrollDuration = 0;
 	}
 
+	/// <summary>
+	/// The pane as a list across the screen: placed at top, its rows rowsHeight high from there,
+	/// shown over clipHeight below top.
+	/// </summary>
+	public void initList (float top, float rowsHeight, float clipHeight) {
+		transform.localPosition = new Vector3(0f, top, 0f);
+		float left = -Dimensions.screenWidth * 0.5f;
+		init(gameObject, new Rect(left, -rowsHeight, Dimensions.screenWidth, rowsHeight), new Rect(left, top - clipHeight, Dimensions.screenWidth, clipHeight));
+	}
+
 	public void scrollToInstantly (float x, float y) {
 		scrollDuration = 0;
 		content.localPosition = clamp(new Vector2(x, y));
