@@ -29,9 +29,9 @@ public class AudioManager : MonoBehaviour {
 	
 	private AudioObject[] audioList;
 	
-	private List<AudioSource> sources;
-	private List<AudioSource> newSources;
-	private Stack<AudioSource> cache;
+	private List<AudioSource> sources = new List<AudioSource>();
+	private List<AudioSource> newSources = new List<AudioSource>();
+	private Stack<AudioSource> cache = new Stack<AudioSource>();
 
 	private AudioSource heartbeatSource;
 	private AudioSource crowdSource;
@@ -65,8 +65,7 @@ public class AudioManager : MonoBehaviour {
 		newSources = new List<AudioSource>();
 		cache = new Stack<AudioSource>();
 		
-		// Awake creates the collections before init; the lazy getter path calls init without
-		// creating them.
+		// The collections also exist before Awake, for the lazy getter path.
 		_instance = this;
 		_instance.init();
 	}

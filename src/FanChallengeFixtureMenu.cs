@@ -126,6 +126,8 @@ public class FanChallengeFixtureMenu : Menu
 		aboutButtonOffline.click += onAboutButtonClicked;
 		aboutButton.click += onAboutButtonClicked;
 		playButton.click += onPlayButtonClicked;
+		// OnEnable has already added this handler when the menu was instantiated.
+		tableButton.click -= onTableButtonClicked;
 		tableButton.click += onTableButtonClicked;
 		merchButton.click += onMerchButtonClicked;
 		rankButton.click += onRankButtonClick;
@@ -654,6 +656,8 @@ public class FanChallengeFixtureMenu : Menu
 
 				thisNewMerchItem.transform.parent = merchBox.transform;
 				thisNewMerchItem.transform.localPosition = latestMerchPosition.localPosition;
+				// The merch panel shows it at half its popup scale.
+				thisNewMerchItem.transform.localScale = new Vector3(thisNewMerchItem.transform.localScale.x / 2, thisNewMerchItem.transform.localScale.y / 2, 1);
 
 				newMerchItem = thisNewMerchItem;
 			}

@@ -20,9 +20,9 @@ public class FanChallengePreMatchPlayer : MonoBehaviour
   public FanChallengePreMatchPlayer() { }
 
   /// <summary>
-  /// This checks the GameObject name, not the name passed to init.
+  /// init stores the avatar name, which is null before it.
   /// </summary>
-  public Boolean isInitialised() => name.Length > 0;
+  public Boolean isInitialised() => avatarName != null;
 
   public void init(String name, Single level, String avatar, String team, Color textColour) => init(name, level, avatar, team, textColour, fillRankWheelImmediately: true);
 

@@ -37,9 +37,8 @@ public class FanChallengeTable : MonoBehaviour
     createScrollPane(true, championTeams.Length);
     for (Int32 index = 0; index < championTeams.Length; ++index)
     {
-      // Highlights the row index matching the player's league row, not a team id in the champions
-      // list.
-      Boolean isPlayerTeam = index == playerTeamRow ? true : false;
+      // Highlights the champion with the name of the player's fan team.
+      Boolean isPlayerTeam = championTeams[index].name == SettingsStore.retrieveFanTeam().name ? true : false;
       FanChallengeTableListItem instance = MenuManager.instance.instantiateFanChallengeTableListItem();
       instance.initChampion(championTeams[index], isPlayerTeam);
       instance.transform.parent = scrollPane.transform;

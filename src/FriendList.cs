@@ -18,7 +18,7 @@ public class FriendList : MonoBehaviour
 	
 	public void init(UserData[] users)
 	{
-		// Old rows are destroyed first, but the previous scroll object is left in place.
+		// Old rows and their scroll object are destroyed first.
 		if (items!=null)
 		{
 			clearList();
@@ -60,6 +60,7 @@ public class FriendList : MonoBehaviour
 			for(int i = 0; i < items.Length; i++){
 				GameObject.Destroy( items[i].gameObject );
 			}
+			GameObject.Destroy( scrollPane.gameObject );
 			items=null;
 		}
 

@@ -39,16 +39,17 @@ public class MainMenuFanChallengeTile : Button {
 
 		loadingIcon.SetActive(false);
 
-		items[0].gameObject.SetActive(true);
-		items[1].gameObject.SetActive(true);
-		items[2].gameObject.SetActive(true);
-		items[3].gameObject.SetActive(true);
+		int length = fanChallengeData.scores.Length;
+		// Only as many rows show as the list has scores.
+		items[0].gameObject.SetActive(length > 0);
+		items[1].gameObject.SetActive(length > 1);
+		items[2].gameObject.SetActive(length > 2);
+		items[3].gameObject.SetActive(length > 3);
 
 		// If the player's country is not in the list, both indices stay 0 and the window shows the
 		// first four rows with the first highlighted.
 		int bestStartIndex = 0;
 		int playerIndex = 0;
-		int length = fanChallengeData.scores.Length;
 		string country = (string)SettingsStore.retrieveSetting<string>(SettingsIds.country);
 		for (int n = 0; n < length; n++) {
 			if (fanChallengeData.scores[n].country.Equals(country)) {
@@ -60,18 +61,26 @@ public class MainMenuFanChallengeTile : Button {
 					bestStartIndex = 0;
 				}
 				// Clamp so four rows fit: with 10 scores and the country at index 9, the start is
-				// 6. Fewer than four scores leave no valid window.
+				// 6. With fewer than four scores the list starts at 0.
 				if (bestStartIndex + 4 >= length) {
-					bestStartIndex = length - 4;
+					bestStartIndex = Math.Max(length - 4, 0);
 				}
 				break;
 			}
 		}
 
-		items[0].init(fanChallengeData.scores[bestStartIndex], bestStartIndex == playerIndex, flagHolder);
-		items[1].init(fanChallengeData.scores[bestStartIndex+1], bestStartIndex+1 == playerIndex, flagHolder);
-		items[2].init(fanChallengeData.scores[bestStartIndex+2], bestStartIndex+2 == playerIndex, flagHolder);
-		items[3].init(fanChallengeData.scores[bestStartIndex+3], bestStartIndex+3 == playerIndex, flagHolder);
+		if (length > 0) {
+			items[0].init(fanChallengeData.scores[bestStartIndex], bestStartIndex == playerIndex, flagHolder);
+		}
+		if (length > 1) {
+			items[1].init(fanChallengeData.scores[bestStartIndex+1], bestStartIndex+1 == playerIndex, flagHolder);
+		}
+		if (length > 2) {
+			items[2].init(fanChallengeData.scores[bestStartIndex+2], bestStartIndex+2 == playerIndex, flagHolder);
+		}
+		if (length > 3) {
+			items[3].init(fanChallengeData.scores[bestStartIndex+3], bestStartIndex+3 == playerIndex, flagHolder);
+		}
 	}
 
 	/// <summary>

@@ -97,10 +97,10 @@ public class MerchandiseItem : MonoBehaviour
         this.detailRenderer.gameObject.SetActive(true);
       }
     }
-    // Each non-display init adds another click handler, so re-init on one item fires the panel
-    // several times.
+    // A re-init on one item keeps a single click handler.
     if (displayOnly)
       return;
+    this.merchButton.click -= new System.Action(onMerchButtonClick);
     this.merchButton.click += new System.Action(onMerchButtonClick);
   }
 

@@ -150,7 +150,8 @@ public class MerchandiseItemInfoPanel : MonoBehaviour {
 			itemDisplay.transform.localScale = new Vector3(scaling, scaling, 1f);
 		}
 
-		// Added on every init, so each call adds one more listener to the close button.
+		// Removed first, so every init leaves one listener on the close button.
+		closeButton.click -= closeButtonClick;
 		closeButton.click += closeButtonClick;
 	}
 

@@ -66,6 +66,7 @@ public class ParameterSwipeHit : SwipeHit
 				// least two points so a direction exists.
 				if(this.currentScreen.y >= ballScreen.y && this.screenPoints.Count > 1) {
 					this.state = HitState.hit;
+					MessageBus.instance.BallInGoal -= ballInGoal;
 					MessageBus.instance.BallInGoal += ballInGoal;
 				}
 			}
@@ -73,6 +74,7 @@ public class ParameterSwipeHit : SwipeHit
 		else if(this.screenPoints.Count > 1)
 		{
 			this.state = HitState.hit;
+			MessageBus.instance.BallInGoal -= ballInGoal;
 			MessageBus.instance.BallInGoal += ballInGoal;
 		}
 		else

@@ -98,6 +98,9 @@ public class TouchTrackerAndroid {
 				snapshotTouches.Add(touches[i]);
 			}
 			touches.RemoveRange(0, snapshotCount);
+		} else {
+			// The rest of this event is not fetched yet; it is read with it later.
+			return null;
 		}
 
 		TouchTrackerTouch[] retVal = new TouchTrackerTouch[snapshotCount];

@@ -161,11 +161,11 @@ public class ValueBarTexturedDoubleEnded : MonoBehaviour {
 		   )
 		{
 			// Only fires in the frame where a side lands on its target; the hit point splits the
-			// gap between fills by the left's share of the two steps.
+			// gap between fills by the left's share of the two fills.
 			if(updateStepLeft == targetValueLeft || updateStepRight == targetValueRight)
 			{
 				float xLen = fillBarRight.transform.localPosition.x - fillBarLeft.transform.localPosition.x;
-				float hitPoint = fillBarLeft.transform.localPosition.x + xLen * (updateStepLeft / (updateStepRight + updateStepLeft));
+				float hitPoint = fillBarLeft.transform.localPosition.x + xLen * (fillBarLeft.transform.localScale.x / (fillBarRight.transform.localScale.x + fillBarLeft.transform.localScale.x));
 				finishedMovingAnimTransform.localPosition = new Vector3(hitPoint, finishedMovingAnimTransform.localPosition.y, finishedMovingAnimTransform.localPosition.z);
 				
 				finishedMovingAnim[finishedMovingAnim.clip.name].speed = 3;

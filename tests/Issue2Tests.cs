@@ -122,6 +122,17 @@ public class Issue2Tests {
 		AudioManager.instance.toggleMute();
 		tap(App.instance.settingsMenu.helpButton);
 		Assert.Single(playing(AudioManager.instance.buttonPress));
+
+		// A sound asked for in an Awake that runs before the manager's own.
+		EngineHost.reset();
+		PlaysOnAwake early = EngineHost.prefab<PlaysOnAwake>("early");
+		EngineHost.prefab<AudioManager>("AudioManager").transform.parent = early.transform;
+		Object.Instantiate(early);
+		Assert.Single(playing(AudioManager.instance.buttonPress));
+	}
+
+	class PlaysOnAwake : MonoBehaviour {
+		void Awake() => AudioManager.instance.play(AudioIds.buttonPress);
 	}
 
 	[Fact]
@@ -202,6 +213,14 @@ public class Issue2Tests {
 		Assert.False(both.isMoving());
 		Assert.Equal(-0.3f * 315, both.fillBarLeft.transform.localPosition.x, 2);
 		Assert.Equal(0.45f * 315, both.fillBarRight.transform.localPosition.x, 2);
+
+		// With the left side already at its target, the finish animation plays where the fills meet.
+		both.gameObject.AddComponent<Animation>().clip = new AnimationClip { name = "hit" };
+		both.Awake();
+		both.setValues(0.5f, 0.5f);
+		both.setTargetValues(0.5f, 0.3f, true);
+		EngineHost.step(30);
+		Assert.Equal(-0.25f * 315 + 0.6f * 315 * 0.5f / 0.8f, both.finishedMovingAnimTransform.localPosition.x, 2);
 	}
 
 	[Fact]

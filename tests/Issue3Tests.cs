@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -19,10 +20,10 @@ public class Issue3Tests : IDisposable {
 		server.stop();
 	}
 
-	private App startMenus(string country, bool serverUp = true) {
+	private App startMenus(string country, bool serverUp = true, string dataFile = "sample-data.json") {
 		EngineHost.reset();
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-		server = GameServer.start(Path.Combine(AppContext.BaseDirectory, "sample-data.json"), 0);
+		server = GameServer.start(Path.Combine(AppContext.BaseDirectory, dataFile), 0);
 		AppConfig.serverUrl = server.address;
 		if (!serverUp) {
 			server.stop();
@@ -99,6 +100,16 @@ public class Issue3Tests : IDisposable {
 			Assert.Equal(entry.Value, tileRows(tile));
 			server.stop();
 		}
+
+		// A week of two scores shows two rows.
+		JObject data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-data.json")));
+		data["scores"]["thisWeek"] = new JArray(data["scores"]["thisWeek"].Take(2));
+		string shortWeek = Path.GetTempFileName();
+		File.WriteAllText(shortWeek, data.ToString());
+		MainMenuFanChallengeTile shortTile = startMenus("germany", true, shortWeek).fanChallengeTile;
+		waitFor(() => !shortTile.loadingIcon.activeSelf);
+		Assert.Equal(new[] { "1 BRA 3,030", "2 GER 2,776 *" }, tileRows(shortTile).Take(2));
+		Assert.Equal(new[] { true, true, false, false }, shortTile.items.Select(item => item.gameObject.activeSelf));
 	}
 
 	private App openRankings(string country) {

@@ -131,6 +131,7 @@ public class Issue4Tests {
 		SettingsStore.storeSetting(SettingsIds.hasPurchased, true);
 		FanChallengeFixtureMenu menu = open(app, m => tap(m.playButton, 0));
 		EngineHost.run(8);
+		Assert.Single(menu.tableButton.click.GetInvocationList());
 		Assert.False(app.fanChallengePreMatchMenu.gameObject.activeSelf);
 
 		float aboutOut = menu.aboutPanel.transform.position.x;
@@ -192,9 +193,9 @@ public class Issue4Tests {
 		Assert.Equal(new[] { 6 }, Enumerable.Range(0, 10).Where(i => rows[i].team.Color == StickUtil.greenColor));
 		Assert.Equal(7, fanTable.findPlayerTeamPosition());
 
-		fanTable.initChampions(Enumerable.Range(1, 2).Select(i => new FanChallengeChampionTeam { position = i, name = "C" + i, champions = 5 - i }).ToArray());
+		fanTable.initChampions(new[] { "C1", "Riverside Rovers" }.Select((name, i) => new FanChallengeChampionTeam { position = i + 1, name = name, champions = 4 - i }).ToArray());
 		Scroll champions = fanTable.GetComponentsInChildren<Scroll>().Last();
-		Assert.Equal(new[] { "C1 4", "C2 3" }, champions.GetComponentsInChildren<FanChallengeTableListItem>().Select(r => r.team.Text + " " + r.score.Text));
+		Assert.Equal(new[] { "C1 4", "Riverside Rovers 3 *" }, champions.GetComponentsInChildren<FanChallengeTableListItem>().Select(r => r.team.Text + " " + r.score.Text + (r.team.Color == StickUtil.greenColor ? " *" : "")));
 		champions.scrollToInstantly(0, 2000);
 		Assert.Equal(500, champions.transform.localPosition.y);
 	}
