@@ -61,11 +61,6 @@ public class AudioManager : MonoBehaviour {
 	}
 
 	void Awake() {
-		sources = new List<AudioSource>();
-		newSources = new List<AudioSource>();
-		cache = new Stack<AudioSource>();
-		
-		// The collections also exist before Awake, for the lazy getter path.
 		_instance = this;
 		_instance.init();
 	}

@@ -35,10 +35,11 @@ public class FanChallengeTable : MonoBehaviour
   public void initChampions(FanChallengeChampionTeam[] championTeams)
   {
     createScrollPane(true, championTeams.Length);
+    // Highlights the champion with the name of the player's fan team.
+    String playerTeamName = SettingsStore.retrieveFanTeam().name;
     for (Int32 index = 0; index < championTeams.Length; ++index)
     {
-      // Highlights the champion with the name of the player's fan team.
-      Boolean isPlayerTeam = championTeams[index].name == SettingsStore.retrieveFanTeam().name ? true : false;
+      Boolean isPlayerTeam = championTeams[index].name == playerTeamName ? true : false;
       FanChallengeTableListItem instance = MenuManager.instance.instantiateFanChallengeTableListItem();
       instance.initChampion(championTeams[index], isPlayerTeam);
       instance.transform.parent = scrollPane.transform;

@@ -107,6 +107,7 @@ public class Issue3Tests : IDisposable {
 		string shortWeek = Path.GetTempFileName();
 		File.WriteAllText(shortWeek, data.ToString());
 		MainMenuFanChallengeTile shortTile = startMenus("germany", true, shortWeek).fanChallengeTile;
+		File.Delete(shortWeek);
 		waitFor(() => !shortTile.loadingIcon.activeSelf);
 		Assert.Equal(new[] { "1 BRA 3,030", "2 GER 2,776 *" }, tileRows(shortTile).Take(2));
 		Assert.Equal(new[] { true, true, false, false }, shortTile.items.Select(item => item.gameObject.activeSelf));
