@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class BreadCrumbs : MonoBehaviour
@@ -8,7 +7,7 @@ public class BreadCrumbs : MonoBehaviour
   private Crumb[] crumbs;
   private int currentIndex;
   private int numCrumbs;
-  private const Int32 spaceBetweenCrumbs = 75;
+  private const int spaceBetweenCrumbs = 75;
 
   public BreadCrumbs() { }
 
@@ -16,16 +15,16 @@ public class BreadCrumbs : MonoBehaviour
   /// Lays out numCrumbs dots 75 apart, centred on this transform; the template crumb itself becomes
   /// the first dot, so numCrumbs must be at least 1.
   /// </summary>
-  public void init(Int32 numCrumbs)
+  public void init(int numCrumbs)
   {
     currentIndex = 0;
     this.numCrumbs = numCrumbs;
-    Single num;
+    float num;
     if (numCrumbs % 2 == 0)
     {
-      Int32 crumbEdge = 37;
-      Int32 halfPaired = (numCrumbs / 2) - 1;
-      Int32 paired = halfPaired * spaceBetweenCrumbs;
+      int crumbEdge = 37;
+      int halfPaired = (numCrumbs / 2) - 1;
+      int paired = halfPaired * spaceBetweenCrumbs;
 
       // Even count: 4 crumbs gives -(37 + 1*75) = -112, so dots sit at -112, -37, 38, 113.
       num = -(crumbEdge + paired);
@@ -37,9 +36,9 @@ public class BreadCrumbs : MonoBehaviour
     crumbs[0].setCrumbActive(true);
     crumbs[0].transform.parent = transform;
     crumbs[0].transform.localPosition = new Vector3(num, 0.0f, 0.0f);
-    for (Int32 index = 1; index < numCrumbs; ++index)
+    for (int index = 1; index < numCrumbs; ++index)
     {
-      Single num2 = index * spaceBetweenCrumbs;
+      float num2 = index * spaceBetweenCrumbs;
       // Clones are made from the template before it moves, so they keep its scale, copied again
       // below.
       crumbs[index] = (Instantiate(crumb) as GameObject).GetComponent<Crumb>();
@@ -50,7 +49,7 @@ public class BreadCrumbs : MonoBehaviour
     }
   }
 
-  public void setIndex(Int32 index)
+  public void setIndex(int index)
   {
     crumbs[currentIndex].setCrumbActive(false);
     // With flipIndexing, index 0 lights the last dot; index must lie in 0..numCrumbs-1.

@@ -1,4 +1,3 @@
-using System;
 using System.Text;
 using UnityEngine;
 
@@ -24,9 +23,9 @@ public class FanChallengeFixtureTable : MonoBehaviour
 
   private void createFixtureTable()
   {
-    Int32 num = 0;
+    int num = 0;
     fixtureItems = new FanChallengeTableFixtureListItem[fixtures.Length];
-    for (Int32 index = 0; index < fixtures.Length; ++index)
+    for (int index = 0; index < fixtures.Length; ++index)
     {
       FanChallengeTableFixtureListItem fixtureListItem = MenuManager.instance.instantiateFanChallengeTableFixtureListItem();
       fixtureListItem.init(fixtures[index]);
@@ -42,10 +41,10 @@ public class FanChallengeFixtureTable : MonoBehaviour
   /// Builds a comma list like "A, B (WON), C. "; live fixtures are upper-cased, and status text
   /// equal to the localised pending string is left out.
   /// </summary>
-  public String getFixturesForSocialMessage()
+  public string getFixturesForSocialMessage()
   {
     StringBuilder stringBuilder = new StringBuilder();
-    Boolean isFirst = true;
+    bool isFirst = true;
     // Throws if called before init has created the rows.
     foreach (FanChallengeTableFixtureListItem fixtureItem in fixtureItems)
     {
@@ -74,7 +73,7 @@ public class FanChallengeFixtureTable : MonoBehaviour
     if (fixtureItems == null)
       return;
     FanChallengeTableFixtureListItem[] items = fixtureItems;
-    for (Int32 index = 0; index < items.Length; ++index)
+    for (int index = 0; index < items.Length; ++index)
     {
       GameObject gameObject = items[index].gameObject;
       Destroy(gameObject);

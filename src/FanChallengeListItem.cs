@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using UnityEngine;
 
@@ -18,7 +17,7 @@ public class FanChallengeListItem : MonoBehaviour
   /// <summary>
   /// country is both a strings key and a flag sprite name.
   /// </summary>
-  public void init(FanChallengeScoreData scoreData, Boolean isPlayerTeam, FlagHolder flagHolder)
+  public void init(FanChallengeScoreData scoreData, bool isPlayerTeam, FlagHolder flagHolder)
   {
     this.rank.text = scoreData.position.ToString();
     this.team.text = StringsStore.retrieve(scoreData.country);

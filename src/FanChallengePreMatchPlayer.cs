@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -11,28 +10,28 @@ public class FanChallengePreMatchPlayer : MonoBehaviour
   public TextMesh rankField;
   public SpriteRenderer rankRenderer;
   public Sprite[] rankLevels;
-  public Boolean isOpponent;
+  public bool isOpponent;
   public AvatarShowOpponent avatarShow;
-  private String avatarName;
-  private Int32 rankLevel;
-  private Int32 rankProgress;
+  private string avatarName;
+  private int rankLevel;
+  private int rankProgress;
 
   public FanChallengePreMatchPlayer() { }
 
   /// <summary>
   /// init stores the avatar name, which is null before it.
   /// </summary>
-  public Boolean isInitialised() => avatarName != null;
+  public bool isInitialised() => avatarName != null;
 
-  public void init(String name, Single level, String avatar, String team, Color textColour) => init(name, level, avatar, team, textColour, fillRankWheelImmediately: true);
+  public void init(string name, float level, string avatar, string team, Color textColour) => init(name, level, avatar, team, textColour, fillRankWheelImmediately: true);
 
-  public void initWithoutFillingRankWheel(String name, Single level, String avatar, String team, Color textColour) => init(name, level, avatar, team, textColour, fillRankWheelImmediately: false);
+  public void initWithoutFillingRankWheel(string name, float level, string avatar, string team, Color textColour) => init(name, level, avatar, team, textColour, fillRankWheelImmediately: false);
 
   /// <summary>
   /// Sets text and rank values; the wheel fills at once only when asked, else fillRankWheel must be
   /// called later.
   /// </summary>
-  private void init(String name, Single level, String avatar, String team, Color textColour, Boolean fillRankWheelImmediately)
+  private void init(string name, float level, string avatar, string team, Color textColour, bool fillRankWheelImmediately)
   {
     nameField.text = name.ToUpper();
     teamField.text = team.ToUpper();
@@ -58,7 +57,7 @@ public class FanChallengePreMatchPlayer : MonoBehaviour
   /// A positive pause animates segment by segment, but coroutines need an active object, so
   /// inactive ones fill at once.
   /// </summary>
-  public void fillRankWheel(Single pauseBetweenSegments)
+  public void fillRankWheel(float pauseBetweenSegments)
   {
     var performingAnimation = false;
 
@@ -90,12 +89,12 @@ public class FanChallengePreMatchPlayer : MonoBehaviour
 
   }
 
-  public IEnumerator fillRankWheelCR(Single pauseBetweenSegments)
+  public IEnumerator fillRankWheelCR(float pauseBetweenSegments)
   {
     // clear wheel
     rankRenderer.sprite = null;
     // Each segment waits first, so the wheel stays empty for one pause before the first sprite.
-    for (Int32 i = 0; i < rankProgress; ++i)
+    for (int i = 0; i < rankProgress; ++i)
     {
       yield return new WaitForSeconds(pauseBetweenSegments);
       rankRenderer.sprite = rankLevels[i];

@@ -1,24 +1,23 @@
-using System;
 using UnityEngine;
 
 public class FanChallengeTable : MonoBehaviour
 {
-  private const Single ENTRY_SPACING = 112f;
+  private const float ENTRY_SPACING = 112f;
   private Scroll scrollPane;
   private FanChallengeLeagueTable fanTable;
-  private Int32 playerTeamRow;
+  private int playerTeamRow;
   private FanChallengeLeagueTableTeam[] teams;
-  private Boolean hasRelegation;
-  private Single sizey = 177f;
-  private Single listSizeY = 800f;
-  private Single listTop = 500f;
+  private bool hasRelegation;
+  private float sizey = 177f;
+  private float listSizeY = 800f;
+  private float listTop = 500f;
 
   public FanChallengeTable() { }
 
   /// <summary>
   /// Destroys any earlier scroll pane so re-init does not stack rows.
   /// </summary>
-  public void init(FanChallengeLeagueTable table, Boolean canBeRelegated)
+  public void init(FanChallengeLeagueTable table, bool canBeRelegated)
   {
     if (scrollPane != null)
       clear();
@@ -36,10 +35,10 @@ public class FanChallengeTable : MonoBehaviour
   {
     createScrollPane(true, championTeams.Length);
     // Highlights the champion with the name of the player's fan team.
-    String playerTeamName = SettingsStore.retrieveFanTeam().name;
-    for (Int32 index = 0; index < championTeams.Length; ++index)
+    string playerTeamName = SettingsStore.retrieveFanTeam().name;
+    for (int index = 0; index < championTeams.Length; ++index)
     {
-      Boolean isPlayerTeam = championTeams[index].name == playerTeamName ? true : false;
+      bool isPlayerTeam = championTeams[index].name == playerTeamName ? true : false;
       FanChallengeTableListItem instance = MenuManager.instance.instantiateFanChallengeTableListItem();
       instance.initChampion(championTeams[index], isPlayerTeam);
       instance.transform.parent = scrollPane.transform;
@@ -47,7 +46,7 @@ public class FanChallengeTable : MonoBehaviour
     }
   }
 
-  private void createScrollPane(Boolean enableScroll, Int32 rowCount = 0)
+  private void createScrollPane(bool enableScroll, int rowCount = 0)
   {
     // Runs before the pane exists because both table builds need playerTeamRow.
     findPlayerTeam();
@@ -64,14 +63,14 @@ public class FanChallengeTable : MonoBehaviour
 
   private void createPanelTable()
   {
-    for (Int32 index1 = 0; index1 < teams.Length; ++index1)
+    for (int index1 = 0; index1 < teams.Length; ++index1)
     {
       var isDivider = false;
       // A divider goes on the top row and, with relegation, on the third-from-last row, e.g. row 7
       // of 10.
       if (index1 == 0 || (hasRelegation && index1 == teams.Length - 3))
         isDivider = true;
-      Boolean isPlayerTeam = index1 == playerTeamRow ? true : false;
+      bool isPlayerTeam = index1 == playerTeamRow ? true : false;
       FanChallengeTableListItem instance = MenuManager.instance.instantiateFanChallengeTableListItem();
       instance.init(fanTable.teams[index1], isPlayerTeam, isDivider);
       instance.transform.parent = scrollPane.transform;
@@ -82,11 +81,11 @@ public class FanChallengeTable : MonoBehaviour
   private void findPlayerTeam()
   {
     FanTeam fanTeam = SettingsStore.retrieveFanTeam();
-    Int32 id = fanTeam.id;
+    int id = fanTeam.id;
     FanChallengeLeagueTableTeam[] teamArray = fanTable.teams;
     // Falls back to row 0 when the player's team is absent, highlighting the top team.
     playerTeamRow = 0;
-    for (Int32 index = 0; index < teamArray.Length; ++index)
+    for (int index = 0; index < teamArray.Length; ++index)
     {
       if (teamArray[index].id == id)
         playerTeamRow = index;
@@ -96,13 +95,13 @@ public class FanChallengeTable : MonoBehaviour
   /// <summary>
   /// Returns the team's table position, or -1 when the player's team is not listed.
   /// </summary>
-  public Int32 findPlayerTeamPosition()
+  public int findPlayerTeamPosition()
   {
-    Int32 position = -1;
+    int position = -1;
     FanTeam fanTeam = SettingsStore.retrieveFanTeam();
-    Int32 id = fanTeam.id;
+    int id = fanTeam.id;
     FanChallengeLeagueTableTeam[] teamArray = fanTable.teams;
-    for (Int32 index = 0; index < teamArray.Length; ++index)
+    for (int index = 0; index < teamArray.Length; ++index)
     {
       if (teamArray[index].id == id)
         position = teamArray[index].position;

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class FanChallengeTableFixtureListItem : MonoBehaviour
@@ -6,7 +5,7 @@ public class FanChallengeTableFixtureListItem : MonoBehaviour
   public CCText itemName;
   public CCText info;
   public GameObject clock;
-  private Int64 endTime;
+  private long endTime;
 
   public FanChallengeTableFixtureListItem() { }
 
@@ -33,7 +32,7 @@ public class FanChallengeTableFixtureListItem : MonoBehaviour
     // -1 means no countdown; otherwise the remaining seconds are reformatted every frame.
     if (!(endTime != -1L))
       return;
-    Int64 number = endTime - StickUtil.getUnixEpochNow();
+    long number = endTime - StickUtil.getUnixEpochNow();
     info.Text = StickUtil.formatFanChallengeTime(number, true);
   }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class FanChallengeTableListItem : MonoBehaviour
@@ -15,7 +14,7 @@ public class FanChallengeTableListItem : MonoBehaviour
 
   public FanChallengeTableListItem() { }
 
-  public void init(FanChallengeLeagueTableTeam teamData, Boolean isPlayerTeam,Boolean isDivider)
+  public void init(FanChallengeLeagueTableTeam teamData, bool isPlayerTeam,bool isDivider)
   {
     this.rank.Text = teamData.position.ToString();
     this.team.Text = teamData.name;
@@ -40,7 +39,7 @@ public class FanChallengeTableListItem : MonoBehaviour
       progressRenderer.sprite = progressDivider;
   }
 
-  public void initChampion(FanChallengeChampionTeam championTeamData, Boolean isPlayerTeam)
+  public void initChampion(FanChallengeChampionTeam championTeamData, bool isPlayerTeam)
   {
     rank.Text = championTeamData.position.ToString();
     team.Text = championTeamData.name;

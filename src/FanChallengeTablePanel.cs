@@ -1,14 +1,13 @@
-using System;
 using UnityEngine;
 
 public class FanChallengeTablePanel : MonoBehaviour
 {
-  private const Int32 TABLE_DISPLAY_LENGTH = 4;
-  private const Single ENTRY_SPACING = 68f;
+  private const int TABLE_DISPLAY_LENGTH = 4;
+  private const float ENTRY_SPACING = 68f;
   public Transform listHolder;
   private FanChallengeLeagueTable fanTable;
-  private Int32 playerTeamRow;
-  private Int32 startIndex;
+  private int playerTeamRow;
+  private int startIndex;
 
   public FanChallengeTablePanel() { }
 
@@ -22,10 +21,10 @@ public class FanChallengeTablePanel : MonoBehaviour
   private void findPlayerTeam()
   {
     FanTeam fanTeam = SettingsStore.retrieveFanTeam();
-    Int32 id = fanTeam.id;
+    int id = fanTeam.id;
     FanChallengeLeagueTableTeam[] teamArray = fanTable.teams;
     playerTeamRow = 0;
-    for (Int32 index = 0; index < teamArray.Length; ++index)
+    for (int index = 0; index < teamArray.Length; ++index)
     {
       if (teamArray[index].id == id)
         playerTeamRow = index;
@@ -43,9 +42,9 @@ public class FanChallengeTablePanel : MonoBehaviour
   private void createPanelTable()
   {
     // Tables shorter than 4 teams make startIndex negative and this loop reads out of range.
-    for (Int32 index1 = startIndex; index1 < startIndex + 4; ++index1)
+    for (int index1 = startIndex; index1 < startIndex + 4; ++index1)
     {
-      Boolean isPlayerTeam = index1 == playerTeamRow ? true : false;
+      bool isPlayerTeam = index1 == playerTeamRow ? true : false;
       FanChallengeTablePanelListItem instance = MenuManager.instance.instantiateFanChallengeTablePanelListItem();
       instance.init(fanTable.teams[index1], isPlayerTeam);
       instance.transform.parent = listHolder.transform;

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class FanChallengeTablePanelListItem : MonoBehaviour
@@ -13,7 +12,7 @@ public class FanChallengeTablePanelListItem : MonoBehaviour
 
   public FanChallengeTablePanelListItem() { }
 
-  public void init(FanChallengeLeagueTableTeam teamData, Boolean isPlayerTeam)
+  public void init(FanChallengeLeagueTableTeam teamData, bool isPlayerTeam)
   {
     rank.text = teamData.position.ToString();
     // Uses the short name, and red on black colours, unlike the full table rows.

@@ -21,7 +21,7 @@ public class FanTeamListItem : MonoBehaviour
     this.button.click += new Action(onButtonClicked);
   }
 
-  public void init(FanTeamData data, ItemListSearchable list, Boolean isCurrentTeam)
+  public void init(FanTeamData data, ItemListSearchable list, bool isCurrentTeam)
   {
     this.teamData = data;
     // The current team shows greyed with no select button; the button is never re-enabled here.

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class FixtureCharacterShow : MonoBehaviour
@@ -6,9 +5,9 @@ public class FixtureCharacterShow : MonoBehaviour
   public SpriteRenderer character;
   public SpriteRenderer shirtPattern;
   public SpriteRenderer shirtBase;
-  public String[] faceNames;
+  public string[] faceNames;
   public Sprite[] faceSprites;
-  public String[] shirtNames;
+  public string[] shirtNames;
   public Sprite[] shirtSprites;
 
   public FixtureCharacterShow() { }
@@ -19,16 +18,16 @@ public class FixtureCharacterShow : MonoBehaviour
   /// </summary>
   public void init(FanTeam characterTeam)
   {
-    String menuSkinColour = characterTeam.menuSkinColour;
-    Int32 index1 = 0;
-    for (Int32 index2 = 0; index2 < faceNames.Length; ++index2)
+    string menuSkinColour = characterTeam.menuSkinColour;
+    int index1 = 0;
+    for (int index2 = 0; index2 < faceNames.Length; ++index2)
     {
       if (menuSkinColour == faceNames[index2])
         index1 = index2;
     }
     character.sprite = faceSprites[index1];
-    Int32 index3 = 0;
-    for (Int32 index4 = 0; index4 < shirtNames.Length; ++index4)
+    int index3 = 0;
+    for (int index4 = 0; index4 < shirtNames.Length; ++index4)
     {
       if (characterTeam.shirtPattern == shirtNames[index4])
         index3 = index4;

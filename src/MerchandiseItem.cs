@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class MerchandiseItem : MonoBehaviour
 {
-  public Boolean displayOnly;
+  public bool displayOnly;
   public SpriteRenderer bottomRenderer;
   public SpriteRenderer topRenderer;
   public SpriteRenderer detailRenderer;
@@ -13,9 +13,9 @@ public class MerchandiseItem : MonoBehaviour
   public Sprite blankSprite;
   public FixtureCharacterShow fixtureCharacter;
   public Sprite sizeAdjustReferenceSprite;
-  public Boolean showBottomWhenUnlocked;
+  public bool showBottomWhenUnlocked;
   public CCText teamText;
-  public Boolean notFanColoured;
+  public bool notFanColoured;
   private Button merchButton;
   private MerchandiseItemInfoPanel itemInfoPanel;
 
@@ -24,7 +24,7 @@ public class MerchandiseItem : MonoBehaviour
   [HideInInspector]
   public bool unlocked;
 
-  public Single scaling = -1f;
+  public float scaling = -1f;
 
   private FanTeam teamData;
 
@@ -46,7 +46,7 @@ public class MerchandiseItem : MonoBehaviour
   /// Locked items show only the blank sprite; unlocked items show top, detail and team name in the
   /// team colours.
   /// </summary>
-  public virtual void init(FanTeam teamData_, Boolean haveUnlocked, String merchReference, MerchandiseItemInfoPanel infoPanel, Boolean _displayOnly)
+  public virtual void init(FanTeam teamData_, bool haveUnlocked, string merchReference, MerchandiseItemInfoPanel infoPanel, bool _displayOnly)
   {
     if (fixtureCharacter != null)
       fixtureCharacter.init(teamData_);
