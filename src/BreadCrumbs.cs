@@ -9,8 +9,6 @@ public class BreadCrumbs : MonoBehaviour
   private int numCrumbs;
   private const int spaceBetweenCrumbs = 75;
 
-  public BreadCrumbs() { }
-
   /// <summary>
   /// Lays out numCrumbs dots 75 apart, centred on this transform; the template crumb itself becomes
   /// the first dot, so numCrumbs must be at least 1.

@@ -6,8 +6,6 @@ public class CountryListItem : MonoBehaviour
   public SpriteRenderer flag;
   public TextMesh label;
 
-  public CountryListItem() { }
-
   /// <summary>
   /// text is a strings key; teamId must match a flag sprite name or the first flag is shown.
   /// </summary>

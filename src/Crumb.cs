@@ -5,7 +5,6 @@ public class Crumb : MonoBehaviour
   public GameObject activeCrumb;
   public GameObject inactiveCrumb;
 
-  public Crumb() { }
   /// <summary>
   /// Only the active child is toggled; inactiveCrumb is never touched here.
   /// </summary>

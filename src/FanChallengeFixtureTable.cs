@@ -8,8 +8,6 @@ public class FanChallengeFixtureTable : MonoBehaviour
   private FanChallengeFixtureData[] fixtures;
   private FanChallengeTableFixtureListItem[] fixtureItems;
 
-  public FanChallengeFixtureTable() { }
-
   /// <summary>
   /// Rebuilding destroys any earlier rows first so repeated calls do not stack items.
   /// </summary>

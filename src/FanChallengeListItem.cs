@@ -12,8 +12,6 @@ public class FanChallengeListItem : MonoBehaviour
   private string down = "10_place_down_hd";
   private string same = "10_place_same_hd";
 
-  public FanChallengeListItem() { }
-
   /// <summary>
   /// country is both a strings key and a flag sprite name.
   /// </summary>

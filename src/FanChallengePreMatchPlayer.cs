@@ -16,8 +16,6 @@ public class FanChallengePreMatchPlayer : MonoBehaviour
   private int rankLevel;
   private int rankProgress;
 
-  public FanChallengePreMatchPlayer() { }
-
   /// <summary>
   /// init stores the avatar name, which is null before it.
   /// </summary>

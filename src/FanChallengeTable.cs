@@ -12,8 +12,6 @@ public class FanChallengeTable : MonoBehaviour
   private float listSizeY = 800f;
   private float listTop = 500f;
 
-  public FanChallengeTable() { }
-
   /// <summary>
   /// Destroys any earlier scroll pane so re-init does not stack rows.
   /// </summary>

@@ -7,8 +7,6 @@ public class FanChallengeTableFixtureListItem : MonoBehaviour
   public GameObject clock;
   private long endTime;
 
-  public FanChallengeTableFixtureListItem() { }
-
   public void init(FanChallengeFixtureData fixtureData)
   {
     itemName.Text = fixtureData.opponentTeam;

@@ -12,8 +12,6 @@ public class FanChallengeTableListItem : MonoBehaviour
   public SpriteRenderer progressRenderer;
   public Sprite progressDivider;
 
-  public FanChallengeTableListItem() { }
-
   public void init(FanChallengeLeagueTableTeam teamData, bool isPlayerTeam,bool isDivider)
   {
     this.rank.Text = teamData.position.ToString();

@@ -9,8 +9,6 @@ public class FanChallengeTablePanel : MonoBehaviour
   private int playerTeamRow;
   private int startIndex;
 
-  public FanChallengeTablePanel() { }
-
   public void init(FanChallengeLeagueTable table)
   {
     fanTable = table;

@@ -10,8 +10,6 @@ public class FanChallengeTablePanelListItem : MonoBehaviour
   public Sprite downSprite;
   public Sprite sameSprite;
 
-  public FanChallengeTablePanelListItem() { }
-
   public void init(FanChallengeLeagueTableTeam teamData, bool isPlayerTeam)
   {
     rank.text = teamData.position.ToString();

@@ -7,8 +7,6 @@ public class FanChallengeTileItem : MonoBehaviour
   public TextMesh team;
   public TextMesh score;
 
-  public FanChallengeTileItem() { }
-
   public void init(FanChallengeScoreData scoreData, bool isPlayerTeam, FlagHolder flagHolder)
   {
     this.rank.text = scoreData.position.ToString();

@@ -10,8 +10,6 @@ public class FanTeamListItem : MonoBehaviour
   private static readonly Color inactiveColor = new Color(0.5f, 0.5f, 0.5f);
   private static readonly Color activeColor = Color.white;
 
-  public FanTeamListItem() { }
-
   /// <summary>
   /// Handlers attach once in Awake, so repeated init calls do not add clicks.
   /// </summary>

@@ -10,8 +10,6 @@ public class FixtureCharacterShow : MonoBehaviour
   public string[] shirtNames;
   public Sprite[] shirtSprites;
 
-  public FixtureCharacterShow() { }
-
   /// <summary>
   /// Unmatched skin colour or shirt pattern names fall back to index 0, so both name and sprite
   /// arrays need entries and matching order.
