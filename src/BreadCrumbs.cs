@@ -17,7 +17,7 @@ public class BreadCrumbs : MonoBehaviour
   {
     currentIndex = 0;
     this.numCrumbs = numCrumbs;
-    float num;
+    float firstX;
     if (numCrumbs % 2 == 0)
     {
       int crumbEdge = 37;
@@ -25,24 +25,24 @@ public class BreadCrumbs : MonoBehaviour
       int paired = halfPaired * spaceBetweenCrumbs;
 
       // Even count: 4 crumbs gives -(37 + 1*75) = -112, so dots sit at -112, -37, 38, 113.
-      num = -(crumbEdge + paired);
+      firstX = -(crumbEdge + paired);
     }
     else
-      num = -(Mathf.FloorToInt(numCrumbs / 2) * spaceBetweenCrumbs);
+      firstX = -(Mathf.FloorToInt(numCrumbs / 2) * spaceBetweenCrumbs);
     crumbs = new Crumb[numCrumbs];
     crumbs[0] = crumb.GetComponent<Crumb>();
     crumbs[0].setCrumbActive(true);
     crumbs[0].transform.parent = transform;
-    crumbs[0].transform.localPosition = new Vector3(num, 0.0f, 0.0f);
+    crumbs[0].transform.localPosition = new Vector3(firstX, 0.0f, 0.0f);
     for (int index = 1; index < numCrumbs; ++index)
     {
-      float num2 = index * spaceBetweenCrumbs;
+      float offsetX = index * spaceBetweenCrumbs;
       // Clones are made from the template before it moves, so they keep its scale, copied again
       // below.
       crumbs[index] = (Instantiate(crumb) as GameObject).GetComponent<Crumb>();
       crumbs[index].setCrumbActive(false);
       crumbs[index].transform.parent = transform;
-      crumbs[index].transform.localPosition = new Vector3(num + num2, 0.0f, 0.0f);
+      crumbs[index].transform.localPosition = new Vector3(firstX + offsetX, 0.0f, 0.0f);
       crumbs[index].transform.localScale = crumb.transform.localScale;
     }
   }

@@ -21,7 +21,6 @@ public class FanChallengeFixtureTable : MonoBehaviour
 
   private void createFixtureTable()
   {
-    int num = 0;
     fixtureItems = new FanChallengeTableFixtureListItem[fixtures.Length];
     for (int index = 0; index < fixtures.Length; ++index)
     {
@@ -29,9 +28,8 @@ public class FanChallengeFixtureTable : MonoBehaviour
       fixtureListItem.init(fixtures[index]);
       fixtureListItem.transform.parent = listTL;
       // Rows stack downward 116 units apart, slightly in front at z -0.5.
-      fixtureListItem.transform.localPosition = new Vector3(0.0f, num * ENTRY_SPACING * -1f, -0.5f);
+      fixtureListItem.transform.localPosition = new Vector3(0.0f, index * ENTRY_SPACING * -1f, -0.5f);
       fixtureItems[index] = fixtureListItem;
-      ++num;
     }
   }
 

@@ -61,18 +61,18 @@ public class FanChallengeTable : MonoBehaviour
 
   private void createPanelTable()
   {
-    for (int index1 = 0; index1 < teams.Length; ++index1)
+    for (int index = 0; index < teams.Length; ++index)
     {
       var isDivider = false;
       // A divider goes on the top row and, with relegation, on the third-from-last row, e.g. row 7
       // of 10.
-      if (index1 == 0 || (hasRelegation && index1 == teams.Length - 3))
+      if (index == 0 || (hasRelegation && index == teams.Length - 3))
         isDivider = true;
-      bool isPlayerTeam = index1 == playerTeamRow ? true : false;
+      bool isPlayerTeam = index == playerTeamRow ? true : false;
       FanChallengeTableListItem instance = MenuManager.instance.instantiateFanChallengeTableListItem();
-      instance.init(fanTable.teams[index1], isPlayerTeam, isDivider);
+      instance.init(fanTable.teams[index], isPlayerTeam, isDivider);
       instance.transform.parent = scrollPane.transform;
-      instance.transform.localPosition = new Vector3(0.0f, index1 * ENTRY_SPACING * -1f, -0.5f);
+      instance.transform.localPosition = new Vector3(0.0f, index * ENTRY_SPACING * -1f, -0.5f);
     }
   }
 

@@ -40,13 +40,13 @@ public class FanChallengeTablePanel : MonoBehaviour
   private void createPanelTable()
   {
     // Tables shorter than 4 teams make startIndex negative and this loop reads out of range.
-    for (int index1 = startIndex; index1 < startIndex + 4; ++index1)
+    for (int index = startIndex; index < startIndex + 4; ++index)
     {
-      bool isPlayerTeam = index1 == playerTeamRow ? true : false;
+      bool isPlayerTeam = index == playerTeamRow ? true : false;
       FanChallengeTablePanelListItem instance = MenuManager.instance.instantiateFanChallengeTablePanelListItem();
-      instance.init(fanTable.teams[index1], isPlayerTeam);
+      instance.init(fanTable.teams[index], isPlayerTeam);
       instance.transform.parent = listHolder.transform;
-      instance.transform.localPosition = new Vector3(0.0f, (index1 - startIndex) * ENTRY_SPACING * -1f, -0.5f);
+      instance.transform.localPosition = new Vector3(0.0f, (index - startIndex) * ENTRY_SPACING * -1f, -0.5f);
     }
   }
 }

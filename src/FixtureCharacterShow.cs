@@ -16,28 +16,26 @@ public class FixtureCharacterShow : MonoBehaviour
   /// </summary>
   public void init(FanTeam characterTeam)
   {
-    string menuSkinColour = characterTeam.menuSkinColour;
-    int index1 = 0;
-    for (int index2 = 0; index2 < faceNames.Length; ++index2)
+    int faceIndex = 0;
+    for (int index = 0; index < faceNames.Length; ++index)
     {
-      if (menuSkinColour == faceNames[index2])
-        index1 = index2;
+      if (characterTeam.menuSkinColour == faceNames[index])
+        faceIndex = index;
     }
-    character.sprite = faceSprites[index1];
-    int index3 = 0;
-    for (int index4 = 0; index4 < shirtNames.Length; ++index4)
+    character.sprite = faceSprites[faceIndex];
+    int shirtIndex = 0;
+    for (int index = 0; index < shirtNames.Length; ++index)
     {
-      if (characterTeam.shirtPattern == shirtNames[index4])
-        index3 = index4;
+      if (characterTeam.shirtPattern == shirtNames[index])
+        shirtIndex = index;
     }
-    Sprite shirtSprite = shirtSprites[index3];
-    shirtPattern.sprite = shirtSprite;
-    Color color1 = Color.white;
-    Color color2 = Color.white;
+    shirtPattern.sprite = shirtSprites[shirtIndex];
+    Color shirtColour = Color.white;
+    Color patternColour = Color.white;
     // The team decides which of its colours contrast; the first fills the shirt base and the
     // second the pattern.
-    characterTeam.getContrastingShirtColours(out color1, out color2);
-    shirtBase.color = color1;
-    shirtPattern.color = color2;
+    characterTeam.getContrastingShirtColours(out shirtColour, out patternColour);
+    shirtBase.color = shirtColour;
+    shirtPattern.color = patternColour;
   }
 }

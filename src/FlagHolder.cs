@@ -10,11 +10,11 @@ public class FlagHolder : MonoBehaviour
   public Sprite GetTeamSprite(string FlagId)
   {
     Sprite flagSprite = FlagSprites[0];
-    foreach (Sprite flagSprite1 in FlagSprites)
+    foreach (Sprite sprite in FlagSprites)
     {
-      if (flagSprite1.name == FlagId)
+      if (sprite.name == FlagId)
       {
-        flagSprite = flagSprite1;
+        flagSprite = sprite;
         break;
       }
     }
