@@ -558,7 +558,7 @@ public class FanChallengeFixtureMenu : Menu
 
 		// The scale fits the texture inside the 465 x 465 box and keeps its aspect ratio. For
 		// example, a 930 x 465 texture gives min(0.5, 1.0) = 0.5.
-		ratio = Mathf.Min((float)newMerchItemMaxWidth / (float)width, (float)newMerchItemMaxHeight / (float)height);
+		ratio = Mathf.Min((float)newMerchItemMaxWidth / width, (float)newMerchItemMaxHeight / height);
 
 		return ratio;
 	}

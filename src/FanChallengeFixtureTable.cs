@@ -68,12 +68,8 @@ public class FanChallengeFixtureTable : MonoBehaviour
   {
     if (fixtureItems == null)
       return;
-    FanChallengeTableFixtureListItem[] items = fixtureItems;
-    for (int index = 0; index < items.Length; ++index)
-    {
-      GameObject gameObject = items[index].gameObject;
-      Destroy(gameObject);
-    }
+    for (int index = 0; index < fixtureItems.Length; ++index)
+      Destroy(fixtureItems[index].gameObject);
     // Left as an empty array, not null, so a later init still calls this again harmlessly.
     fixtureItems = new FanChallengeTableFixtureListItem[0];
   }

@@ -78,8 +78,7 @@ public class FanChallengeTable : MonoBehaviour
 
   private void findPlayerTeam()
   {
-    FanTeam fanTeam = SettingsStore.retrieveFanTeam();
-    int id = fanTeam.id;
+    int id = SettingsStore.retrieveFanTeam().id;
     FanChallengeLeagueTableTeam[] teamArray = fanTable.teams;
     // Falls back to row 0 when the player's team is absent, highlighting the top team.
     playerTeamRow = 0;
@@ -96,8 +95,7 @@ public class FanChallengeTable : MonoBehaviour
   public int findPlayerTeamPosition()
   {
     int position = -1;
-    FanTeam fanTeam = SettingsStore.retrieveFanTeam();
-    int id = fanTeam.id;
+    int id = SettingsStore.retrieveFanTeam().id;
     FanChallengeLeagueTableTeam[] teamArray = fanTable.teams;
     for (int index = 0; index < teamArray.Length; ++index)
     {

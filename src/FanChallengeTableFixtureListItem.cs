@@ -28,9 +28,8 @@ public class FanChallengeTableFixtureListItem : MonoBehaviour
   private void Update()
   {
     // -1 means no countdown; otherwise the remaining seconds are reformatted every frame.
-    if (!(endTime != -1L))
+    if (endTime == -1L)
       return;
-    long number = endTime - StickUtil.getUnixEpochNow();
-    info.Text = StickUtil.formatFanChallengeTime(number, true);
+    info.Text = StickUtil.formatFanChallengeTime(endTime - StickUtil.getUnixEpochNow(), true);
   }
 }

@@ -18,8 +18,7 @@ public class FanChallengeTablePanel : MonoBehaviour
 
   private void findPlayerTeam()
   {
-    FanTeam fanTeam = SettingsStore.retrieveFanTeam();
-    int id = fanTeam.id;
+    int id = SettingsStore.retrieveFanTeam().id;
     FanChallengeLeagueTableTeam[] teamArray = fanTable.teams;
     playerTeamRow = 0;
     for (int index = 0; index < teamArray.Length; ++index)

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class FanTeamListItem : MonoBehaviour
@@ -16,7 +15,7 @@ public class FanTeamListItem : MonoBehaviour
   public void Awake()
   {
     this.button.setText(StringsStore.retrieve("select"));
-    this.button.click += new Action(onButtonClicked);
+    this.button.click += onButtonClicked;
   }
 
   public void init(FanTeamData data, ItemListSearchable list, bool isCurrentTeam)

@@ -50,7 +50,7 @@ public class MainMenuFanChallengeTile : Button {
 		// first four rows with the first highlighted.
 		int bestStartIndex = 0;
 		int playerIndex = 0;
-		string country = (string)SettingsStore.retrieveSetting<string>(SettingsIds.country);
+		string country = SettingsStore.retrieveSetting<string>(SettingsIds.country);
 		for (int n = 0; n < length; n++) {
 			if (fanChallengeData.scores[n].country.Equals(country)) {
 				// Aim to put the player's row third: with the country at index 5 of 20, rows 3 to

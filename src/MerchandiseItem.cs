@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class MerchandiseItem : MonoBehaviour
@@ -100,13 +99,13 @@ public class MerchandiseItem : MonoBehaviour
     // A re-init on one item keeps a single click handler.
     if (displayOnly)
       return;
-    this.merchButton.click -= new System.Action(onMerchButtonClick);
-    this.merchButton.click += new System.Action(onMerchButtonClick);
+    this.merchButton.click -= onMerchButtonClick;
+    this.merchButton.click += onMerchButtonClick;
   }
 
   private void onMerchButtonClick()
   {
-    if (displayOnly || !(itemInfoPanel != null))
+    if (displayOnly || itemInfoPanel == null)
       return;
     itemInfoPanel.gameObject.SetActive(true);
     itemInfoPanel.init(this);

@@ -82,7 +82,7 @@ public class WorldDomRankingMenuAllTime : WorldDomRankingMenuBox {
 
 		int index = 0;
 		int length = fanChallengeData.scores.Length;
-		string country = (string)SettingsStore.retrieveSetting<string>(SettingsIds.country);
+		string country = SettingsStore.retrieveSetting<string>(SettingsIds.country);
 		
 		for (int n = 0; n < length; n++) {
 			if (fanChallengeData.scores[n].country.Equals(country)) {
@@ -125,8 +125,8 @@ public class WorldDomRankingMenuAllTime : WorldDomRankingMenuBox {
 		message = message.Replace("#team", team);
 
 		// Official teams get a hashtag built from the team's short name.
-		if (MatchesStore.isWorldDomTeam((string)SettingsStore.retrieveSetting<string>(SettingsIds.country))) {
-			message = message + " #" + TeamsStore.retrieveTeamById((string)SettingsStore.retrieveSetting<string>(SettingsIds.country)).shortName;
+		if (MatchesStore.isWorldDomTeam(SettingsStore.retrieveSetting<string>(SettingsIds.country))) {
+			message = message + " #" + TeamsStore.retrieveTeamById(SettingsStore.retrieveSetting<string>(SettingsIds.country)).shortName;
 		}
 		
 		// A two-second countdown shows a warning that the app is not installed. Leaving for the

@@ -82,7 +82,7 @@ public class WorldDomRankingMenuLastWeek : WorldDomRankingMenuBox {
 		
 		int index = 0;
 		int length = fanChallengeData.scores.Length;
-		string country = (string)SettingsStore.retrieveSetting<string>(SettingsIds.country);
+		string country = SettingsStore.retrieveSetting<string>(SettingsIds.country);
 		
 		for (int n = 0; n < length; n++) {
 			if (fanChallengeData.scores[n].country.Equals(country)) {
@@ -125,8 +125,8 @@ public class WorldDomRankingMenuLastWeek : WorldDomRankingMenuBox {
 		message = message.Replace("#team", team);
 
 		// Official teams also get their short name added as a hashtag.
-		if (MatchesStore.isWorldDomTeam((string)SettingsStore.retrieveSetting<string>(SettingsIds.country))) {
-			message = message + " #" + TeamsStore.retrieveTeamById((string)SettingsStore.retrieveSetting<string>(SettingsIds.country)).shortName;
+		if (MatchesStore.isWorldDomTeam(SettingsStore.retrieveSetting<string>(SettingsIds.country))) {
+			message = message + " #" + TeamsStore.retrieveTeamById(SettingsStore.retrieveSetting<string>(SettingsIds.country)).shortName;
 		}
 		
 		// If the game has not paused after two seconds, the app is taken to be missing and a
