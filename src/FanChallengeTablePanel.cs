@@ -30,8 +30,8 @@ public class FanChallengeTablePanel : MonoBehaviour
     // 4, else two rows above. Player row 5 of 10 shows rows 3-6.
     if (playerTeamRow < 3)
       startIndex = 0;
-    else if (playerTeamRow + 4 - 1 >= teamArray.Length)
-      startIndex = teamArray.Length - 4;
+    else if (playerTeamRow + TABLE_DISPLAY_LENGTH - 1 >= teamArray.Length)
+      startIndex = teamArray.Length - TABLE_DISPLAY_LENGTH;
     else
       startIndex = playerTeamRow - 2;
   }
@@ -39,7 +39,7 @@ public class FanChallengeTablePanel : MonoBehaviour
   private void createPanelTable()
   {
     // Tables shorter than 4 teams make startIndex negative and this loop reads out of range.
-    for (int index = startIndex; index < startIndex + 4; ++index)
+    for (int index = startIndex; index < startIndex + TABLE_DISPLAY_LENGTH; ++index)
     {
       bool isPlayerTeam = index == playerTeamRow ? true : false;
       FanChallengeTablePanelListItem instance = MenuManager.instance.instantiateFanChallengeTablePanelListItem();
