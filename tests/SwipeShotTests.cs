@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class Issue6Tests {
+public class SwipeShotTests {
 	static readonly Vector3 cameraPosition = new Vector3(0f, 1.4f, -25f);
 	static readonly Vector3 spot = new Vector3(0f, Ball.radius, -20f);
 	static readonly Vector3 keeperPosition = new Vector3(0f, 0f, -0.5f);

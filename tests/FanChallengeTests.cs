@@ -6,10 +6,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 4: the fan challenge screen from the main menu against the server stand-in (sample data:
+/// The fan challenge screen from the main menu against the server stand-in (sample data:
 /// player 1 with a fixture, player 2 without), its library parts, and their rules.
 /// </summary>
-public class Issue4Tests {
+public class FanChallengeTests {
 
 	private static readonly GameServer server = GameServer.start(Path.Combine(AppContext.BaseDirectory, "sample-data.json"), 0);
 

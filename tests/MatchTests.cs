@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 7: the World Domination match of the Game scene, started from the main menu's play button.
+/// The World Domination match of the Game scene, started from the main menu's play button.
 /// </summary>
-public class Issue7Tests {
+public class MatchTests {
 
 	private static Game start(int level = 1, bool fresh = true) {
 		if (fresh) {

@@ -9,10 +9,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 3: the home tile and the world rankings against the server stand-in, started in-process
+/// The home tile and the world rankings against the server stand-in, started in-process
 /// on a free loopback port with its sample data.
 /// </summary>
-public class Issue3Tests : IDisposable {
+public class RankingsTests : IDisposable {
 
 	private GameServer server;
 

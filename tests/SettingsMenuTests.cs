@@ -3,9 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 2: the settings screens of the Menus scene, the sound, and the library parts joined with them.
+/// The settings screens of the Menus scene, the sound, and the library parts joined with them.
 /// </summary>
-public class Issue2Tests {
+public class SettingsMenuTests {
 
 	private static App startMenus() {
 		EngineHost.reset();

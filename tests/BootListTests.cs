@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: the BootList rows (library parts) through BootsStore, ProgressStore, PurchaseStore and the Unibill stand-in.
-public class Issue5Tests {
+// The BootList rows (library parts) through BootsStore, ProgressStore, PurchaseStore and the Unibill stand-in.
+public class BootListTests {
 
 	// Rows tap their buttons with the scene's AudioManager present, as in a scene.
 	static void start() {
