@@ -1,4 +1,3 @@
-using System;
 using System.Text;
 using UnityEngine;
 
@@ -8,8 +7,6 @@ public class FanChallengeFixtureTable : MonoBehaviour
   public Transform listTL;
   private FanChallengeFixtureData[] fixtures;
   private FanChallengeTableFixtureListItem[] fixtureItems;
-
-  public FanChallengeFixtureTable() { }
 
   /// <summary>
   /// Rebuilding destroys any earlier rows first so repeated calls do not stack items.
@@ -24,17 +21,15 @@ public class FanChallengeFixtureTable : MonoBehaviour
 
   private void createFixtureTable()
   {
-    Int32 num = 0;
     fixtureItems = new FanChallengeTableFixtureListItem[fixtures.Length];
-    for (Int32 index = 0; index < fixtures.Length; ++index)
+    for (int index = 0; index < fixtures.Length; ++index)
     {
       FanChallengeTableFixtureListItem fixtureListItem = MenuManager.instance.instantiateFanChallengeTableFixtureListItem();
       fixtureListItem.init(fixtures[index]);
       fixtureListItem.transform.parent = listTL;
       // Rows stack downward 116 units apart, slightly in front at z -0.5.
-      fixtureListItem.transform.localPosition = new Vector3(0.0f, num * ENTRY_SPACING * -1f, -0.5f);
+      fixtureListItem.transform.localPosition = new Vector3(0.0f, index * ENTRY_SPACING * -1f, -0.5f);
       fixtureItems[index] = fixtureListItem;
-      ++num;
     }
   }
 
@@ -42,10 +37,10 @@ public class FanChallengeFixtureTable : MonoBehaviour
   /// Builds a comma list like "A, B (WON), C. "; live fixtures are upper-cased, and status text
   /// equal to the localised pending string is left out.
   /// </summary>
-  public String getFixturesForSocialMessage()
+  public string getFixturesForSocialMessage()
   {
     StringBuilder stringBuilder = new StringBuilder();
-    Boolean isFirst = true;
+    bool isFirst = true;
     // Throws if called before init has created the rows.
     foreach (FanChallengeTableFixtureListItem fixtureItem in fixtureItems)
     {
@@ -73,12 +68,8 @@ public class FanChallengeFixtureTable : MonoBehaviour
   {
     if (fixtureItems == null)
       return;
-    FanChallengeTableFixtureListItem[] items = fixtureItems;
-    for (Int32 index = 0; index < items.Length; ++index)
-    {
-      GameObject gameObject = items[index].gameObject;
-      Destroy(gameObject);
-    }
+    for (int index = 0; index < fixtureItems.Length; ++index)
+      Destroy(fixtureItems[index].gameObject);
     // Left as an empty array, not null, so a later init still calls this again harmlessly.
     fixtureItems = new FanChallengeTableFixtureListItem[0];
   }

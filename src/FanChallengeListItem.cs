@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using UnityEngine;
 
@@ -13,12 +12,10 @@ public class FanChallengeListItem : MonoBehaviour
   private string down = "10_place_down_hd";
   private string same = "10_place_same_hd";
 
-  public FanChallengeListItem() { }
-
   /// <summary>
   /// country is both a strings key and a flag sprite name.
   /// </summary>
-  public void init(FanChallengeScoreData scoreData, Boolean isPlayerTeam, FlagHolder flagHolder)
+  public void init(FanChallengeScoreData scoreData, bool isPlayerTeam, FlagHolder flagHolder)
   {
     this.rank.text = scoreData.position.ToString();
     this.team.text = StringsStore.retrieve(scoreData.country);

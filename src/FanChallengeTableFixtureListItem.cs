@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class FanChallengeTableFixtureListItem : MonoBehaviour
@@ -6,9 +5,7 @@ public class FanChallengeTableFixtureListItem : MonoBehaviour
   public CCText itemName;
   public CCText info;
   public GameObject clock;
-  private Int64 endTime;
-
-  public FanChallengeTableFixtureListItem() { }
+  private long endTime;
 
   public void init(FanChallengeFixtureData fixtureData)
   {
@@ -31,9 +28,8 @@ public class FanChallengeTableFixtureListItem : MonoBehaviour
   private void Update()
   {
     // -1 means no countdown; otherwise the remaining seconds are reformatted every frame.
-    if (!(endTime != -1L))
+    if (endTime == -1L)
       return;
-    Int64 number = endTime - StickUtil.getUnixEpochNow();
-    info.Text = StickUtil.formatFanChallengeTime(number, true);
+    info.Text = StickUtil.formatFanChallengeTime(endTime - StickUtil.getUnixEpochNow(), true);
   }
 }

@@ -1,16 +1,13 @@
-using System;
 using UnityEngine;
 
 public class FanChallengeTablePanel : MonoBehaviour
 {
-  private const Int32 TABLE_DISPLAY_LENGTH = 4;
-  private const Single ENTRY_SPACING = 68f;
+  private const int TABLE_DISPLAY_LENGTH = 4;
+  private const float ENTRY_SPACING = 68f;
   public Transform listHolder;
   private FanChallengeLeagueTable fanTable;
-  private Int32 playerTeamRow;
-  private Int32 startIndex;
-
-  public FanChallengeTablePanel() { }
+  private int playerTeamRow;
+  private int startIndex;
 
   public void init(FanChallengeLeagueTable table)
   {
@@ -21,11 +18,10 @@ public class FanChallengeTablePanel : MonoBehaviour
 
   private void findPlayerTeam()
   {
-    FanTeam fanTeam = SettingsStore.retrieveFanTeam();
-    Int32 id = fanTeam.id;
+    int id = SettingsStore.retrieveFanTeam().id;
     FanChallengeLeagueTableTeam[] teamArray = fanTable.teams;
     playerTeamRow = 0;
-    for (Int32 index = 0; index < teamArray.Length; ++index)
+    for (int index = 0; index < teamArray.Length; ++index)
     {
       if (teamArray[index].id == id)
         playerTeamRow = index;
@@ -34,8 +30,8 @@ public class FanChallengeTablePanel : MonoBehaviour
     // 4, else two rows above. Player row 5 of 10 shows rows 3-6.
     if (playerTeamRow < 3)
       startIndex = 0;
-    else if (playerTeamRow + 4 - 1 >= teamArray.Length)
-      startIndex = teamArray.Length - 4;
+    else if (playerTeamRow + TABLE_DISPLAY_LENGTH - 1 >= teamArray.Length)
+      startIndex = teamArray.Length - TABLE_DISPLAY_LENGTH;
     else
       startIndex = playerTeamRow - 2;
   }
@@ -43,13 +39,13 @@ public class FanChallengeTablePanel : MonoBehaviour
   private void createPanelTable()
   {
     // Tables shorter than 4 teams make startIndex negative and this loop reads out of range.
-    for (Int32 index1 = startIndex; index1 < startIndex + 4; ++index1)
+    for (int index = startIndex; index < startIndex + TABLE_DISPLAY_LENGTH; ++index)
     {
-      Boolean isPlayerTeam = index1 == playerTeamRow ? true : false;
+      bool isPlayerTeam = index == playerTeamRow ? true : false;
       FanChallengeTablePanelListItem instance = MenuManager.instance.instantiateFanChallengeTablePanelListItem();
-      instance.init(fanTable.teams[index1], isPlayerTeam);
+      instance.init(fanTable.teams[index], isPlayerTeam);
       instance.transform.parent = listHolder.transform;
-      instance.transform.localPosition = new Vector3(0.0f, (index1 - startIndex) * ENTRY_SPACING * -1f, -0.5f);
+      instance.transform.localPosition = new Vector3(0.0f, (index - startIndex) * ENTRY_SPACING * -1f, -0.5f);
     }
   }
 }

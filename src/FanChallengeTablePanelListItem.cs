@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class FanChallengeTablePanelListItem : MonoBehaviour
@@ -11,9 +10,7 @@ public class FanChallengeTablePanelListItem : MonoBehaviour
   public Sprite downSprite;
   public Sprite sameSprite;
 
-  public FanChallengeTablePanelListItem() { }
-
-  public void init(FanChallengeLeagueTableTeam teamData, Boolean isPlayerTeam)
+  public void init(FanChallengeLeagueTableTeam teamData, bool isPlayerTeam)
   {
     rank.text = teamData.position.ToString();
     // Uses the short name, and red on black colours, unlike the full table rows.

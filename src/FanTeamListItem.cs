@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class FanTeamListItem : MonoBehaviour
@@ -10,18 +9,16 @@ public class FanTeamListItem : MonoBehaviour
   private static readonly Color inactiveColor = new Color(0.5f, 0.5f, 0.5f);
   private static readonly Color activeColor = Color.white;
 
-  public FanTeamListItem() { }
-
   /// <summary>
   /// Handlers attach once in Awake, so repeated init calls do not add clicks.
   /// </summary>
   public void Awake()
   {
     this.button.setText(StringsStore.retrieve("select"));
-    this.button.click += new Action(onButtonClicked);
+    this.button.click += onButtonClicked;
   }
 
-  public void init(FanTeamData data, ItemListSearchable list, Boolean isCurrentTeam)
+  public void init(FanTeamData data, ItemListSearchable list, bool isCurrentTeam)
   {
     this.teamData = data;
     // The current team shows greyed with no select button; the button is never re-enabled here.

@@ -1,9 +1,8 @@
-using System;
 using UnityEngine;
 
 public class MerchandiseItem : MonoBehaviour
 {
-  public Boolean displayOnly;
+  public bool displayOnly;
   public SpriteRenderer bottomRenderer;
   public SpriteRenderer topRenderer;
   public SpriteRenderer detailRenderer;
@@ -13,9 +12,9 @@ public class MerchandiseItem : MonoBehaviour
   public Sprite blankSprite;
   public FixtureCharacterShow fixtureCharacter;
   public Sprite sizeAdjustReferenceSprite;
-  public Boolean showBottomWhenUnlocked;
+  public bool showBottomWhenUnlocked;
   public CCText teamText;
-  public Boolean notFanColoured;
+  public bool notFanColoured;
   private Button merchButton;
   private MerchandiseItemInfoPanel itemInfoPanel;
 
@@ -24,7 +23,7 @@ public class MerchandiseItem : MonoBehaviour
   [HideInInspector]
   public bool unlocked;
 
-  public Single scaling = -1f;
+  public float scaling = -1f;
 
   private FanTeam teamData;
 
@@ -46,7 +45,7 @@ public class MerchandiseItem : MonoBehaviour
   /// Locked items show only the blank sprite; unlocked items show top, detail and team name in the
   /// team colours.
   /// </summary>
-  public virtual void init(FanTeam teamData_, Boolean haveUnlocked, String merchReference, MerchandiseItemInfoPanel infoPanel, Boolean _displayOnly)
+  public virtual void init(FanTeam teamData_, bool haveUnlocked, string merchReference, MerchandiseItemInfoPanel infoPanel, bool _displayOnly)
   {
     if (fixtureCharacter != null)
       fixtureCharacter.init(teamData_);
@@ -100,13 +99,13 @@ public class MerchandiseItem : MonoBehaviour
     // A re-init on one item keeps a single click handler.
     if (displayOnly)
       return;
-    this.merchButton.click -= new System.Action(onMerchButtonClick);
-    this.merchButton.click += new System.Action(onMerchButtonClick);
+    this.merchButton.click -= onMerchButtonClick;
+    this.merchButton.click += onMerchButtonClick;
   }
 
   private void onMerchButtonClick()
   {
-    if (displayOnly || !(itemInfoPanel != null))
+    if (displayOnly || itemInfoPanel == null)
       return;
     itemInfoPanel.gameObject.SetActive(true);
     itemInfoPanel.init(this);
