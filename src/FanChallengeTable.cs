@@ -27,7 +27,8 @@ public class FanChallengeTable : MonoBehaviour
   }
 
   /// <summary>
-  /// playerTeamRow comes from fanTable, so init must have run before this or fanTable is null.
+  /// createScrollPane still finds playerTeamRow in fanTable, so init must have run before this or
+  /// fanTable is null.
   /// </summary>
   public void initChampions(FanChallengeChampionTeam[] championTeams)
   {
